@@ -1,0 +1,16 @@
+using System.Reflection.Emit;
+using System.Drawing;
+using DxLibDLL;
+
+
+public class Image{
+	/// <summary>
+	/// A value of -1 means no graphic is assigned.
+	/// </summary>
+	public int img_address = -1;
+
+	public int call(){
+		int adr = this.img_address;
+		return adr;
+	}
+}
