@@ -1,4 +1,4 @@
-using DxLibDNET;
+using DxLibDLL;
 
 public class Another : FinalAnother
 {
@@ -117,7 +117,7 @@ public class Another : FinalAnother
 
             if (tm == 1)
             {
-                s.meg.create(0, 0, s.meg.TITLE_START);
+                s.meg.create(0, 0, s.meg.TITLE_START, 0);
                 input.wait(30);
                 // Music is started only if nothing is already playing, so a track carried over
                 // from another screen keeps going.
@@ -125,7 +125,7 @@ public class Another : FinalAnother
                 {
                     s.so.bgm_stop();
                     int bgmvol = 30;
-                    s.so.bgm_load2_streaming(s.so.TITLE_1);
+                    s.so.bgm_load2_streaming(s.so.TITLE_1, 0);
                     s.so.bgm_wait_play2(0, bgmvol);
                 }
 
@@ -215,13 +215,13 @@ public class Another : FinalAnother
 
             if (tm == 1)
             {
-                s.meg.create(0, 0, s.meg.MAIN_MENU);
+                s.meg.create(0, 0, s.meg.MAIN_MENU, 0);
                 input.wait(30);
                 if (s.so.checkSoundMem(s.so.bgm_box[0]) <= 0)
                 {
                     s.so.bgm_stop();
                     int bgmvol = 30;
-                    s.so.bgm_load2_streaming(s.so.MENU_1);
+                    s.so.bgm_load2_streaming(s.so.MENU_1, 0);
                     s.so.bgm_wait_play2(0, bgmvol);
                 }
             }
@@ -252,7 +252,7 @@ public class Another : FinalAnother
                 {
                     s.so.bgm_stop();
                     int bgmvol = 30;
-                    s.so.bgm_load2_streaming(s.so.MENU_1);
+                    s.so.bgm_load2_streaming(s.so.MENU_1, 0);
                     s.so.bgm_wait_play2(0, bgmvol);
                 }
             }

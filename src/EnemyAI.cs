@@ -1,4 +1,4 @@
-public class EnemyAI : magipon.SetVoid {
+public class EnemyAI : SetVoid {
 		//AI番号
 		public int num;
 		//AI種類

@@ -1,4 +1,4 @@
-public class FinalWaitAction :magipon.SetVoid {
+public class FinalWaitAction :SetVoid {
 
 	/// <summary>
 	/// These are the action codes passed to waitactset2 and run by waitact.

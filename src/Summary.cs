@@ -71,6 +71,7 @@ public class Summary{
 	public int STAFFROLE = 30;
 	public int CLEARLOGO = 31;
 	public int STARTMENU = 40;
+	public int GAMETYPE_TITLE = 6;
 	public string[] enemyname = new string[8];
 	public string[] staffrolestr = new string[100];
 

@@ -1,0 +1,1 @@
+namespace DxLibDLL{ public static class DX{} }
