@@ -1016,7 +1016,7 @@ public class MainCanvas{
 	public void screencapture_save(){
 	
 		if(screencap_flag == 1){
-		
+			screencap_flag = 0;
 			//まず次の保存先のディレクトリまでのpath取得
 			string path = "";
 			path += s.system_pass();

@@ -30,7 +30,7 @@ public class GameMisc:SetVoid {
 	public int VOICE_COUNTER_2=32;
 
 	public void init() {
-
+		color_make();
 	}
 	public void run() {
 	// Background change: at 0 pick a new background, trying up to 11 times for one that differs
