@@ -112,6 +112,8 @@ public static class DX{
 	public static int SetMainWindowText(string t){ title = t; if(form != null) form.Text = t; return 0; }
 	public static int SetNotWinFlag(int flag){ notwin = flag; return 0; }
 	public static int DxLib_Init(){
+		ended = 0;
+		closed = 0;
 		if(notwin != 0) return 0;
 		form = new Form{ Text = title, BackColor = Color.Black, MaximizeBox = false, StartPosition = FormStartPosition.CenterScreen };
 		form.KeyDown += (o, e) => key[kmap[(int)e.KeyCode & 255]] = 1;
