@@ -122,11 +122,11 @@ public class GameMain{
 			s.an.run();
 		}
 		if( s.gametype == 1 ){
+			s.ed.run();
 			if( pause < 0 ){
 				s.pc.run();
 				for( int i=0; i<s.player_num(); i++ ) s.pf[i].run();
 			}
-			s.ed.run();
 		}
 
 		s.run();
