@@ -34,7 +34,8 @@ public static class DX{
 	class Fn{ public Font f; public TextRenderingHint h; }
 	class Snd{ public int len, vol = 255, loop, pos; public long t0 = -1; }
 
-	static int alpha = 255, bright_r = 255, bright_g = 255, bright_b = 255;
+	static Gr scratch;
+	static int blend, alpha = 255, bright_r = 255, bright_g = 255, bright_b = 255;
 	static InterpolationMode ip = InterpolationMode.NearestNeighbor;
 	static List<Gr> graphs = new List<Gr>{ null };
 	static List<Fn> fonts = new List<Fn>{ null };
@@ -101,8 +102,36 @@ public static class DX{
 		Gr s = get(h);
 		if(s == null) return -1;
 		p3[0] = new PointF(x1, y1); p3[1] = new PointF(x2, y2); p3[2] = new PointF(x3, y3);
+		if(blend == DX_BLENDMODE_SUB){ sub(s.b, new RectangleF(sx, sy, w, hh)); return 0; }
 		gfx(cur).DrawImage(s.b, p3, new RectangleF(sx, sy, w, hh), GraphicsUnit.Pixel, ia);
 		return 0;
+	}
+	/// <summary>Subtractive blend: the source, placed on a scratch layer, is taken off the target's colour and alpha.</summary>
+	static unsafe void sub(Bitmap src, RectangleF r){
+		if(scratch == null || scratch.b.Width != cur.b.Width || scratch.b.Height != cur.b.Height) scratch = screen(cur.b.Width, cur.b.Height, true);
+		Graphics g = gfx(scratch);
+		g.Clear(Color.Transparent);
+		g.Clip = gfx(cur).Clip;
+		g.InterpolationMode = ip;
+		g.DrawImage(src, p3, r, GraphicsUnit.Pixel, ia);
+		float x4 = p3[1].X + p3[2].X - p3[0].X, y4 = p3[1].Y + p3[2].Y - p3[0].Y;
+		Rectangle box = Rectangle.FromLTRB((int)Math.Min(Math.Min(p3[0].X, p3[1].X), Math.Min(p3[2].X, x4)) - 1, (int)Math.Min(Math.Min(p3[0].Y, p3[1].Y), Math.Min(p3[2].Y, y4)) - 1,
+			(int)Math.Max(Math.Max(p3[0].X, p3[1].X), Math.Max(p3[2].X, x4)) + 2, (int)Math.Max(Math.Max(p3[0].Y, p3[1].Y), Math.Max(p3[2].Y, y4)) + 2);
+		box.Intersect(new Rectangle(0, 0, cur.b.Width, cur.b.Height));
+		if(box.Width <= 0 || box.Height <= 0) return;
+		Rectangle all = new Rectangle(0, 0, cur.b.Width, cur.b.Height);
+		BitmapData d = cur.b.LockBits(all, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb), q = scratch.b.LockBits(all, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+		for(int y = box.Top; y < box.Bottom; y++){
+			byte* dd = (byte*)d.Scan0 + y * d.Stride, qq = (byte*)q.Scan0 + y * q.Stride;
+			for(int i = box.Left * 4; i < box.Right * 4; i += 4){
+				int a = qq[i + 3];
+				if(a == 0) continue;
+				for(int c = 0; c < 3; c++) dd[i + c] = (byte)Math.Max(0, dd[i + c] - qq[i + c] * a / 255);
+				if(cur.a) dd[i + 3] = (byte)Math.Max(0, dd[i + 3] - a);
+			}
+		}
+		cur.b.UnlockBits(d);
+		scratch.b.UnlockBits(q);
 	}
 
 	// Window and frame
@@ -283,7 +312,7 @@ public static class DX{
 		return 0;
 	}
 	public static int SetDrawArea(int x1, int y1, int x2, int y2){ gfx(cur).SetClip(new Rectangle(x1, y1, x2 - x1, y2 - y1)); return 0; }
-	public static int SetDrawBlendMode(int mode, int param){ alpha = mode == DX_BLENDMODE_NOBLEND ? 255 : clamp(param); attr(); return 0; }
+	public static int SetDrawBlendMode(int mode, int param){ blend = mode; alpha = mode == DX_BLENDMODE_NOBLEND ? 255 : clamp(param); attr(); return 0; }
 	public static int SetDrawBright(int r, int g, int b){ bright_r = clamp(r); bright_g = clamp(g); bright_b = clamp(b); attr(); return 0; }
 	public static int SetDrawMode(int mode){
 		ip = mode == DX_DRAWMODE_BILINEAR ? InterpolationMode.Bilinear : InterpolationMode.NearestNeighbor;
