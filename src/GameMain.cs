@@ -105,9 +105,9 @@ public class GameMain{
 		if( editor == 1 ){
 			s.gametype = 1;
 			s.pc.game_reset();
-			s.pf[0].init( 0 );
-			s.pf[1].init( 1 );
 		}
+		s.pf[0].init( 0 );
+		s.pf[1].init( 1 );
 	}
 
 	/// <summary>
