@@ -116,6 +116,7 @@ public class GameMain{
 	/// </summary>
 	public void run(){
 		input.run();
+		s.meg.run();
 
 		int pause = s.meg.search( s.meg.PAUSE );
 		if( s.gametype == 6 ){
@@ -132,7 +133,6 @@ public class GameMain{
 		s.run();
 		s.wa.run();
 		s.so.run();
-		s.meg.run();
 		if( pause < 0 ){
 			s.efg.run();
 			s.gm.run();

@@ -69,7 +69,7 @@ public class Input{
 		where = 0;
 		for(int n=4;n>=1;n--){
 			int old = pad[n];
-			pad[n] = DX.GetJoypadInputState(DX.DX_INPUT_PAD1+n-1);
+			pad[n] = DX.GetJoypadInputState(n==1 ? DX.DX_INPUT_KEY_PAD1 : DX.DX_INPUT_PAD1+n-1);
 			int b = pad[n] & ~old;
 			pad_new[n] = b & -b;
 			if(b!=0){where = n;}
