@@ -58,6 +58,10 @@ public class EnemyAI : SetVoid {
 		/// level are also copied onto the field so the field can read them.
 		/// </summary>
 		public void cpu_set(int cpu_typeX, int cpu_levelX) {
+			color_fit_flag = 0;
+			rotation_fit_flag = 0;
+			height_bonus_flag = 0;
+			break_set_flag = 0;
 			cpu_type = cpu_typeX;
 			cpu_level = cpu_levelX;
 
