@@ -834,10 +834,10 @@ public class PuzzleFrame : SetVoid
           }
           else
           {
-            // After the round ends, battle_end_clear_tm counts up once started and resets the
-            // battle 30 frames later; only side 0 calls battle_reset so it happens once.
             if (this.s.game_mode() == (int) 1 && this.main_tm == (int) 3 && this.s.pc.hi_score_save_flag == (int) 1)
               this.s.save.filesave();
+            // After the round ends, battle_end_clear_tm counts up once started and resets the
+            // battle 30 frames later; only side 0 calls battle_reset so it happens once.
             if (this.battle_end_clear_tm >= (int) 0)
               ++this.battle_end_clear_tm;
             if (this.battle_end_clear_tm == (int) 30)
