@@ -23,10 +23,10 @@ public static class DX{
 	public const int DX_SOUNDDATATYPE_MEMNOPRESS = 0, DX_SOUNDDATATYPE_MEMPRESS = 2, DX_SOUNDDATATYPE_FILE = 3;
 	public const int DX_INPUT_KEY_PAD1 = 0x1001, DX_INPUT_PAD1 = 1, DX_INPUT_PAD2 = 2, DX_INPUT_PAD3 = 3, DX_INPUT_PAD4 = 4, DX_INPUT_KEY = 0x1000;
 	public const int PAD_INPUT_DOWN = 1, PAD_INPUT_LEFT = 2, PAD_INPUT_RIGHT = 4, PAD_INPUT_UP = 8, PAD_INPUT_1 = 16, PAD_INPUT_2 = 32, PAD_INPUT_3 = 64, PAD_INPUT_4 = 128, PAD_INPUT_5 = 256, PAD_INPUT_6 = 512, PAD_INPUT_7 = 1024, PAD_INPUT_8 = 2048, PAD_INPUT_9 = 4096, PAD_INPUT_10 = 8192;
-	public const int KEY_INPUT_ESCAPE = 0x01, KEY_INPUT_1 = 0x02, KEY_INPUT_2 = 0x03, KEY_INPUT_3 = 0x04, KEY_INPUT_4 = 0x05, KEY_INPUT_5 = 0x06, KEY_INPUT_6 = 0x07, KEY_INPUT_7 = 0x08, KEY_INPUT_8 = 0x09, KEY_INPUT_9 = 0x0A, KEY_INPUT_0 = 0x0B;
-	public const int KEY_INPUT_TAB = 0x0F, KEY_INPUT_Q = 0x10, KEY_INPUT_W = 0x11, KEY_INPUT_E = 0x12, KEY_INPUT_R = 0x13, KEY_INPUT_RETURN = 0x1C, KEY_INPUT_A = 0x1E, KEY_INPUT_S = 0x1F, KEY_INPUT_D = 0x20, KEY_INPUT_F = 0x21;
-	public const int KEY_INPUT_LSHIFT = 0x2A, KEY_INPUT_Z = 0x2C, KEY_INPUT_X = 0x2D, KEY_INPUT_C = 0x2E, KEY_INPUT_V = 0x2F, KEY_INPUT_RSHIFT = 0x36, KEY_INPUT_SPACE = 0x39;
-	public const int KEY_INPUT_F1 = 0x3B, KEY_INPUT_F2 = 0x3C, KEY_INPUT_F3 = 0x3D, KEY_INPUT_F4 = 0x3E, KEY_INPUT_F5 = 0x3F, KEY_INPUT_F6 = 0x40, KEY_INPUT_F7 = 0x41, KEY_INPUT_F8 = 0x42, KEY_INPUT_F9 = 0x43, KEY_INPUT_F10 = 0x44, KEY_INPUT_F11 = 0x57, KEY_INPUT_F12 = 0x58;
+	public const int KEY_INPUT_ESCAPE = 0x01, KEY_INPUT_2 = 0x03;
+	public const int KEY_INPUT_TAB = 0x0F, KEY_INPUT_Q = 0x10, KEY_INPUT_W = 0x11, KEY_INPUT_R = 0x13, KEY_INPUT_RETURN = 0x1C, KEY_INPUT_A = 0x1E, KEY_INPUT_S = 0x1F, KEY_INPUT_D = 0x20, KEY_INPUT_F = 0x21;
+	public const int KEY_INPUT_LSHIFT = 0x2A, KEY_INPUT_Z = 0x2C, KEY_INPUT_X = 0x2D, KEY_INPUT_C = 0x2E, KEY_INPUT_SPACE = 0x39;
+	public const int KEY_INPUT_F12 = 0x58;
 	public const int KEY_INPUT_NUMPAD8 = 0x48, KEY_INPUT_NUMPAD4 = 0x4B, KEY_INPUT_NUMPAD6 = 0x4D, KEY_INPUT_NUMPAD2 = 0x50;
 	public const int KEY_INPUT_UP = 0xC8, KEY_INPUT_LEFT = 0xCB, KEY_INPUT_RIGHT = 0xCD, KEY_INPUT_DOWN = 0xD0;
 
@@ -42,7 +42,6 @@ public static class DX{
 	static List<Snd> sounds = new List<Snd>{ null };
 	static int sw = 640, sh = 480, win = 1, notwin, ended, closed, sound_type;
 	static double rate = 1;
-	static string title = "";
 	static Gr back = screen(640, 480, false), cur = back;
 	static Form form;
 	static Stopwatch clock = Stopwatch.StartNew();
@@ -65,13 +64,11 @@ public static class DX{
 	static DX(){
 		int[] pairs = { (int)Keys.Up, KEY_INPUT_UP, (int)Keys.Down, KEY_INPUT_DOWN, (int)Keys.Left, KEY_INPUT_LEFT, (int)Keys.Right, KEY_INPUT_RIGHT,
 			(int)Keys.Z, KEY_INPUT_Z, (int)Keys.X, KEY_INPUT_X, (int)Keys.C, KEY_INPUT_C, (int)Keys.A, KEY_INPUT_A, (int)Keys.S, KEY_INPUT_S, (int)Keys.D, KEY_INPUT_D,
-			(int)Keys.Q, KEY_INPUT_Q, (int)Keys.W, KEY_INPUT_W, (int)Keys.E, KEY_INPUT_E, (int)Keys.R, KEY_INPUT_R, (int)Keys.F, KEY_INPUT_F, (int)Keys.V, KEY_INPUT_V,
+			(int)Keys.Q, KEY_INPUT_Q, (int)Keys.W, KEY_INPUT_W, (int)Keys.R, KEY_INPUT_R, (int)Keys.F, KEY_INPUT_F,
 			(int)Keys.Escape, KEY_INPUT_ESCAPE, (int)Keys.Space, KEY_INPUT_SPACE, (int)Keys.Return, KEY_INPUT_RETURN, (int)Keys.Tab, KEY_INPUT_TAB,
-			(int)Keys.ShiftKey, KEY_INPUT_LSHIFT, (int)Keys.LShiftKey, KEY_INPUT_LSHIFT, (int)Keys.RShiftKey, KEY_INPUT_RSHIFT, (int)Keys.F11, KEY_INPUT_F11, (int)Keys.F12, KEY_INPUT_F12,
-			(int)Keys.NumPad2, KEY_INPUT_NUMPAD2, (int)Keys.NumPad4, KEY_INPUT_NUMPAD4, (int)Keys.NumPad6, KEY_INPUT_NUMPAD6, (int)Keys.NumPad8, KEY_INPUT_NUMPAD8, (int)Keys.D0, KEY_INPUT_0 };
+			(int)Keys.ShiftKey, KEY_INPUT_LSHIFT, (int)Keys.LShiftKey, KEY_INPUT_LSHIFT, (int)Keys.F12, KEY_INPUT_F12, (int)Keys.D2, KEY_INPUT_2,
+			(int)Keys.NumPad2, KEY_INPUT_NUMPAD2, (int)Keys.NumPad4, KEY_INPUT_NUMPAD4, (int)Keys.NumPad6, KEY_INPUT_NUMPAD6, (int)Keys.NumPad8, KEY_INPUT_NUMPAD8 };
 		for(int i = 0; i < pairs.Length; i += 2) kmap[pairs[i]] = pairs[i + 1];
-		for(int i = 0; i < 9; i++) kmap[(int)Keys.D1 + i] = KEY_INPUT_1 + i;
-		for(int i = 0; i < 10; i++) kmap[(int)Keys.F1 + i] = KEY_INPUT_F1 + i;
 	}
 
 	static Gr screen(int w, int h, bool a){
@@ -138,13 +135,12 @@ public static class DX{
 	public static int ChangeWindowMode(int flag){ win = flag; if(form != null) fit(); return 0; }
 	public static int SetGraphMode(int w, int h, int bits){ sw = w; sh = h; back = screen(w, h, false); cur = back; if(form != null) fit(); return 0; }
 	public static int SetWindowSizeExtendRate(double r){ rate = r; if(form != null) fit(); return 0; }
-	public static int SetMainWindowText(string t){ title = t; if(form != null) form.Text = t; return 0; }
 	public static int SetNotWinFlag(int flag){ notwin = flag; return 0; }
 	public static int DxLib_Init(){
 		ended = 0;
 		closed = 0;
 		if(notwin != 0) return 0;
-		form = new Form{ Text = title, BackColor = Color.Black, MaximizeBox = false, StartPosition = FormStartPosition.CenterScreen };
+		form = new Form{ BackColor = Color.Black, MaximizeBox = false, StartPosition = FormStartPosition.CenterScreen };
 		form.KeyDown += (o, e) => key[kmap[(int)e.KeyCode & 255]] = 1;
 		form.KeyUp += (o, e) => key[kmap[(int)e.KeyCode & 255]] = 0;
 		form.Deactivate += (o, e) => Array.Clear(key, 0, key.Length);
@@ -190,7 +186,6 @@ public static class DX{
 	// Keys and pads
 	public static int CheckHitKey(int k){ return key[k]; }
 	public static void stub_key(int k, int down){ key[k] = down; }
-	public static int GetJoypadNum(){ return 0; }
 	public static int GetJoypadInputState(int type){
 		int r = 0;
 		if((type & DX_INPUT_KEY) == 0) return 0;

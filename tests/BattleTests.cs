@@ -40,14 +40,6 @@ public class BattleTests{
 		return p;
 	}
 
-	static void open( Play p, int type, int max = 200 ){
-		Assert.True( p.until( () => p.menu( type ) != null && p.gm.input.input_wait == 0, max ) );
-	}
-	static void main_menu( Play p ){
-		open( p, p.s.meg.TITLE_START, 400 ); p.press( Z );
-		open( p, p.s.meg.TITLE_MENU, 20 ); p.press( Z );
-		open( p, p.s.meg.MAIN_MENU );
-	}
 	static void hold_until( Play p, int key, Func<bool> done, int max ){
 		DX.stub_key( key, 1 );
 		bool ok = p.until( done, max );
@@ -68,7 +60,7 @@ public class BattleTests{
 	public void score_attack_from_the_title_moves_rotates_lands_and_continues_after_game_over(){
 		using( Play p = start( save( 0 ) ) ){
 			Summary s = p.s; PuzzleFrame f = s.pf[0];
-			main_menu( p );
+			p.to_main();
 			p.press( Z );
 			Assert.Equal( 0, p.menu( s.meg.GAMESTART_YESNO_2 ).type2 );
 			p.press( Z );
@@ -187,7 +179,7 @@ public class BattleTests{
 	public void versus_shares_one_queue_and_a_training_match_ends_on_the_result_screen(){
 		using( Play p = start( save( 0 ) ) ){
 			Summary s = p.s; PuzzleFrame a = s.pf[0], b = s.pf[1];
-			main_menu( p );
+			p.to_main();
 			s.meg.create( 0, 0, s.meg.GAMESTART_YESNO_2, 1 );
 			p.press( Z );
 			started( p );
@@ -243,7 +235,7 @@ public class BattleTests{
 	public void training_levels_and_the_hardest_level_give_the_cpu_its_settings(){
 		using( Play p = start( save( 0 ) ) ){
 			Summary s = p.s; EnemyAI ai = s.pf[1].eai;
-			main_menu( p );
+			p.to_main();
 			// 弱い, 強い, the hardest behind its warning (いいえ first), ふつう
 			foreach( int lv in new[]{ 30, 32, 33, 31 } ){
 				if( lv == 33 ){
@@ -252,7 +244,7 @@ public class BattleTests{
 					Assert.Null( p.menu( s.meg.HELL_LEVEL_YESNO_2 ) );
 					Assert.Equal( 2, ai.cpu_type );
 					s.meg.create( 0, 0, s.meg.HELL_LEVEL_YESNO_2, lv );
-					open( p, s.meg.HELL_LEVEL_YESNO_2, 10 );
+					p.ready( s.meg.HELL_LEVEL_YESNO_2, 10 );
 					p.press( LEFT );
 				}
 				else s.meg.create( 0, 0, s.meg.GAMESTART_YESNO_2, lv );

@@ -9,33 +9,17 @@ public class MenuTests{
 	const int Z = DX.KEY_INPUT_Z, X = DX.KEY_INPUT_X, A = DX.KEY_INPUT_A, S = DX.KEY_INPUT_S;
 	const int UP = DX.KEY_INPUT_UP, DOWN = DX.KEY_INPUT_DOWN, LEFT = DX.KEY_INPUT_LEFT, RIGHT = DX.KEY_INPUT_RIGHT;
 
-	/// <summary>Waits until a menu of that type is open and input is no longer held off.</summary>
-	static Menu ready( Play p, int type, int max = 400 ){
-		Assert.True( p.until( () => p.menu( type ) != null && p.gm.input.input_wait == 0, max ), "menu " + type );
-		return p.menu( type );
-	}
-
-	static void keys( Play p, params int[] ks ){
-		foreach( int k in ks ) p.press( k );
-	}
-
 	static void to_title_menu( Play p ){
-		ready( p, p.s.meg.TITLE_START );
+		p.ready( p.s.meg.TITLE_START );
 		p.press( Z );
-		ready( p, p.s.meg.TITLE_MENU );
-	}
-
-	static void to_main( Play p ){
-		to_title_menu( p );
-		p.press( Z );
-		ready( p, p.s.meg.MAIN_MENU );
+		p.ready( p.s.meg.TITLE_MENU );
 	}
 
 	/// <summary>Main menu -> options (row 3).</summary>
 	static Menu to_options( Play p ){
-		to_main( p );
-		keys( p, DOWN, DOWN, DOWN, Z );
-		return ready( p, p.s.meg.OPTION, 10 );
+		p.to_main();
+		p.keys( DOWN, DOWN, DOWN, Z );
+		return p.ready( p.s.meg.OPTION, 10 );
 	}
 
 	static string dat( Play p ){ return Path.Combine( p.dir, "systemdata/system.dat" ); }
@@ -64,9 +48,9 @@ public class MenuTests{
 	[Fact]
 	public void main_menu_refuses_versus_and_training_opens_options_and_cancels_to_title(){
 		using( Play p = new Play() ){
-			to_main( p );
+			p.to_main();
 			foreach( int row in new[]{ 1, 2 } ){
-				keys( p, DOWN, Z );
+				p.keys( DOWN, Z );
 				Assert.Equal( row, p.menu( p.s.meg.MAIN_MENU ).cursor_select );
 				p.frames( 60 );
 				Assert.Null( p.menu( p.s.meg.GAMESTART_YESNO_2 ) );
@@ -75,11 +59,11 @@ public class MenuTests{
 				Assert.Equal( 6, p.s.gametype );
 				Assert.True( p.s.wa.waitaction_tm < 0 );
 			}
-			keys( p, DOWN, Z );
+			p.keys( DOWN, Z );
 			Assert.NotNull( p.menu( p.s.meg.OPTION ) );
 			Assert.Null( p.menu( p.s.meg.MAIN_MENU ) );
 			p.press( X );
-			ready( p, p.s.meg.MAIN_MENU, 10 );
+			p.ready( p.s.meg.MAIN_MENU, 10 );
 			p.press( X );
 			Assert.True( p.until( () => p.s.an.type == p.s.an.TITLE && p.menu( p.s.meg.TITLE_START ) != null, 150 ) );
 		}
@@ -88,9 +72,9 @@ public class MenuTests{
 	[Fact]
 	public void pause_stops_the_score_attack_resumes_and_goes_to_title(){
 		using( Play p = new Play() ){
-			to_main( p );
+			p.to_main();
 			p.press( Z );
-			Menu yes = ready( p, p.s.meg.GAMESTART_YESNO_2, 10 );
+			Menu yes = p.ready( p.s.meg.GAMESTART_YESNO_2, 10 );
 			Assert.Equal( 0, yes.type2 );
 			p.press( Z );
 			Assert.True( p.until( () => p.s.gametype == 1 && p.gm.input.input_wait == 0, 120 ) );
@@ -106,15 +90,15 @@ public class MenuTests{
 			Assert.Equal( count, p.s.frame_count );
 			Assert.Equal( tm, p.s.pf[0].main_tm );
 
-			ready( p, p.s.meg.PAUSE );
+			p.ready( p.s.meg.PAUSE );
 			p.press( Z );
 			Assert.Null( p.menu( p.s.meg.PAUSE ) );
 			p.frames( 20 );
 			Assert.True( p.s.frame_count > count );
 
 			p.press( A );
-			ready( p, p.s.meg.PAUSE );
-			keys( p, DOWN, Z );
+			p.ready( p.s.meg.PAUSE );
+			p.keys( DOWN, Z );
 			Assert.True( p.until( () => p.s.gametype == 6 && p.s.an.type == p.s.an.TITLE && p.menu( p.s.meg.TITLE_START ) != null, 150 ) );
 		}
 	}
@@ -126,11 +110,11 @@ public class MenuTests{
 			Menu o = to_options( p );
 			// BGM 100 -> wraps to 0; SE -20; voice -10; draw rate 1 -> wraps to 3; brightness 3;
 			// window "ask at each start"; screen size x1.5.
-			keys( p, RIGHT, DOWN, LEFT, LEFT, DOWN, LEFT, DOWN, LEFT, DOWN, LEFT, DOWN, LEFT, DOWN, RIGHT, RIGHT );
+			p.keys( RIGHT, DOWN, LEFT, LEFT, DOWN, LEFT, DOWN, LEFT, DOWN, LEFT, DOWN, LEFT, DOWN, RIGHT, RIGHT );
 			Assert.Equal( 6, o.cursor_select );
 			Assert.Equal( 100, File.ReadAllBytes( dat( p ) )[1] );
 			p.press( X );
-			ready( p, p.s.meg.MAIN_MENU, 10 );
+			p.ready( p.s.meg.MAIN_MENU, 10 );
 			saved = File.ReadAllBytes( dat( p ) );
 			Assert.Equal( new byte[]{ 0, 80, 90, 3, 3, 0, 2 }, new ArraySegment<byte>( saved, 1, 7 ) );
 
@@ -148,10 +132,10 @@ public class MenuTests{
 	public void key_config_binds_decide_to_another_button_and_reset_restores_it(){
 		using( Play p = new Play() ){
 			to_options( p );
-			keys( p, UP, Z );  // row 7, key config
-			ready( p, p.s.meg.KEY_CONFIG_SELECT, 10 );
+			p.keys( UP, Z );  // row 7, key config
+			p.ready( p.s.meg.KEY_CONFIG_SELECT, 10 );
 			p.press( Z );
-			Menu kc = ready( p, p.s.meg.KEY_CONFIG1, 10 );
+			Menu kc = p.ready( p.s.meg.KEY_CONFIG1, 10 );
 			Assert.Equal( 0, kc.type2 );
 			p.press( Z );
 			Assert.Equal( 1, kc.cursor_select );
@@ -159,31 +143,31 @@ public class MenuTests{
 			Assert.Equal( 256, p.gm.input.input_save_box[0][0] );
 			Assert.Equal( 2, kc.cursor_select );
 
-			keys( p, DOWN, DOWN, DOWN, DOWN, DOWN, Z );
+			p.keys( DOWN, DOWN, DOWN, DOWN, DOWN, Z );
 			Assert.Equal( 7, kc.cursor_select );  // Z decides nothing now
 			Assert.Same( kc, p.menu( p.s.meg.KEY_CONFIG1 ) );
 			p.press( S );
-			ready( p, p.s.meg.KEY_CONFIG_SELECT, 10 );
+			p.ready( p.s.meg.KEY_CONFIG_SELECT, 10 );
 			p.press( S );
-			kc = ready( p, p.s.meg.KEY_CONFIG1, 10 );
+			kc = p.ready( p.s.meg.KEY_CONFIG1, 10 );
 
-			keys( p, UP, UP );
+			p.keys( UP, UP );
 			Assert.Equal( 6, kc.cursor_select );
 			p.press( S );
-			ready( p, p.s.meg.KEY_CONFIG_INIT_YESNO_2, 10 );
-			keys( p, LEFT, S );
+			p.ready( p.s.meg.KEY_CONFIG_INIT_YESNO_2, 10 );
+			p.keys( LEFT, S );
 			Assert.Null( p.menu( p.s.meg.KEY_CONFIG_INIT_YESNO_2 ) );
 			Assert.Equal( 16, p.gm.input.input_save_box[0][0] );
-			ready( p, p.s.meg.KEY_CONFIG1, 10 );
-			keys( p, DOWN, Z );
-			ready( p, p.s.meg.KEY_CONFIG_SELECT, 10 );
+			p.ready( p.s.meg.KEY_CONFIG1, 10 );
+			p.keys( DOWN, Z );
+			p.ready( p.s.meg.KEY_CONFIG_SELECT, 10 );
 		}
 	}
 
 	[Fact]
 	public void idle_title_runs_the_cpu_demo_and_a_key_returns_to_title(){
 		using( Play p = new Play() ){
-			ready( p, p.s.meg.TITLE_START );
+			p.ready( p.s.meg.TITLE_START );
 			Assert.True( p.until( () => p.s.gametype == 1, 2300 ) );
 			Assert.Equal( 1, p.s.demoplay );
 			Assert.Equal( 1, p.s.cpu_flag1 );
@@ -192,7 +176,7 @@ public class MenuTests{
 			Assert.True( p.until( () => p.s.pf[0].ready_tm < 0 && p.gm.input.input_wait == 0, 300 ) );
 			p.press( X );
 			Assert.True( p.until( () => p.s.gametype == 6 && p.s.an.type == p.s.an.TITLE, 120 ) );
-			ready( p, p.s.meg.TITLE_START );
+			p.ready( p.s.meg.TITLE_START );
 			Assert.Equal( 0, p.s.demoplay );
 			Assert.Equal( 0, p.s.cpu_flag1 + p.s.cpu_flag2 );
 		}
@@ -211,7 +195,7 @@ public class MenuTests{
 			p.s.tw.AccessTokenSecret = new string( 'q', 70 );
 			to_options( p );
 			p.press( X );
-			ready( p, p.s.meg.MAIN_MENU, 10 );
+			p.ready( p.s.meg.MAIN_MENU, 10 );
 			byte[] saved = File.ReadAllBytes( dat( p ) );
 			Assert.Equal( 1024, saved.Length );
 			string raw = Encoding.ASCII.GetString( saved );

@@ -73,6 +73,25 @@ public class Play : IDisposable{
 		return done();
 	}
 
+	public void keys( params int[] ks ){
+		foreach( int k in ks ) press( k );
+	}
+
+	/// <summary>Waits until a menu of that type is open and input is no longer held off.</summary>
+	public Menu ready( int type, int max = 400 ){
+		Assert.True( until( () => menu( type ) != null && gm.input.input_wait == 0, max ), "menu " + type );
+		return menu( type );
+	}
+
+	/// <summary>From the start through the title menu to the main menu.</summary>
+	public void to_main(){
+		ready( s.meg.TITLE_START );
+		press( DX.KEY_INPUT_Z );
+		ready( s.meg.TITLE_MENU, 20 );
+		press( DX.KEY_INPUT_Z );
+		ready( s.meg.MAIN_MENU, 200 );
+	}
+
 	/// <summary>The open menu of that type, or null.</summary>
 	public Menu menu( int type ){
 		int n = s.meg.search( type );
