@@ -166,14 +166,12 @@ public class Editor : SetVoid
 
 
                         // The wrap ranges match what the draw code lists: 10 rows, block types
-                        // 0..9, special 0..8, ice 0..2, pair number 0..6, colors 0..7, direction
+                        // 0..9, special 0..8, ice 0..2, pair number 0..8, colors 0..7, direction
                         // 0..3, garbage index 0..7, count 0..9 and time 0..9.
                         int sc_max_pos = 9;
                         if (select_cur < 0) select_cur = sc_max_pos;
                         if (select_cur > sc_max_pos) select_cur = 0;
 
-                        // The pair number wraps at 6, so the eighth pair (index 7) can only be set
-                        // through a loaded file.
                         sc_max_pos = 9;
                         if (normal_panel < 0) normal_panel = sc_max_pos;
                         if (normal_panel > sc_max_pos) normal_panel = 0;
@@ -183,7 +181,7 @@ public class Editor : SetVoid
                         sc_max_pos = 2;
                         if (ice_panel < 0) ice_panel = sc_max_pos;
                         if (ice_panel > sc_max_pos) ice_panel = 0;
-                        sc_max_pos = 6;
+                        sc_max_pos = 8;
                         if (tumo_num < 0) tumo_num = sc_max_pos;
                         if (tumo_num > sc_max_pos) tumo_num = 0;
                         sc_max_pos = 7;
@@ -412,6 +410,11 @@ public class Editor : SetVoid
                     s.pf[0].start_tm = -2;
                     s.pf[0].ready_tm = -2;
                     panel_copy_2p();
+                    // The first pair falls first, as edited.
+                    for (int i = 0; i <= 4 - 1; i++)
+                    {
+                        s.pf[0].fall_panel[i] = tumo[i];
+                    }
                     // All 16 damage slots are reset first. Only the first 8 are then filled from
                     // ozyama, because the editor stores 8 entries.
                     for (int i = 0; i <= 16 - 1; i++)
@@ -649,6 +652,11 @@ public class Editor : SetVoid
         }
 
         tumo_and_ozyama_create();
+        // The loaded stage is what rows 3 to 9 edit: no pair is chosen until one is picked, and
+        // the chosen garbage entry is read back.
+        tumo_num = 0;
+        ozyama_num2 = ozyama[ozyama_num * 2 + 0];
+        ozyama_tm = ozyama[ozyama_num * 2 + 1];
 
     }
 

@@ -499,7 +499,7 @@ public class EnemyAI : SetVoid {
 						} else {
 							under_think();
 						}
-					} else if (s.pf[num].panel_num_check() <= 24) {
+					} else if (s.pf[num].panel_num_check() <= 30) {
 						int ran1 = m.rand(99) + 1;
 						if (ran1 >= 70) {
 							best_think();
@@ -675,8 +675,9 @@ public class EnemyAI : SetVoid {
 			if (s.tm >= 3) {
 				th = 1000;
 				//とりあえず下に置いたら
-				int ptx = virtual_pb_make(px, rotation) / 100;
+				int ptx = virtual_pb_make(px, rotation);
 				int py = s.pf[num].TOP_MAX - ptx % 100;
+				ptx /= 100;
 				py = m.iover(py, 0, s.pf[num].TOP_MAX);
 				//外側の列は相殺されにくいので
 				if (cpu_type == 1) {

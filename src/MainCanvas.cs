@@ -930,6 +930,7 @@ public class MainCanvas{
 	public void make_draw_img_del2(){
 		if(handlememo2 != -1){
 			delete_graph(handlememo2);
+			handlememo2 = -1;
 		}
 	}
 	
@@ -956,6 +957,7 @@ public class MainCanvas{
 	public void make_draw_img_del(){
 		if(handlememo != -1){
 			delete_graph(handlememo);
+			handlememo = -1;
 		}
 	}
 	
@@ -1035,7 +1037,7 @@ public class MainCanvas{
 			DX.SaveDrawScreenToPNG(0,0,640,480,filepath,1);
 			
 			//フォルダの中の決められた数以上ならファイルを消していく
-			if(s.sucreen_cap_save_num_type != 0){
+			if(s.sucreen_cap_save_num_type != 0 && s.sucreen_cap_save_num_type != 2){
 				return;
 			}
 			int smemo = 0;

@@ -320,7 +320,7 @@ public class PuzzleFrame : SetVoid
               ++this.s.frame_count;
               ++this.s.pc.battle_all_frame;
             }
-            if (this.input.rinput((int) 1, this.input.MENU, this.num) == (int) 1 && this.break_on == (int) 0 && this.main_type <= (int) 1)
+            if (this.input.rinput((int) 1, this.input.MENU, this.num) == (int) 1 && this.break_on == (int) 0 && this.main_type == (int) 0)
             {
               this.break_start();
               this.chain = (int) 0;
@@ -1505,7 +1505,7 @@ public class PuzzleFrame : SetVoid
     }
     if (this.fall_x < (int) 1 && direct == -(int) 1)
       num = (int) 0;
-    if (this.fall_x > (int) 5 && direct == (int) 1)
+    if (this.fall_x > (int) 4 && direct == (int) 1)
       num = (int) 0;
     if (num != (int) 1)
       return;

@@ -166,7 +166,7 @@ public class Savedata
         unity_savedata_exchange(SAVE);
 
         //twitter歩データ
-        int startnum = 256;
+        int startnum = 260;
         for (int tw = 0; tw <= 3; tw++)
         {
             String str = "";
@@ -184,7 +184,7 @@ public class Savedata
             {
                 if (a < seniteichi)
                 {
-                    savedata_box[startnum] = Encryption(byte1[a], startnum - 256, 0);
+                    savedata_box[startnum] = Encryption(byte1[a], startnum - 260, 0);
                 }
                 else
                 {
@@ -202,7 +202,7 @@ public class Savedata
         s.game_open_size_memo = s.game_open_size;
 
         //twitter歩データ
-        int startnum = 256;
+        int startnum = 260;
         for (int tw = 0; tw <= 3; tw++)
         {
             int seniti = savedata_box[startnum]; startnum++;
@@ -212,7 +212,7 @@ public class Savedata
             {
                 if (a < seniti)
                 {
-                    byte1[a] = Encryption_re(savedata_box[startnum], startnum - 256, 0);
+                    byte1[a] = Encryption_re(savedata_box[startnum], startnum - 260, 0);
                 }
                 startnum++;
             }

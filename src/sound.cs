@@ -643,7 +643,7 @@ public class Sound : finalSound
             // Sounds play here, once per frame, so many requests in one frame give one play.
             if (se_box[i] != -1)
             {
-                if (se_box_flag[i] != 0)
+                if (se_box_flag[i] != 0 && se_box_wait[i] < 0)
                 {
                     se_box_flag[i] = 0;
 
@@ -682,12 +682,12 @@ public class Sound : finalSound
                 bgm_ch_vol_per--;
             }
 
-            // Any fade that passes either end stops all music, a fade in as well as a fade out.
+            // A fade in ends at full volume and the music plays on; a fade out that passes 0
+            // stops all music.
             if (bgm_ch_vol_per > bgm_ch_vol_per_max)
             {
                 bgm_ch_vol_per = bgm_ch_vol_per_max;
                 bgm_ch_vol = 0;
-                bgm_stop();
             }
             if (bgm_ch_vol_per < 0)
             {
@@ -765,7 +765,7 @@ public class Sound : finalSound
     public int time_check(int slot)
     {
         // Play position in whole seconds; the library returns milliseconds.
-        return DxLibDLL.DX.GetCurrentPositionSoundMem(bgm_box[slot]) / 1000;
+        return DxLibDLL.DX.GetSoundCurrentTime(bgm_box[slot]) / 1000;
     }
 
     public void streaming_play()//ストリーミング再生

@@ -394,7 +394,7 @@ public static class DX{
 	}
 	public static int GetSoundTotalTime(int h){ Snd s = snd(h); return s == null ? -1 : s.len; }
 	/// <summary>Milliseconds since play started (sound.cs divides by 1000 for seconds).</summary>
-	public static int GetCurrentPositionSoundMem(int h){
+	public static int GetSoundCurrentTime(int h){
 		Snd s = snd(h);
 		if(s == null) return -1;
 		return s.t0 >= 0 ? (int)(GetNowCount() - s.t0) : s.pos;

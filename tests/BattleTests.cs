@@ -144,7 +144,10 @@ public class BattleTests{
 			// piece 1 to the right; the stage's two garbage blocks fall after its turn, from column 0
 			p.press( RIGHT ); p.press( RIGHT );
 			Assert.True( p.until( () => f.damage_wait_tm[0] == -1, 300 ) );
-			hold_until( p, DOWN, () => f.main_type == 3, 100 );
+			hold_until( p, DOWN, () => f.main_type == 1, 100 );
+			// the trigger is not taken while the landed piece settles: no circle shows for a break that could not come
+			p.press( C );
+			Assert.DoesNotContain( p.s.efg.ef, e => e.on != 0 && e.type == p.s.efg.MAGIC_CIRCLE );
 			Assert.True( p.until( () => f.main_type == 0, 100 ) );
 			Assert.Equal( new[]{ 9, 9, 2 }, new[]{ f.pb[0][20].panel_type, f.pb[1][20].panel_type, count( f, 9 ) } );
 			Assert.Equal( 2, f.all_damage_num );
