@@ -410,11 +410,8 @@ public class Editor : SetVoid
                     s.pf[0].start_tm = -2;
                     s.pf[0].ready_tm = -2;
                     panel_copy_2p();
-                    // The first pair falls first, as edited.
-                    for (int i = 0; i <= 4 - 1; i++)
-                    {
-                        s.pf[0].fall_panel[i] = tumo[i];
-                    }
+                    // The edited pairs go to the field, and the first falls first.
+                    tumo_and_ozyama_create();
                     // All 16 damage slots are reset first. Only the first 8 are then filled from
                     // ozyama, because the editor stores 8 entries.
                     for (int i = 0; i <= 16 - 1; i++)
