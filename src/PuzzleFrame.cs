@@ -238,290 +238,290 @@ public class PuzzleFrame : SetVoid
   }
   public int all_input_read()
   {
-    int num = (int) 0;
-    for (int input_type = (int) 0; input_type <= (int) 12; ++input_type)
+    int pressed = 0;
+    for (int input_type = 0; input_type <= 12; ++input_type)
     {
-      if (this.input.rinput((int) 1, input_type, this.num) != (int) 0)
-        num = (int) 1;
+      if (this.input.rinput(1, input_type, this.num) != 0)
+        pressed = 1;
     }
-    return num;
+    return pressed;
   }
   public void break_start()
   {
-    this.break_on = (int) 1;
-    if (this.s.battle_end == (int) 0)
+    this.break_on = 1;
+    if (this.s.battle_end == 0)
     {
-      int elink = this.s.efg.create((float) 0.0, (float) 0.0, this.s.efg.MAGIC_CIRCLE, this.num, (int) 0);
+      int elink = this.s.efg.create(0f, 0f, this.s.efg.MAGIC_CIRCLE, this.num, 0);
       this.magic_circle_link = elink;
       this.s.so.se_play(this.s.so.FALL_PANEL_SET);
     }
   }
   public void run()
   {
-    if (this.s.tm == (int) 2 && this.s.editor_on == (int) 2)
-      this.s.editor_on = (int) 0;
-    if (this.s.editor_on == (int) 0 && this.on != (int) 0)
+    if (this.s.tm == 2 && this.s.editor_on == 2)
+      this.s.editor_on = 0;
+    if (this.s.editor_on == 0 && this.on != 0)
     {
-      if (this.input.input_wait <= (int) 0 && this.start_tm >= (int) 0)
+      if (this.input.input_wait <= 0 && this.start_tm >= 0)
       {
-        if (this.num == (int) 0 && this.start_tm == (int) 0)
+        if (this.num == 0 && this.start_tm == 0)
         {
           if (this.s.so.now_play != this.s.so.BATTLE_1)
           {
             this.s.so.bgm_stop();
-            if (this.s.game_mode() != (int) 1)
-              this.s.so.bgm_load2_streaming(this.s.so.BATTLE_1, (int) 0);
-            if (this.s.game_mode() == (int) 1)
-              this.s.so.bgm_load2_streaming(this.s.so.ENDLESS_1, (int) 0);
-            this.s.so.bgm_wait_play2((int) 0, (int) 60);
+            if (this.s.game_mode() != 1)
+              this.s.so.bgm_load2_streaming(this.s.so.BATTLE_1, 0);
+            if (this.s.game_mode() == 1)
+              this.s.so.bgm_load2_streaming(this.s.so.ENDLESS_1, 0);
+            this.s.so.bgm_wait_play2(0, 60);
           }
-          this.start_tm = (int) 1;
+          this.start_tm = 1;
         }
-        if (this.start_tm <= (int) 1 && (this.all_input_read() == (int) 1 || this.s.cpu_flag1 >= (int) 1 && this.num == (int) 0 || this.s.cpu_flag2 >= (int) 1 && this.num == (int) 1))
-          this.start_tm = (int) 2;
-        if (this.start_tm >= (int) 2)
-          this.start_tm += (int) 1;
-        if (this.s.player_num() == (int) 1 && this.s.pf[(int) 0].start_tm >= (int) 32)
-          this.s.pf[(int) 0].start_tm = (int) - 2;
-        if (this.s.player_num() == (int) 2 && this.s.pf[(int) 0].start_tm >= (int) 32 && this.s.pf[(int) 1].start_tm >= (int) 32)
+        if (this.start_tm <= 1 && (this.all_input_read() == 1 || this.s.cpu_flag1 >= 1 && this.num == 0 || this.s.cpu_flag2 >= 1 && this.num == 1))
+          this.start_tm = 2;
+        if (this.start_tm >= 2)
+          this.start_tm += 1;
+        if (this.s.player_num() == 1 && this.s.pf[0].start_tm >= 32)
+          this.s.pf[0].start_tm = -2;
+        if (this.s.player_num() == 2 && this.s.pf[0].start_tm >= 32 && this.s.pf[1].start_tm >= 32)
         {
-          this.s.pf[(int) 0].start_tm = (int) - 2;
-          this.s.pf[(int) 1].start_tm = (int) - 2;
+          this.s.pf[0].start_tm = -2;
+          this.s.pf[1].start_tm = -2;
         }
       }
-      if (this.num == (int) 0 && this.input.rinput((int) 1, this.input.START, this.num) == (int) 1)
-        this.s.meg.create((int) 0, (int) 0, this.s.meg.PAUSE, this.num);
-      if (this.start_tm <= (int) - 1)
+      if (this.num == 0 && this.input.rinput(1, this.input.START, this.num) == 1)
+        this.s.meg.create(0, 0, this.s.meg.PAUSE, this.num);
+      if (this.start_tm <= -1)
       {
-        if (this.ready_tm >= (int) 0)
+        if (this.ready_tm >= 0)
         {
-          int px1 = this.call_x() + (int) 108;
+          int px1 = this.call_x() + 108;
           int py1 = this.logo_y;
-          if (this.s.gametype == (int) 1)
+          if (this.s.gametype == 1)
             this.eai.run();
-          if (this.ready_tm == (int) 20)
+          if (this.ready_tm == 20)
           {
             this.s.pc.endress_reset();
-            this.s.efg.create((float) px1, (float) py1, this.s.efg.READY_LOGO, this.num, (int) 0);
+            this.s.efg.create((float) px1, (float) py1, this.s.efg.READY_LOGO, this.num, 0);
             this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_READY);
           }
-          if (this.ready_tm == (int) 90)
-            this.s.efg.create((float) px1, (float) py1, this.s.efg.GO_LOGO, this.num, (int) 0);
-          if (this.ready_tm >= (int) 90)
-            this.ready_tm = (int) - 2;
+          if (this.ready_tm == 90)
+            this.s.efg.create((float) px1, (float) py1, this.s.efg.GO_LOGO, this.num, 0);
+          if (this.ready_tm >= 90)
+            this.ready_tm = -2;
           ++this.ready_tm;
         }
-        if (this.ready_tm <= (int) - 1)
+        if (this.ready_tm <= -1)
         {
-          if (this.s.battle_end == (int) 0)
+          if (this.s.battle_end == 0)
           {
-            if (this.num == (int) 0)
+            if (this.num == 0)
             {
               ++this.s.frame_count;
               ++this.s.pc.battle_all_frame;
             }
-            if (this.input.rinput((int) 1, this.input.MENU, this.num) == (int) 1 && this.break_on == (int) 0 && this.main_type == (int) 0)
+            if (this.input.rinput(1, this.input.MENU, this.num) == 1 && this.break_on == 0 && this.main_type == 0)
             {
               this.break_start();
-              this.chain = (int) 0;
-              this.score = (int) 0;
-              this.score_atk = (int) 0;
-              this.chain2 = (int) 0;
-              this.delete_num = (int) 0;
+              this.chain = 0;
+              this.score = 0;
+              this.score_atk = 0;
+              this.chain2 = 0;
+              this.delete_num = 0;
             }
-            if (this.damage_wait_cancel_wait >= (int) 0)
+            if (this.damage_wait_cancel_wait >= 0)
               --this.damage_wait_cancel_wait;
-            for (int index = (int) 0; index < (int) 16; ++index)
+            for (int index = 0; index < 16; ++index)
             {
-              if (this.damage_wait_tm[index] >= (int) 0)
+              if (this.damage_wait_tm[index] >= 0)
                 --this.damage_wait_tm[index];
             }
-            for (int index = (int) 0; index < this.LEFT_MAX; ++index)
+            for (int index = 0; index < this.LEFT_MAX; ++index)
             {
-              if (this.shake_wait[index] >= (int) 0)
+              if (this.shake_wait[index] >= 0)
               {
                 // shake_wait delays the shake start until the falling blocks of that column have
                 // landed.
-                if (this.shake_wait[index] == (int) 0)
-                  this.shake_tm[index] = (int) 0;
+                if (this.shake_wait[index] == 0)
+                  this.shake_tm[index] = 0;
                 --this.shake_wait[index];
               }
-              if (this.shake_tm[index] >= (int) 0)
+              if (this.shake_tm[index] >= 0)
               {
                 // Shake amplitude drops by one every 3 frames; when it reaches zero the column is
                 // snapped back and shake_tm is set to -2 so the increment below leaves it at -1,
                 // meaning idle.
-                float num = this.shake_power[index] - (float) ((int) ((double) this.shake_tm[index] / (double) (int) 3));
-                this.shake_y[index] = (float) this.m.cos_r(num, (int) ((double) this.shake_tm[index] * (double) (int) 64));
-                if ((double) num <= (double) (int) 0)
+                float power = this.shake_power[index] - (float) ((int) ((double) this.shake_tm[index] / (double) 3));
+                this.shake_y[index] = (float) this.m.cos_r(power, (int) ((double) this.shake_tm[index] * (double) 64));
+                if ((double) power <= (double) 0)
                 {
-                  this.shake_y[index] = (float) (int) 0;
-                  this.shake_tm[index] = (int) - 2;
+                  this.shake_y[index] = (float) 0;
+                  this.shake_tm[index] = -2;
                 }
                 ++this.shake_tm[index];
               }
             }
             // Rotation angle eases back toward zero by 90 / rotation_tm degrees per frame; with
             // rotation_tm = 9 that is 10 degrees, so a 90 degree turn is drawn over 9 frames.
-            int num1 = (int) ((double) (int) 90 / (double) this.rotation_tm);
-            if (this.fall_th > num1)
-              this.fall_th -= num1;
-            else if (this.fall_th < -num1)
-              this.fall_th += num1;
+            int th_step = (int) ((double) 90 / (double) this.rotation_tm);
+            if (this.fall_th > th_step)
+              this.fall_th -= th_step;
+            else if (this.fall_th < -th_step)
+              this.fall_th += th_step;
             else
-              this.fall_th = (int) 0;
+              this.fall_th = 0;
             ++this.next_panel_slip_tm;
             // Horizontal draw offset eases 9 pixels per frame, so a 36 pixel move is drawn over 4
             // frames.
-            int num2 = (int) 9;
-            if (this.fall_dx >= num2)
-              this.fall_dx -= num2;
-            else if (this.fall_dx <= -num2)
-              this.fall_dx += num2;
+            int dx_step = 9;
+            if (this.fall_dx >= dx_step)
+              this.fall_dx -= dx_step;
+            else if (this.fall_dx <= -dx_step)
+              this.fall_dx += dx_step;
             else
-              this.fall_dx = (int) 0;
+              this.fall_dx = 0;
             // Vertical draw offset eases by 36 / draw_one_fall_tm pixels per frame; with 3 that is
             // 12 pixels, so a one-row drop of 36 pixels is drawn over 3 frames.
-            int num3 = (int) 36 / this.draw_one_fall_tm;
-            if (this.fall_dy >= num3)
-              this.fall_dy -= num3;
-            else if (this.fall_dy <= -num3)
-              this.fall_dy += num3;
+            int dy_step = 36 / this.draw_one_fall_tm;
+            if (this.fall_dy >= dy_step)
+              this.fall_dy -= dy_step;
+            else if (this.fall_dy <= -dy_step)
+              this.fall_dy += dy_step;
             else
-              this.fall_dy = (int) 0;
-            for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+              this.fall_dy = 0;
+            for (int px = 0; px < this.LEFT_MAX; ++px)
             {
-              for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
-                this.pb[index1][index2].run();
+              for (int py = 0; py < this.TOP_MAX; ++py)
+                this.pb[px][py].run();
             }
             int magicCircleLink = this.magic_circle_link;
-            if (magicCircleLink >= (int) 0 && this.s.efg.ef[magicCircleLink].type4 == (int) 0)
+            if (magicCircleLink >= 0 && this.s.efg.ef[magicCircleLink].type4 == 0)
             {
-              int num4 = (int) 0;
-              if (this.s.player_num() == (int) 1)
-                num4 = (int) 192;
-              if (this.num == (int) 1)
-                num4 = (int) 384;
-              this.s.efg.ef[magicCircleLink].x = (float) ((this.fall_x + (int) 1) * (int) 36 + this.fall_dx + (int) 18 + num4);
-              this.s.efg.ef[magicCircleLink].y = (float) ((this.fall_y + (int) 1) * (int) 36 + this.fall_dy + -(int) 414);
+              int side_x = 0;
+              if (this.s.player_num() == 1)
+                side_x = 192;
+              if (this.num == 1)
+                side_x = 384;
+              this.s.efg.ef[magicCircleLink].x = (float) ((this.fall_x + 1) * 36 + this.fall_dx + 18 + side_x);
+              this.s.efg.ef[magicCircleLink].y = (float) ((this.fall_y + 1) * 36 + this.fall_dy + -414);
             }
             // damage_fall_no_memo counts down for 60 frames after a slot is cleared; while it is
             // non-negative the displayed memo for that slot is held at zero.
-            for (int index = (int) 0; index < (int) 16; ++index)
+            for (int index = 0; index < 16; ++index)
             {
               --this.s.pf[this.num].damage_fall_no_memo[index];
-              if (this.s.pf[this.num].damage_fall_no_memo[index] >= (int) 0)
-                this.s.pf[this.num].damage_fall_num_memo[index] = (int) 0;
+              if (this.s.pf[this.num].damage_fall_no_memo[index] >= 0)
+                this.s.pf[this.num].damage_fall_num_memo[index] = 0;
             }
-            if (this.main_type == (int) 0)
+            if (this.main_type == 0)
             {
-              for (int index = (int) 0; index <= (int) 1; ++index)
+              for (int index = 0; index <= 1; ++index)
               {
-                int num5 = (int) 10;
-                int num6 = (int) 5;
-                int num7 = (int) 0;
-                int input_type = (int) 0;
-                if (index == (int) 0)
+                int repeat_start = 10;
+                int repeat_step = 5;
+                int move = 0;
+                int input_type = 0;
+                if (index == 0)
                   input_type = this.input.LEFT;
-                if (index == (int) 1)
+                if (index == 1)
                   input_type = this.input.RIGHT;
-                if (this.input.rinput((int) 1, input_type, this.num) != (int) 0)
-                  num7 = (int) 1;
+                if (this.input.rinput(1, input_type, this.num) != 0)
+                  move = 1;
                 // Holding left or right auto-repeats: after 10 frames held, the hold counter is
                 // pulled back by 5, so further moves come every 5 frames.
-                if (this.input.rinput((int) 2, input_type, this.num) >= num5)
+                if (this.input.rinput(2, input_type, this.num) >= repeat_start)
                 {
-                  num7 = (int) 1;
-                  this.input.key_push_tm[input_type][this.num] -= num6;
+                  move = 1;
+                  this.input.key_push_tm[input_type][this.num] -= repeat_step;
                 }
-                if (num7 == (int) 1)
+                if (move == 1)
                 {
                   if (input_type == this.input.LEFT)
-                    this.fall_panel_move((int) - 1);
+                    this.fall_panel_move(-1);
                   if (input_type == this.input.RIGHT)
-                    this.fall_panel_move((int) 1);
+                    this.fall_panel_move(1);
                 }
               }
-              if (this.input.rinput((int) 0, this.input.DOWN, this.num) != (int) 0)
+              if (this.input.rinput(0, this.input.DOWN, this.num) != 0)
                 this.fall_panel_move_down();
-              if (this.input.rinput((int) 1, this.input.DECIDE, this.num) != (int) 0)
+              if (this.input.rinput(1, this.input.DECIDE, this.num) != 0)
               {
-                if (this.s.pc.rote_save[this.num] == (int) 0)
-                  this.fall_panel_rotation((int) - 1);
+                if (this.s.pc.rote_save[this.num] == 0)
+                  this.fall_panel_rotation(-1);
                 else
-                  this.fall_panel_rotation((int) 1);
+                  this.fall_panel_rotation(1);
               }
-              if (this.input.rinput((int) 1, this.input.CANCEL, this.num) != (int) 0)
+              if (this.input.rinput(1, this.input.CANCEL, this.num) != 0)
               {
-                if (this.s.pc.rote_save[this.num] == (int) 0)
-                  this.fall_panel_rotation((int) 1);
+                if (this.s.pc.rote_save[this.num] == 0)
+                  this.fall_panel_rotation(1);
                 else
-                  this.fall_panel_rotation((int) - 1);
+                  this.fall_panel_rotation(-1);
               }
               --this.fall_wait;
-              if (this.fall_wait <= (int) 0)
+              if (this.fall_wait <= 0)
               {
-                int num8 = (int) 0;
+                int landed = 0;
                 // A cell below the 2x2 piece blocks the drop only if it is occupied and the piece
                 // part above it is not empty; an empty quarter (type 0) never lands on anything,
                 // so pieces with holes can slide past obstacles.
-                if (this.s.gm.panel_check(this.fall_x, this.fall_y + (int) 1, this.num) == (int) 1 && this.fall_panel_space_check((int) 0) == (int) 0 || this.s.gm.panel_check(this.fall_x + (int) 1, this.fall_y + (int) 1, this.num) == (int) 1 && this.fall_panel_space_check((int) 1) == (int) 0 || this.s.gm.panel_check(this.fall_x, this.fall_y + (int) 2, this.num) == (int) 1 && this.fall_panel_space_check((int) 2) == (int) 0 || this.s.gm.panel_check(this.fall_x + (int) 1, this.fall_y + (int) 2, this.num) == (int) 1 && this.fall_panel_space_check((int) 3) == (int) 0)
-                  num8 = (int) 1;
+                if (this.s.gm.panel_check(this.fall_x, this.fall_y + 1, this.num) == 1 && this.fall_panel_space_check(0) == 0 || this.s.gm.panel_check(this.fall_x + 1, this.fall_y + 1, this.num) == 1 && this.fall_panel_space_check(1) == 0 || this.s.gm.panel_check(this.fall_x, this.fall_y + 2, this.num) == 1 && this.fall_panel_space_check(2) == 0 || this.s.gm.panel_check(this.fall_x + 1, this.fall_y + 2, this.num) == 1 && this.fall_panel_space_check(3) == 0)
+                  landed = 1;
                 // Falling one row shifts the logical position by a cell and offsets fall_dy by -36
                 // pixels, which the per-frame easing in run() then brings back to zero so the drop
                 // is drawn smoothly.
-                if (num8 == (int) 0)
+                if (landed == 0)
                 {
                   ++this.fall_y;
-                  this.fall_dy -= (int) 36;
+                  this.fall_dy -= 36;
                   this.fall_wait = this.fall_wait_max;
                 }
                 // While fall_speed_wait is counting down, the next step is forced to 40 frames
                 // regardless of fall_wait_max or a soft drop requested this frame.
-                if (this.fall_speed_wait >= (int) 0)
+                if (this.fall_speed_wait >= 0)
                 {
                   --this.fall_speed_wait;
-                  this.fall_wait = (int) 40;
+                  this.fall_wait = 40;
                 }
                 // Landing writes only the non-empty quarters into the board; empty quarters leave
                 // the existing cell untouched.
-                if (num8 == (int) 1)
+                if (landed == 1)
                 {
-                  if (this.fall_panel_space_check((int) 0) == (int) 0)
+                  if (this.fall_panel_space_check(0) == 0)
                   {
-                    this.pb[this.fall_x][this.fall_y].panel_type = this.fall_panel[(int) 0];
+                    this.pb[this.fall_x][this.fall_y].panel_type = this.fall_panel[0];
                     // During a break started from the MENU input, every landed cell is marked as a
                     // chain start point so break_check will test it.
-                    if (this.break_on == (int) 1)
-                      this.pb[this.fall_x][this.fall_y].panel_start_point = (int) 1;
-                    this.s.so.se_play(this.s.so.PANEL_PUT + this.s.gm.color_panel_se_num(this.fall_panel[(int) 0]));
+                    if (this.break_on == 1)
+                      this.pb[this.fall_x][this.fall_y].panel_start_point = 1;
+                    this.s.so.se_play(this.s.so.PANEL_PUT + this.s.gm.color_panel_se_num(this.fall_panel[0]));
                   }
-                  if (this.fall_panel_space_check((int) 1) == (int) 0)
+                  if (this.fall_panel_space_check(1) == 0)
                   {
-                    this.pb[this.fall_x + (int) 1][this.fall_y].panel_type = this.fall_panel[(int) 1];
-                    if (this.break_on == (int) 1)
-                      this.pb[this.fall_x + (int) 1][this.fall_y].panel_start_point = (int) 1;
-                    this.s.so.se_play(this.s.so.PANEL_PUT + this.s.gm.color_panel_se_num(this.fall_panel[(int) 1]));
+                    this.pb[this.fall_x + 1][this.fall_y].panel_type = this.fall_panel[1];
+                    if (this.break_on == 1)
+                      this.pb[this.fall_x + 1][this.fall_y].panel_start_point = 1;
+                    this.s.so.se_play(this.s.so.PANEL_PUT + this.s.gm.color_panel_se_num(this.fall_panel[1]));
                   }
-                  if (this.fall_panel_space_check((int) 2) == (int) 0)
+                  if (this.fall_panel_space_check(2) == 0)
                   {
-                    this.pb[this.fall_x][this.fall_y + (int) 1].panel_type = this.fall_panel[(int) 2];
-                    if (this.break_on == (int) 1)
-                      this.pb[this.fall_x][this.fall_y + (int) 1].panel_start_point = (int) 1;
-                    this.s.so.se_play(this.s.so.PANEL_PUT + this.s.gm.color_panel_se_num(this.fall_panel[(int) 2]));
+                    this.pb[this.fall_x][this.fall_y + 1].panel_type = this.fall_panel[2];
+                    if (this.break_on == 1)
+                      this.pb[this.fall_x][this.fall_y + 1].panel_start_point = 1;
+                    this.s.so.se_play(this.s.so.PANEL_PUT + this.s.gm.color_panel_se_num(this.fall_panel[2]));
                   }
-                  if (this.fall_panel_space_check((int) 3) == (int) 0)
+                  if (this.fall_panel_space_check(3) == 0)
                   {
-                    this.pb[this.fall_x + (int) 1][this.fall_y + (int) 1].panel_type = this.fall_panel[(int) 3];
-                    if (this.break_on == (int) 1)
-                      this.pb[this.fall_x + (int) 1][this.fall_y + (int) 1].panel_start_point = (int) 1;
-                    this.s.so.se_play(this.s.so.PANEL_PUT + this.s.gm.color_panel_se_num(this.fall_panel[(int) 3]));
+                    this.pb[this.fall_x + 1][this.fall_y + 1].panel_type = this.fall_panel[3];
+                    if (this.break_on == 1)
+                      this.pb[this.fall_x + 1][this.fall_y + 1].panel_start_point = 1;
+                    this.s.so.se_play(this.s.so.PANEL_PUT + this.s.gm.color_panel_se_num(this.fall_panel[3]));
                   }
                   // The magic circle effect is told to finish (type4 = 1) and the link is dropped
                   // so later frames stop repositioning it.
-                  if (this.magic_circle_link >= (int) 0 && this.s.efg.ef[this.magic_circle_link].type4 == (int) 0)
-                    this.s.efg.ef[this.magic_circle_link].type4 = (int) 1;
-                  this.magic_circle_link = (int) - 1;
+                  if (this.magic_circle_link >= 0 && this.s.efg.ef[this.magic_circle_link].type4 == 0)
+                    this.s.efg.ef[this.magic_circle_link].type4 = 1;
+                  this.magic_circle_link = -1;
                   this.fall_all_check();
                 }
               }
@@ -529,126 +529,126 @@ public class PuzzleFrame : SetVoid
             // State 1 settles the board after landing or a clear: let blocks fall, then at 2 +
             // fall time test for new start points, and at 4 + fall time either end the turn or run
             // another break pass.
-            if (this.main_type == (int) 1)
+            if (this.main_type == 1)
             {
-              if (this.main_tm == (int) 0)
+              if (this.main_tm == 0)
                 this.next_wait_tm = this.panel_all_fall();
-              if (this.main_tm == (int) 2 + this.next_wait_tm)
+              if (this.main_tm == 2 + this.next_wait_tm)
               {
                 // Any start point left in colours 1-7 means another clear is possible, so the
                 // chain counter chain2 rises before entering the break state.
-                if (this.start_check() == (int) 1)
+                if (this.start_check() == 1)
                 {
-                  this.main_type = (int) 2;
-                  this.main_tm = (int) - 1;
+                  this.main_type = 2;
+                  this.main_tm = -1;
                   ++this.chain2;
                 }
-                else if (this.break_on == (int) 1)
-                  this.break_on = (int) 0;
+                else if (this.break_on == 1)
+                  this.break_on = 0;
               }
-              if (this.main_tm == (int) 4 + this.next_wait_tm)
+              if (this.main_tm == 4 + this.next_wait_tm)
               {
-                if (this.break_on == (int) 0)
+                if (this.break_on == 0)
                   this.next_turn_wait_set();
                 else
                 {
-                  this.main_type = (int) 2;
-                  this.main_tm = (int) - 1;
+                  this.main_type = 2;
+                  this.main_tm = -1;
                 }
               }
             }
             // State 2 removes marked groups layer by layer: break_check numbers cells by distance
             // from their start, and every 10 frames the cells of the next distance value are
             // deleted.
-            if (this.main_type == (int) 2)
+            if (this.main_type == 2)
             {
-              if (this.main_tm == (int) 1)
+              if (this.main_tm == 1)
               {
-                this.break_num = (int) 1;
-                this.break_check((int) 10);
+                this.break_num = 1;
+                this.break_check(10);
               }
-              if (this.main_tm == (int) 10 && this.clear_flag >= (int) 1)
+              if (this.main_tm == 10 && this.clear_flag >= 1)
               {
-                if (this.chain2 >= (int) 1)
+                if (this.chain2 >= 1)
                 {
-                  if (this.chain2 == (int) 1)
+                  if (this.chain2 == 1)
                   {
-                    this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_ATTACK + this.attack_voice_slot % (int) 5);
+                    this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_ATTACK + this.attack_voice_slot % 5);
                     ++this.attack_voice_slot;
-                    if (this.voice_slot_dir[(int) 0] == (int) 1)
-                      this.attack_voice_slot -= (int) 2;
+                    if (this.voice_slot_dir[0] == 1)
+                      this.attack_voice_slot -= 2;
                   }
-                  if (this.chain2 == (int) 2)
+                  if (this.chain2 == 2)
                   {
-                    this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_ATTACK_FINISH + this.attack_voice2_slot % (int) 3);
+                    this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_ATTACK_FINISH + this.attack_voice2_slot % 3);
                     ++this.attack_voice2_slot;
-                    if (this.voice_slot_dir[(int) 1] == (int) 1)
-                      this.attack_voice2_slot -= (int) 2;
+                    if (this.voice_slot_dir[1] == 1)
+                      this.attack_voice2_slot -= 2;
                   }
-                  if (this.chain2 == (int) 3)
-                    this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_ATTACK_FINISH + (int) 3 + this.m.rand((int) 1));
-                  if (this.chain2 == (int) 4)
-                    this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_ATTACK + (int) 5);
-                  if (this.chain2 >= (int) 5 && this.chain2 % (int) 2 == (int) 1)
-                    this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_ATTACK + this.m.rand((int) 5));
-                  if (this.chain2 >= (int) 6 && this.chain2 % (int) 2 == (int) 0)
-                    this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_ATTACK_FINISH + this.m.rand((int) 4));
+                  if (this.chain2 == 3)
+                    this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_ATTACK_FINISH + 3 + this.m.rand(1));
+                  if (this.chain2 == 4)
+                    this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_ATTACK + 5);
+                  if (this.chain2 >= 5 && this.chain2 % 2 == 1)
+                    this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_ATTACK + this.m.rand(5));
+                  if (this.chain2 >= 6 && this.chain2 % 2 == 0)
+                    this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_ATTACK_FINISH + this.m.rand(4));
                 }
               }
               // Deletion ticks fall on main_tm 9, 19, 29 and so on, up to 3 + break_max * 10, so a
               // group whose farthest cell has distance 3 is removed over 3 ticks.
-              if (this.main_tm >= (int) 3 && this.main_tm <= (int) 3 + this.break_max * (int) 10 && this.main_tm % (int) 10 == (int) 9)
+              if (this.main_tm >= 3 && this.main_tm <= 3 + this.break_max * 10 && this.main_tm % 10 == 9)
               {
-                int num9 = (int) 0;
-                for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+                int sim_num = 0;
+                for (int px = 0; px < this.LEFT_MAX; ++px)
                 {
-                  for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
+                  for (int py = 0; py < this.TOP_MAX; ++py)
                   {
-                    if (this.pb[index1][index2].panel_break == this.break_num)
+                    if (this.pb[px][py].panel_break == this.break_num)
                     {
-                      this.clear_flag = (int) 1;
-                      // num9 counts cells removed in this same tick; it feeds the simultaneous
+                      this.clear_flag = 1;
+                      // sim_num counts cells removed in this same tick; it feeds the simultaneous
                       // bonus in panel_break_score.
-                      ++num9;
+                      ++sim_num;
                       ++this.delete_num;
                       // Each removed cell also breaks its four orthogonal neighbours when they are
                       // garbage or jewel blocks (panel_type_check 1 or 2).
-                      for (int index3 = (int) 0; index3 <= (int) 3; ++index3)
+                      for (int dir = 0; dir <= 3; ++dir)
                       {
-                        int x = index1;
-                        int input_type = index2;
-                        if (index3 == (int) 0)
+                        int x = px;
+                        int y = py;
+                        if (dir == 0)
                           --x;
-                        if (index3 == (int) 1)
+                        if (dir == 1)
                           ++x;
-                        if (index3 == (int) 2)
-                          --input_type;
-                        if (index3 == (int) 3)
-                          ++input_type;
-                        if (this.area_check(x, input_type) == (int) 1)
+                        if (dir == 2)
+                          --y;
+                        if (dir == 3)
+                          ++y;
+                        if (this.area_check(x, y) == 1)
                         {
-                          if (this.pb[x][input_type].panel_type_check() == (int) 1 || this.pb[x][input_type].panel_type_check() == (int) 2)
+                          if (this.pb[x][y].panel_type_check() == 1 || this.pb[x][y].panel_type_check() == 2)
                           {
-                            this.panel_break_score(num9, x, input_type, (int) 1);
-                            this.pb[x][input_type].panel_type = (int) 0;
+                            this.panel_break_score(sim_num, x, y, 1);
+                            this.pb[x][y].panel_type = 0;
                             this.s.so.se_play(this.s.so.OZYAMA_DELETE);
                           }
                           // Types 15 to 18 next to a removed cell act as clear switches:
                           // clear_break removes every block of the matching kind from the whole
                           // board.
-                          if (this.pb[x][input_type].panel_type >= (int) 15 && this.pb[x][input_type].panel_type <= (int) 18)
+                          if (this.pb[x][y].panel_type >= 15 && this.pb[x][y].panel_type <= 18)
                           {
-                            this.panel_break_score((int) 0, x, input_type, (int) 1);
-                            this.clear_break(this.pb[x][input_type].panel_type - (int) 15);
-                            this.pb[x][input_type].panel_type = (int) 0;
+                            this.panel_break_score(0, x, y, 1);
+                            this.clear_break(this.pb[x][y].panel_type - 15);
+                            this.pb[x][y].panel_type = 0;
                           }
                         }
                       }
                       // The cell's own score and effects are produced before its type is zeroed,
                       // because panel_break_score reads the type to pick sound, effect and colour.
-                      this.panel_break_score(num9, index1, index2, (int) 0);
-                      this.pb[index1][index2].panel_break = (int) 0;
-                      this.pb[index1][index2].panel_type = (int) 0;
+                      this.panel_break_score(sim_num, px, py, 0);
+                      this.pb[px][py].panel_break = 0;
+                      this.pb[px][py].panel_type = 0;
                     }
                   }
                 }
@@ -657,257 +657,257 @@ public class PuzzleFrame : SetVoid
               }
               // After the last deletion tick, chain_bonus grows by (chain2 - 1) * 3, so a third
               // chain adds 6 to every later score for the rest of the round.
-              if (this.main_tm == (int) 5 + this.break_max * (int) 10)
+              if (this.main_tm == 5 + this.break_max * 10)
               {
-                this.main_type = (int) 1;
-                this.main_tm = (int) - 1;
-                if (this.clear_flag >= (int) 1)
-                  this.chain_bonus += (this.chain2 - (int) 1) * this.chain_bonus_mag;
-                this.clear_flag = (int) 0;
+                this.main_type = 1;
+                this.main_tm = -1;
+                if (this.clear_flag >= 1)
+                  this.chain_bonus += (this.chain2 - 1) * this.chain_bonus_mag;
+                this.clear_flag = 0;
                 // Moving fall_y far off the board hides the falling piece from drawing and the
                 // magic circle until fall_create places the next one.
-                this.fall_y = -(int) 500000;
+                this.fall_y = -500000;
               }
             }
             // State 3 drops pending garbage on this side at main_tm 3, or gives the all-clear
             // reward instead when the board is empty.
-            if (this.main_type == (int) 3)
+            if (this.main_type == 3)
             {
-              if (this.main_tm == (int) 3)
+              if (this.main_tm == 3)
               {
-                this.break_on = (int) 0;
-                if (this.all_clear_check() == (int) 1)
+                this.break_on = 0;
+                if (this.all_clear_check() == 1)
                 {
-                  this.ozyama_voice_memo = (int) 0;
-                  if (this.all_clear_check() == (int) 1)
+                  this.ozyama_voice_memo = 0;
+                  if (this.all_clear_check() == 1)
                   {
-                    for (int index = (int) 0; index < this.LEFT_MAX; ++index)
+                    for (int px = 0; px < this.LEFT_MAX; ++px)
                     {
                       // The all-clear reward fills row 10 with jewel blocks: type 10 in columns 1
                       // to 4 and type 11 at both edges.
-                      for (int index4 = (int) 10; index4 <= (int) 10; ++index4)
+                      for (int py = 10; py <= 10; ++py)
                       {
-                        this.pb[index][index4].panel_type = (int) 11;
-                        if (index >= (int) 1 && index <= (int) 4)
-                          this.pb[index][index4].panel_type = (int) 10;
+                        this.pb[px][py].panel_type = 11;
+                        if (px >= 1 && px <= 4)
+                          this.pb[px][py].panel_type = 10;
                       }
                     }
                   }
-                  this.s.efg.create((float) (this.call_x() + (int) 108), (float) (int) 180, this.s.efg.CLEAR_BONUS, (int) 0, (int) 0);
+                  this.s.efg.create((float) (this.call_x() + 108), (float) 180, this.s.efg.CLEAR_BONUS, 0, 0);
                 }
-                else if (this.all_damage_check() >= (int) 1)
+                else if (this.all_damage_check() >= 1)
                 {
-                  int num10 = this.damage_check();
-                  this.gold_point += num10 * (int) 1000;
-                  this.ozyama_voice_memo = num10;
+                  int ozyama_num = this.damage_check();
+                  this.gold_point += ozyama_num * 1000;
+                  this.ozyama_voice_memo = ozyama_num;
                   // Garbage per drop is capped at 72 (12 rows of 6); gold_point has already been
                   // credited with the uncapped amount.
-                  if (num10 >= (int) 72)
-                    num10 = (int) 72;
-                  this.all_damage_num += num10;
+                  if (ozyama_num >= 72)
+                    ozyama_num = 72;
+                  this.all_damage_num += ozyama_num;
                   // The remainder below a full row is laid out first, from a random start column
                   // that wraps around, in row 9 - full rows. Example: 15 blocks give 2 full rows
                   // and 3 extra in row 7.
-                  int num11 = num10 % (int) 6;
-                  int num12 = num10 / (int) 6;
-                  int num13 = (int) 9 - num12;
-                  int num14 = this.m.rand((int) 5);
+                  int rest_num = ozyama_num % 6;
+                  int row_num = ozyama_num / 6;
+                  int rest_y = 9 - row_num;
+                  int start_x = this.m.rand(5);
                   // In puzzle mode the start column is rotated by the total garbage received, so
                   // repeated drops are deterministic.
-                  if (this.s.pazzle_check() == (int) 1)
-                    num14 = this.puzzle_ozyama_fall_post % (int) 6;
-                  for (int index5 = num14; index5 < num14 + num11; ++index5)
+                  if (this.s.pazzle_check() == 1)
+                    start_x = this.puzzle_ozyama_fall_post % 6;
+                  for (int i = start_x; i < start_x + rest_num; ++i)
                   {
-                    int num15 = index5 % (int) 6;
-                    for (int index4 = num13; index4 < (int) 1 + num13; ++index4)
+                    int px = i % 6;
+                    for (int py = rest_y; py < 1 + rest_y; ++py)
                     {
-                      if (index4 >= (int) 0)
-                        this.pb[num15][index4].panel_type = (int) 9;
+                      if (py >= 0)
+                        this.pb[px][py].panel_type = 9;
                     }
                   }
                   // Full rows are written into rows 1 + (10 - rows) up to row 10, at most 10 rows;
                   // for 2 full rows that is rows 9 and 10.
-                  if (num10 >= (int) 6)
+                  if (ozyama_num >= 6)
                   {
-                    int num16 = num10 / (int) 6;
-                    if (num16 >= (int) 10)
-                      num16 = (int) 10;
-                    int num17 = (int) 10 - num16;
-                    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+                    int fill_row_num = ozyama_num / 6;
+                    if (fill_row_num >= 10)
+                      fill_row_num = 10;
+                    int fill_top = 10 - fill_row_num;
+                    for (int px = 0; px < this.LEFT_MAX; ++px)
                     {
-                      for (int index2 = (int) 1 + num17; index2 < num16 + (int) 1 + num17; ++index2)
+                      for (int py = 1 + fill_top; py < fill_row_num + 1 + fill_top; ++py)
                       {
-                        if (index2 >= (int) 0)
-                          this.pb[index1][index2].panel_type = (int) 9;
+                        if (py >= 0)
+                          this.pb[px][py].panel_type = 9;
                       }
                     }
                   }
-                  this.puzzle_ozyama_fall_post += num10;
+                  this.puzzle_ozyama_fall_post += ozyama_num;
                   // Some of the new garbage is upgraded to jewel blocks according to red, blue and
                   // gold points, so the blocks must already be placed.
                   this.ozyama_change();
                   // The damage sound level is chosen by size: under 6, under 18, or larger.
-                  int Bnum = num10 % (int) 1000;
-                  int wait = (int) 30;
-                  if (Bnum >= (int) 1 && Bnum < (int) 6)
-                    this.s.gm.damage_se_play_wait((int) 0, wait);
-                  else if (Bnum >= (int) 6 && Bnum < (int) 18)
-                    this.s.gm.damage_se_play_wait((int) 1, wait);
+                  int Bnum = ozyama_num % 1000;
+                  int wait = 30;
+                  if (Bnum >= 1 && Bnum < 6)
+                    this.s.gm.damage_se_play_wait(0, wait);
+                  else if (Bnum >= 6 && Bnum < 18)
+                    this.s.gm.damage_se_play_wait(1, wait);
                   else
-                    this.s.gm.damage_se_play_wait((int) 2, wait);
+                    this.s.gm.damage_se_play_wait(2, wait);
                   // Both sides' red points reset once garbage has landed, so counter points do not
                   // carry into the next exchange.
-                  this.s.pf[(int) 0].red_point = (int) 0;
-                  this.s.pf[(int) 1].red_point = (int) 0;
+                  this.s.pf[0].red_point = 0;
+                  this.s.pf[1].red_point = 0;
                   // Only slots whose wait timer has run out are consumed; slots still counting
                   // down stay queued.
                   this.now_damage_clear();
                 }
               }
-              if (this.main_tm == (int) 5)
+              if (this.main_tm == 5)
                 this.next_wait_tm = this.panel_all_fall();
               // The damage voice plays 5 frames before the garbage finishes landing, but never
               // later than 7 + fall time.
-              int num18 = (int) ((double) (int) 5 + (double) this.next_wait_tm - (double) (int) 10);
-              if (num18 > (int) 7 + this.next_wait_tm)
-                num18 = (int) 7 + this.next_wait_tm;
-              if (this.main_tm == num18)
+              int voice_tm = (int) ((double) 5 + (double) this.next_wait_tm - (double) 10);
+              if (voice_tm > 7 + this.next_wait_tm)
+                voice_tm = 7 + this.next_wait_tm;
+              if (this.main_tm == voice_tm)
               {
-                if (this.ozyama_voice_memo >= (int) 6 && this.ozyama_voice_memo <= (int) 17)
+                if (this.ozyama_voice_memo >= 6 && this.ozyama_voice_memo <= 17)
                 {
-                  this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_DAMAGE + this.damage_voice_slot % (int) 3);
+                  this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_DAMAGE + this.damage_voice_slot % 3);
                   ++this.damage_voice_slot;
-                  if (this.voice_slot_dir[(int) 2] == (int) 1)
-                    this.damage_voice_slot -= (int) 2;
+                  if (this.voice_slot_dir[2] == 1)
+                    this.damage_voice_slot -= 2;
                 }
-                if (this.ozyama_voice_memo >= (int) 18 && this.ozyama_voice_memo <= (int) 999)
-                  this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_BIG_DAMAGE + this.m.rand((int) 1));
+                if (this.ozyama_voice_memo >= 18 && this.ozyama_voice_memo <= 999)
+                  this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_BIG_DAMAGE + this.m.rand(1));
                 // Adding 1000 marks the voice as played while keeping the amount in the low digits
                 // for the counter checks in state 4.
-                if (this.ozyama_voice_memo <= (int) 999)
-                  this.ozyama_voice_memo += (int) 1000;
+                if (this.ozyama_voice_memo <= 999)
+                  this.ozyama_voice_memo += 1000;
               }
-              if (this.main_tm == (int) 7 + this.next_wait_tm)
+              if (this.main_tm == 7 + this.next_wait_tm)
               {
-                this.ozyama_check = (int) 0;
+                this.ozyama_check = 0;
                 this.next_turn_wait_set();
               }
             }
             // State 4 waits next_panel_wait_tm frames before the next turn, and only then plays
             // the counter voices from the stored garbage amount.
-            if (this.main_type == (int) 4 && this.main_tm >= this.next_panel_wait_tm)
+            if (this.main_type == 4 && this.main_tm >= this.next_panel_wait_tm)
             {
-              if (this.ozyama_voice_memo >= (int) 1000)
+              if (this.ozyama_voice_memo >= 1000)
               {
-                this.ozyama_voice_memo %= (int) 1000;
+                this.ozyama_voice_memo %= 1000;
                 // The counter voices play at most once per round each, and only when a colour
                 // block sits at or next to the top of the garbage in the lower half of the board.
-                if (this.ozyama_voice_memo >= (int) 12 && this.ozyama_voice_memo <= (int) 23 && this.block_line_color_check() == (int) 1 && this.counter1_flag == (int) 0)
+                if (this.ozyama_voice_memo >= 12 && this.ozyama_voice_memo <= 23 && this.block_line_color_check() == 1 && this.counter1_flag == 0)
                 {
-                  this.counter1_flag = (int) 1;
-                  this.s.gm.chara_voice_play_wait(this.num, this.chara_type, this.s.gm.VOICE_COUNTER_1, (int) 80);
+                  this.counter1_flag = 1;
+                  this.s.gm.chara_voice_play_wait(this.num, this.chara_type, this.s.gm.VOICE_COUNTER_1, 80);
                 }
-                if (this.ozyama_voice_memo >= (int) 24 && this.block_line_color_check() == (int) 1 && this.counter2_flag == (int) 0)
+                if (this.ozyama_voice_memo >= 24 && this.block_line_color_check() == 1 && this.counter2_flag == 0)
                 {
-                  this.counter2_flag = (int) 1;
-                  this.s.gm.chara_voice_play_wait(this.num, this.chara_type, this.s.gm.VOICE_COUNTER_2, (int) 80);
+                  this.counter2_flag = 1;
+                  this.s.gm.chara_voice_play_wait(this.num, this.chara_type, this.s.gm.VOICE_COUNTER_2, 80);
                 }
                 // In two-player games the opponent may react once per round; the stronger line
                 // plays when the opponent holds 6 or more jewel blocks.
-                if (this.s.player_num() == (int) 2 && this.sibutoi_flag == (int) 0 && this.m.rand((int) 1) == (int) 0 && this.ozyama_voice_memo >= (int) 12 && this.block_line_color_check() == (int) 1)
+                if (this.s.player_num() == 2 && this.sibutoi_flag == 0 && this.m.rand(1) == 0 && this.ozyama_voice_memo >= 12 && this.block_line_color_check() == 1)
                 {
-                  if (this.ozyama_voice_memo >= (int) 12 && this.s.pf[this.enemy_num()].jwel_num_check() >= (int) 6)
+                  if (this.ozyama_voice_memo >= 12 && this.s.pf[this.enemy_num()].jwel_num_check() >= 6)
                   {
-                    this.sibutoi_flag = (int) 1;
-                    this.s.gm.chara_voice_play_wait(this.enemy_num(), this.s.pf[this.enemy_num()].chara_type, this.s.gm.VOICE_COUNTER_2 - (int) 1, (int) 40);
+                    this.sibutoi_flag = 1;
+                    this.s.gm.chara_voice_play_wait(this.enemy_num(), this.s.pf[this.enemy_num()].chara_type, this.s.gm.VOICE_COUNTER_2 - 1, 40);
                   }
                   else
                   {
-                    this.sibutoi_flag = (int) 1;
-                    this.s.gm.chara_voice_play_wait(this.enemy_num(), this.s.pf[this.enemy_num()].chara_type, this.s.gm.VOICE_COUNTER_1 - (int) 1, (int) 40);
+                    this.sibutoi_flag = 1;
+                    this.s.gm.chara_voice_play_wait(this.enemy_num(), this.s.pf[this.enemy_num()].chara_type, this.s.gm.VOICE_COUNTER_1 - 1, 40);
                   }
                 }
-                this.ozyama_voice_memo = (int) 0;
+                this.ozyama_voice_memo = 0;
               }
               this.next_turn();
             }
           }
           else
           {
-            if (this.s.game_mode() == (int) 1 && this.main_tm == (int) 3 && this.s.pc.hi_score_save_flag == (int) 1)
+            if (this.s.game_mode() == 1 && this.main_tm == 3 && this.s.pc.hi_score_save_flag == 1)
               this.s.save.filesave();
             // After the round ends, battle_end_clear_tm counts up once started and resets the
             // battle 30 frames later; only side 0 calls battle_reset so it happens once.
-            if (this.battle_end_clear_tm >= (int) 0)
+            if (this.battle_end_clear_tm >= 0)
               ++this.battle_end_clear_tm;
-            if (this.battle_end_clear_tm == (int) 30)
+            if (this.battle_end_clear_tm == 30)
             {
-              this.battle_end_clear_tm = (int) - 1;
-              if (this.num == (int) 0)
+              this.battle_end_clear_tm = -1;
+              if (this.num == 0)
                 this.s.gm.battle_reset();
             }
             // battle_end stores the losing side plus one, so this side won when it differs from
             // num + 1.
-            if (this.s.battle_end != this.num + (int) 1)
+            if (this.s.battle_end != this.num + 1)
             {
-              if (this.main_tm == (int) 10)
-                this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_WIN + this.m.rand((int) 3));
+              if (this.main_tm == 10)
+                this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_WIN + this.m.rand(3));
             }
-            else if (this.main_tm == (int) 30)
-              this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_LOSE + this.m.rand((int) 3));
-            if (this.main_tm == (int) 20)
+            else if (this.main_tm == 30)
+              this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_LOSE + this.m.rand(3));
+            if (this.main_tm == 20)
               this.s.so.se_play(this.s.so.WIN_LOGO);
-            if (this.main_tm >= (int) 20 && this.battle_end_clear_tm < (int) 0)
+            if (this.main_tm >= 20 && this.battle_end_clear_tm < 0)
             {
-              int px3 = this.call_x() + (int) 108;
-              if (this.s.battle_end != this.num + (int) 1 && this.main_tm % (int) 1 == (int) 0)
+              int px3 = this.call_x() + 108;
+              if (this.s.battle_end != this.num + 1 && this.main_tm % 1 == 0)
               {
-                for (int index6 = (int) 1, index7 = (int) 0; index7 < index6; ++index7)
+                for (int star_num = 1, i = 0; i < star_num; ++i)
                 {
-                  int d = this.m.rand((int) 360);
-                  float num19 = (float) px3 + this.m.cos_r((float) (int) 10, d);
-                  float p_sy = (float) this.logo_y + this.m.sin_r((float) (int) 10, d);
-                  int elink = this.s.efg.create(num19, p_sy, this.s.efg.STAR_EXPLODE_S3, (int) 2, (int) 0);
+                  int d = this.m.rand(360);
+                  float p_sx = (float) px3 + this.m.cos_r((float) 10, d);
+                  float p_sy = (float) this.logo_y + this.m.sin_r((float) 10, d);
+                  int elink = this.s.efg.create(p_sx, p_sy, this.s.efg.STAR_EXPLODE_S3, 2, 0);
                   this.s.efg.ef[elink].th = d;
-                  this.s.efg.ef[elink].sp = (float) ((double) (int) 1 + (double) this.m.rand((float) (int) 4));
+                  this.s.efg.ef[elink].sp = (float) ((double) 1 + (double) this.m.rand((float) 4));
                 }
               }
-              if (this.s.game_mode() == (int) 1 && this.s.pc.hi_score_save_flag == (int) 1 && this.main_tm % (int) 2 == (int) 0)
+              if (this.s.game_mode() == 1 && this.s.pc.hi_score_save_flag == 1 && this.main_tm % 2 == 0)
               {
-                for (int index6 = (int) 1, index7 = (int) 0; index7 < index6; ++index7)
+                for (int star_num = 1, i = 0; i < star_num; ++i)
                 {
-                  int d = this.m.rand((int) 360);
-                  float num20 = (float) px3 + this.m.cos_r((float) (int) 10, d);
-                  float p_sy = (float) (int) 236 + this.m.sin_r((float) (int) 10, d);
-                  int elink = this.s.efg.create(num20, p_sy, this.s.efg.STAR_EXPLODE_S3, (int) 2, (int) 0);
+                  int d = this.m.rand(360);
+                  float p_sx = (float) px3 + this.m.cos_r((float) 10, d);
+                  float p_sy = (float) 236 + this.m.sin_r((float) 10, d);
+                  int elink = this.s.efg.create(p_sx, p_sy, this.s.efg.STAR_EXPLODE_S3, 2, 0);
                   this.s.efg.ef[elink].th = d;
-                  this.s.efg.ef[elink].sp = (float) ((double) (int) 1 + (double) this.m.rand((float) (int) 4));
+                  this.s.efg.ef[elink].sp = (float) ((double) 1 + (double) this.m.rand((float) 4));
                 }
               }
             }
             // The losing side's board collapses in three waves from the centre columns outward at
             // frames 1, 4 and 7, each block replaced by a falling effect.
-            if (this.num == this.s.battle_end - (int) 1)
+            if (this.num == this.s.battle_end - 1)
             {
-              if (this.main_tm == (int) 1)
+              if (this.main_tm == 1)
                 this.s.so.se_play(this.s.so.LOSE_FALL_PANEL);
-              for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+              for (int px = 0; px < this.LEFT_MAX; ++px)
               {
-                if (this.main_tm == (int) 1 && (index1 == (int) 2 || index1 == (int) 3) || this.main_tm == (int) 4 && (index1 == (int) 1 || index1 == (int) 4) || this.main_tm == (int) 7 && (index1 == (int) 0 || index1 == (int) 5))
+                if (this.main_tm == 1 && (px == 2 || px == 3) || this.main_tm == 4 && (px == 1 || px == 4) || this.main_tm == 7 && (px == 0 || px == 5))
                 {
-                  for (int index2 = this.TOP_MAX - 1; index2 >= (int) 0; --index2)
+                  for (int py = this.TOP_MAX - 1; py >= 0; --py)
                   {
-                    if (this.pb[index1][index2].panel_type >= (int) 1)
+                    if (this.pb[px][py].panel_type >= 1)
                     {
-                      this.pb[index1][index2].panel_fall_height = (int) 0;
-                      int num = this.panel_drawpoint(index1, index2, (int) 0) + (int) 16;
-                      int num21 = this.panel_drawpoint(index1, index2, (int) 1) + (int) 16;
-                      int panelType = this.pb[index1][index2].panel_type;
-                      int index = index1 * (int) 100 + index2;
-                      int elink = this.s.efg.create((float) (num + (int) 4 - (int) 20), (float) (num21 + (int) 4 - (int) 20 + (int) 1), this.s.efg.FAKE_BLOCK_3, panelType, index);
-                      this.s.efg.ef[elink].free[(int) 0] = (int) 999999;
+                      this.pb[px][py].panel_fall_height = 0;
+                      int draw_x = this.panel_drawpoint(px, py, 0) + 16;
+                      int draw_y = this.panel_drawpoint(px, py, 1) + 16;
+                      int type = this.pb[px][py].panel_type;
+                      int cell = px * 100 + py;
+                      int elink = this.s.efg.create((float) (draw_x + 4 - 20), (float) (draw_y + 4 - 20 + 1), this.s.efg.FAKE_BLOCK_3, type, cell);
+                      this.s.efg.ef[elink].free[0] = 999999;
                     }
-                    this.pb[index1][index2].panel_type = (int) 0;
+                    this.pb[px][py].panel_type = 0;
                   }
                 }
               }
@@ -916,23 +916,23 @@ public class PuzzleFrame : SetVoid
             // the cursor and cancel unlocks it.
             if (this.main_tm >= this.s.lose_next_tm)
             {
-              if (this.input.rinput((int) 1, this.input.DECIDE, this.num) != (int) 0)
+              if (this.input.rinput(1, this.input.DECIDE, this.num) != 0)
               {
-                this.menu_cursor_decide = (int) 1;
+                this.menu_cursor_decide = 1;
                 this.s.meg.cur_decide_se();
               }
-              if (this.input.rinput((int) 1, this.input.CANCEL, this.num) != (int) 0)
+              if (this.input.rinput(1, this.input.CANCEL, this.num) != 0)
               {
-                this.menu_cursor_decide = (int) 0;
+                this.menu_cursor_decide = 0;
                 this.s.meg.cur_cancel_se();
               }
-              if (this.menu_cursor_decide == (int) 0 && (this.input.rinput((int) 1, this.input.UP, this.num) != (int) 0 || this.input.rinput((int) 1, this.input.DOWN, this.num) != (int) 0))
+              if (this.menu_cursor_decide == 0 && (this.input.rinput(1, this.input.UP, this.num) != 0 || this.input.rinput(1, this.input.DOWN, this.num) != 0))
               {
                 this.s.so.se_play(this.s.so.CURSOR_MOVE);
-                if (this.menu_cursor == (int) 0)
-                  this.menu_cursor = (int) 1;
+                if (this.menu_cursor == 0)
+                  this.menu_cursor = 1;
                 else
-                  this.menu_cursor = (int) 0;
+                  this.menu_cursor = 0;
               }
             }
           }
@@ -941,37 +941,37 @@ public class PuzzleFrame : SetVoid
       ++this.main_tm;
     }
     // The editor hotkey reinitialises side 0 in editor mode and restores the editor's saved board.
-    if (this.s.ed.on != (int) 0 && this.input.rinput((int) 1, this.input.SUPPORT) != (int) 0)
+    if (this.s.ed.on != 0 && this.input.rinput(1, this.input.SUPPORT) != 0)
     {
-      this.input.key_on_box[this.input.SUPPORT][(int) 0] = (int) 0;
-      this.s.editor_on = (int) 1;
-      this.s.pf[(int) 0].init((int) 0);
-      this.s.pf[(int) 0].start_tm = (int) 30;
+      this.input.key_on_box[this.input.SUPPORT][0] = 0;
+      this.s.editor_on = 1;
+      this.s.pf[0].init(0);
+      this.s.pf[0].start_tm = 30;
       this.s.ed.panel_copy_return();
     }
   }
-  public void clear_break(int type3)
+  public void clear_break(int clear_type)
   {
-    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
+      for (int py = 0; py < this.TOP_MAX; ++py)
       {
-        // type3 selects the kind to clear: 0 for type 13, 1 for type 14, 2 for any 100-199 type, 3
+        // clear_type selects the kind to clear: 0 for type 13, 1 for type 14, 2 for any 100-199 type, 3
         // for garbage type 9.
-        if (this.pb[index1][index2].panel_type == (int) 13 && type3 == (int) 0 || this.pb[index1][index2].panel_type == (int) 14 && type3 == (int) 1 || this.pb[index1][index2].panel_type / (int) 100 == (int) 1 && type3 == (int) 2 || this.pb[index1][index2].panel_type == (int) 9 && type3 == (int) 3)
+        if (this.pb[px][py].panel_type == 13 && clear_type == 0 || this.pb[px][py].panel_type == 14 && clear_type == 1 || this.pb[px][py].panel_type / 100 == 1 && clear_type == 2 || this.pb[px][py].panel_type == 9 && clear_type == 3)
         {
-          this.panel_break_score((int) 0, index1, index2, (int) 1);
-          this.pb[index1][index2].panel_type = (int) 0;
+          this.panel_break_score(0, px, py, 1);
+          this.pb[px][py].panel_type = 0;
         }
       }
     }
   }
   public int enemy_num()
   {
-    int num = (int) 0;
-    if (this.num == (int) 0)
-      num = (int) 1;
-    return num;
+    int enemy = 0;
+    if (this.num == 0)
+      enemy = 1;
+    return enemy;
   }
   /// <summary>
   /// Advances the opponent's queue slot so the next attack is stored in a fresh slot of the
@@ -979,13 +979,13 @@ public class PuzzleFrame : SetVoid
   /// </summary>
   public void next_damage_slot()
   {
-    for (int index = (int) 0; index <= (int) 1; ++index)
+    for (int index = 0; index <= 1; ++index)
     {
       if (index != this.num)
       {
         ++this.s.pf[index].damage_slot;
-        if (this.s.pf[index].damage_slot >= (int) 16)
-          this.s.pf[index].damage_slot = (int) 0;
+        if (this.s.pf[index].damage_slot >= 16)
+          this.s.pf[index].damage_slot = 0;
       }
     }
   }
@@ -995,93 +995,93 @@ public class PuzzleFrame : SetVoid
   /// </summary>
   public void ozyama_change()
   {
-    int num = this.red_point / this.red_change;
-    int[] numArray = new int[256];
-    for (int index = (int) 0; index < (int) 256; ++index)
-      numArray[index] = (int) 0;
-    int num1 = (int) 0;
-    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+    int jewel_num = this.red_point / this.red_change;
+    int[] cells = new int[256];
+    for (int index = 0; index < 256; ++index)
+      cells[index] = 0;
+    int cell_num = 0;
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
+      for (int py = 0; py < this.TOP_MAX; ++py)
       {
-        if (this.pb[index1][index2].panel_type == (int) 9)
+        if (this.pb[px][py].panel_type == 9)
         {
           // Cells are packed as column * 100 + row so one int holds both; the 256 entries exceed
           // the 144 board cells.
-          numArray[num1] = index1 * (int) 100 + index2;
-          ++num1;
+          cells[cell_num] = px * 100 + py;
+          ++cell_num;
         }
       }
     }
     // Random swaps, 8 per garbage cell, shuffle which blocks get upgraded.
-    for (int index1 = (int) 0; index1 < num1 * (int) 8; ++index1)
+    for (int i = 0; i < cell_num * 8; ++i)
     {
-      int index2 = this.m.rand(num1);
-      int index3 = this.m.rand(num1);
-      int num2 = numArray[index2];
-      numArray[index2] = numArray[index3];
-      numArray[index3] = num2;
+      int a = this.m.rand(cell_num);
+      int b = this.m.rand(cell_num);
+      int swap = cells[a];
+      cells[a] = cells[b];
+      cells[b] = swap;
     }
-    for (int index = (int) 0; index < num1; ++index)
+    for (int i = 0; i < cell_num; ++i)
     {
-      int index1 = numArray[index] / (int) 100;
-      int index2 = numArray[index] % (int) 100;
+      int px = cells[i] / 100;
+      int py = cells[i] % 100;
       // Only garbage with an empty cell somewhere below it is upgraded, per fring_check.
-      if (this.pb[index1][index2].panel_type == (int) 9 && num >= (int) 1 && this.fring_check(index1, index2) == (int) 1)
+      if (this.pb[px][py].panel_type == 9 && jewel_num >= 1 && this.fring_check(px, py) == 1)
       {
-        this.pb[index1][index2].panel_type = (int) 10;
-        if (this.blue_point / this.blue_change >= (int) 1)
+        this.pb[px][py].panel_type = 10;
+        if (this.blue_point / this.blue_change >= 1)
         {
           this.blue_point -= this.blue_change;
-          this.pb[index1][index2].panel_type = (int) 11;
+          this.pb[px][py].panel_type = 11;
         }
-        else if (this.gold_point / this.gold_change >= (int) 1)
+        else if (this.gold_point / this.gold_change >= 1)
         {
           this.gold_point -= this.gold_change;
-          this.pb[index1][index2].panel_type = (int) 12;
+          this.pb[px][py].panel_type = 12;
         }
-        // num1 is increased after an upgrade but the loop keeps iterating over the grown count;
+        // cell_num is increased after an upgrade but the loop keeps iterating over the grown count;
         // entries past the original count are zero and map to cell (0,0).
-        ++num1;
-        --num;
+        ++cell_num;
+        --jewel_num;
       }
     }
   }
   /// <summary>
-  /// Returns 1 when any cell below (t1, t3) in the same column is empty.
+  /// Returns 1 when any cell below (px, py) in the same column is empty.
   /// </summary>
-  public int fring_check(int t1, int t3)
+  public int fring_check(int px, int py)
   {
-    int num = (int) 0;
-    for (int index = t3 + (int) 1; index < this.TOP_MAX; ++index)
+    int empty = 0;
+    for (int y = py + 1; y < this.TOP_MAX; ++y)
     {
-      if (this.pb[t1][index].panel_type == (int) 0)
+      if (this.pb[px][y].panel_type == 0)
       {
-        num = (int) 1;
+        empty = 1;
         break;
       }
     }
-    return num;
+    return empty;
   }
   /// <summary>
   /// Returns the screen x (0) or y (1) of a board cell; row 0 sits 414 pixels above the top, so
   /// only rows 12 and below are visible.
   /// </summary>
-  public int panel_drawpoint(int t1, int t2, int x0_or_y1)
+  public int panel_drawpoint(int px, int py, int x0_or_y1)
   {
-    int num1 = (int) 0;
-    int num2 = (int) 0;
-    if (this.num == (int) 1)
-      num2 = (int) 384;
-    if (this.s.player_num() == (int) 1)
-      num2 = (int) 192;
-    int num3 = (int) 18;
-    int num4 = (int) - 414;
-    if (x0_or_y1 == (int) 0)
-      num1 = t1 * (int) 36 + num3 + num2;
+    int point = 0;
+    int side_x = 0;
+    if (this.num == 1)
+      side_x = 384;
+    if (this.s.player_num() == 1)
+      side_x = 192;
+    int left = 18;
+    int top = -414;
+    if (x0_or_y1 == 0)
+      point = px * 36 + left + side_x;
     else
-      num1 = t2 * (int) 36 + num4;
-    return num1;
+      point = py * 36 + top;
+    return point;
   }
   /// <summary>
   /// Total queued garbage on this side across all 16 slots, counting slots still waiting as well as
@@ -1089,47 +1089,47 @@ public class PuzzleFrame : SetVoid
   /// </summary>
   public int all_damage_check()
   {
-    int num = (int) 0;
-    for (int index = (int) 0; index < (int) 16; ++index)
+    int total = 0;
+    for (int index = 0; index < 16; ++index)
     {
-      if (this.s.pf[this.num].damage_fall_num[index] >= (int) 1 && this.s.pf[this.num].damage_wait_tm[index] >= -99999)
-        num += this.s.pf[this.num].damage_fall_num[index];
+      if (this.s.pf[this.num].damage_fall_num[index] >= 1 && this.s.pf[this.num].damage_wait_tm[index] >= -99999)
+        total += this.s.pf[this.num].damage_fall_num[index];
     }
-    return num;
+    return total;
   }
   /// <summary>
   /// Garbage in slots whose wait has run out and that will land now.
   /// </summary>
   public int now_damage()
   {
-    int num = (int) 0;
-    for (int index = (int) 0; index < (int) 16; ++index)
+    int total = 0;
+    for (int index = 0; index < 16; ++index)
     {
-      if (this.s.pf[this.num].damage_wait_tm[index] > -99999 && this.s.pf[this.num].damage_wait_tm[index] < (int) 0 && this.s.pf[this.num].damage_fall_num[index] >= (int) 1)
-        num += this.s.pf[this.num].damage_fall_num[index];
+      if (this.s.pf[this.num].damage_wait_tm[index] > -99999 && this.s.pf[this.num].damage_wait_tm[index] < 0 && this.s.pf[this.num].damage_fall_num[index] >= 1)
+        total += this.s.pf[this.num].damage_fall_num[index];
     }
-    return num;
+    return total;
   }
   public int now_damage_memo()
   {
-    int num = (int) 0;
-    for (int index = (int) 0; index < (int) 16; ++index)
+    int total = 0;
+    for (int index = 0; index < 16; ++index)
     {
-      if (this.s.pf[this.num].damage_wait_tm[index] > -99999 && this.s.pf[this.num].damage_fall_num[index] >= (int) 1)
-        num += this.s.pf[this.num].damage_fall_num_memo[index];
+      if (this.s.pf[this.num].damage_wait_tm[index] > -99999 && this.s.pf[this.num].damage_fall_num[index] >= 1)
+        total += this.s.pf[this.num].damage_fall_num_memo[index];
     }
-    return num;
+    return total;
   }
   public void now_damage_clear()
   {
-    for (int index = (int) 0; index < (int) 16; ++index)
+    for (int index = 0; index < 16; ++index)
     {
-      if (this.s.pf[this.num].damage_wait_tm[index] > -99999 && this.s.pf[this.num].damage_wait_tm[index] < (int) 0 && this.s.pf[this.num].damage_fall_num[index] >= (int) 1)
+      if (this.s.pf[this.num].damage_wait_tm[index] > -99999 && this.s.pf[this.num].damage_wait_tm[index] < 0 && this.s.pf[this.num].damage_fall_num[index] >= 1)
       {
-        this.s.pf[this.num].damage_fall_num[index] = (int) 0;
-        this.s.pf[this.num].damage_wait_tm[index] = (int) - 1000000;
-        this.s.pf[this.num].damage_fall_num_memo[index] = (int) 0;
-        this.s.pf[this.num].damage_fall_no_memo[index] = (int) 60;
+        this.s.pf[this.num].damage_fall_num[index] = 0;
+        this.s.pf[this.num].damage_wait_tm[index] = -1000000;
+        this.s.pf[this.num].damage_fall_num_memo[index] = 0;
+        this.s.pf[this.num].damage_fall_no_memo[index] = 60;
       }
     }
   }
@@ -1139,52 +1139,52 @@ public class PuzzleFrame : SetVoid
   /// </summary>
   public void damage_reduce()
   {
-    int num = (int) 0;
-    for (int index = (int) 0; index < (int) 16; ++index)
+    int found = 0;
+    for (int index = 0; index < 16; ++index)
     {
-      if (this.s.pf[this.num].damage_wait_tm[index] > -99999 && this.s.pf[this.num].damage_wait_tm[index] < (int) 0 && this.s.pf[this.num].damage_fall_num[index] >= (int) 1)
+      if (this.s.pf[this.num].damage_wait_tm[index] > -99999 && this.s.pf[this.num].damage_wait_tm[index] < 0 && this.s.pf[this.num].damage_fall_num[index] >= 1)
       {
-        num = (int) 1;
+        found = 1;
         --this.s.pf[this.num].damage_fall_num[index];
         break;
       }
     }
-    if (num != (int) 0)
+    if (found != 0)
       return;
-    for (int index = (int) 0; index < (int) 16; ++index)
+    for (int index = 0; index < 16; ++index)
     {
-      if (this.s.pf[this.num].damage_wait_tm[index] > -99999 && this.s.pf[this.num].damage_wait_tm[index] >= (int) 0 && this.s.pf[this.num].damage_fall_num[index] >= (int) 1)
+      if (this.s.pf[this.num].damage_wait_tm[index] > -99999 && this.s.pf[this.num].damage_wait_tm[index] >= 0 && this.s.pf[this.num].damage_fall_num[index] >= 1)
       {
-        num = (int) 1;
+        found = 1;
         --this.s.pf[this.num].damage_fall_num[index];
         break;
       }
     }
   }
   /// <summary>
-  /// Adds num8 to the display memo of the first live slot; the second loop repeats the same test,
+  /// Adds add_num to the display memo of the first live slot; the second loop repeats the same test,
   /// so it never finds anything the first missed.
   /// </summary>
-  public void damage_memo_add(int num8)
+  public void damage_memo_add(int add_num)
   {
-    int num = (int) 0;
-    for (int index = (int) 0; index < (int) 16; ++index)
+    int found = 0;
+    for (int index = 0; index < 16; ++index)
     {
-      if (this.s.pf[this.num].damage_wait_tm[index] > -99999 && this.s.pf[this.num].damage_fall_num[index] >= (int) 1)
+      if (this.s.pf[this.num].damage_wait_tm[index] > -99999 && this.s.pf[this.num].damage_fall_num[index] >= 1)
       {
-        num = (int) 1;
-        this.s.pf[this.num].damage_fall_num_memo[index] += num8;
+        found = 1;
+        this.s.pf[this.num].damage_fall_num_memo[index] += add_num;
         break;
       }
     }
-    if (num != (int) 0)
+    if (found != 0)
       return;
-    for (int index = (int) 0; index < (int) 16; ++index)
+    for (int index = 0; index < 16; ++index)
     {
-      if (this.s.pf[this.num].damage_wait_tm[index] > -99999 && this.s.pf[this.num].damage_fall_num[index] >= (int) 1)
+      if (this.s.pf[this.num].damage_wait_tm[index] > -99999 && this.s.pf[this.num].damage_fall_num[index] >= 1)
       {
-        num = (int) 1;
-        this.s.pf[this.num].damage_fall_num_memo[index] += num8;
+        found = 1;
+        this.s.pf[this.num].damage_fall_num_memo[index] += add_num;
         break;
       }
     }
@@ -1193,116 +1193,116 @@ public class PuzzleFrame : SetVoid
   /// Scores one removed cell, converts the points into attack or garbage cancellation and spawns
   /// its effects. ozyama_flag 0 means a colour cell, 1 a garbage or jewel cell.
   /// </summary>
-  public void panel_break_score(int sim_num, int t1, int t2, int ozyama_flag)
+  public void panel_break_score(int sim_num, int px, int py, int ozyama_flag)
   {
-    int num1 = this.panel_drawpoint(t1, t2, (int) 0) + (int) 16;
-    int num2 = this.panel_drawpoint(t1, t2, (int) 1) + (int) 16;
-    int num3 = this.pb[t1][t2].panel_type;
-    int num4 = (int) 0;
-    if (this.s.game_mode() != (int) 1)
-      num4 += this.chain_bonus;
-    if (ozyama_flag == (int) 0)
+    int draw_x = this.panel_drawpoint(px, py, 0) + 16;
+    int draw_y = this.panel_drawpoint(px, py, 1) + 16;
+    int type = this.pb[px][py].panel_type;
+    int point = 0;
+    if (this.s.game_mode() != 1)
+      point += this.chain_bonus;
+    if (ozyama_flag == 0)
     {
       // Colour score: 500 plus bonuses per chain, cells deleted this pass, simultaneous cells and
       // chain depth. Example: first cell of a single group gives 500 + 0 + 0 + 0 + 0 plus the
       // all_score and chain_bonus terms.
-      num4 += this.normal_score;
-      num4 += this.chain * (this.length_bonus - (int) 1);
-      num4 += this.delete_bonus * (this.delete_num - (int) 1);
-      num4 += this.sim_bonus * (sim_num - (int) 1);
-      num4 += this.chain2_bonus * (this.chain2 - (int) 1);
-      if (this.s.game_mode() != (int) 1)
-        num4 += this.all_score / (int) 30 / (int) 20;
+      point += this.normal_score;
+      point += this.chain * (this.length_bonus - 1);
+      point += this.delete_bonus * (this.delete_num - 1);
+      point += this.sim_bonus * (sim_num - 1);
+      point += this.chain2_bonus * (this.chain2 - 1);
+      if (this.s.game_mode() != 1)
+        point += this.all_score / 30 / 20;
     }
     else
     {
       // Garbage, switch and other low types score a flat 100; jewels score their colour's value
       // with their own sound.
-      if (num3 <= (int) 9)
-        num4 = (int) 100;
-      if (num3 == (int) 10)
+      if (type <= 9)
+        point = 100;
+      if (type == 10)
       {
-        num4 = this.red_score;
+        point = this.red_score;
         this.s.so.se_play(this.s.so.JWEL_DELETE);
       }
-      if (num3 == (int) 11)
+      if (type == 11)
       {
-        num4 = this.blue_score;
-        this.s.so.se_play(this.s.so.JWEL_DELETE + (int) 1);
+        point = this.blue_score;
+        this.s.so.se_play(this.s.so.JWEL_DELETE + 1);
       }
-      if (num3 == (int) 12)
+      if (type == 12)
       {
-        num4 = this.gold_score;
-        this.s.so.se_play(this.s.so.JWEL_DELETE + (int) 2);
+        point = this.gold_score;
+        this.s.so.se_play(this.s.so.JWEL_DELETE + 2);
       }
     }
     // Endless mode doubles the score but halves it back for attack, so attack power is unchanged.
-    if (this.s.game_mode() == (int) 1)
-      num4 *= (int) 2;
-    this.score += num4;
-    this.all_score_num += num4;
-    this.s.efg.create((float) (int) 0, (float) (int) 0, this.s.efg.AUTO_MANA, num4, this.num);
-    this.attack_flag = (int) 1;
-    int num5 = (int) 0;
-    int num6 = (int) 0;
-    int num7 = num4;
-    if (this.s.game_mode() == (int) 1)
-      num7 /= (int) 2;
-    this.attack_score += num7;
-    this.blue_point += num4;
-    int num8 = (int) 0;
-    for (int index1 = (int) 0; index1 <= (int) 1; ++index1)
+    if (this.s.game_mode() == 1)
+      point *= 2;
+    this.score += point;
+    this.all_score_num += point;
+    this.s.efg.create((float) 0, (float) 0, this.s.efg.AUTO_MANA, point, this.num);
+    this.attack_flag = 1;
+    int atk_num = 0;
+    int target = 0;
+    int atk_point = point;
+    if (this.s.game_mode() == 1)
+      atk_point /= 2;
+    this.attack_score += atk_point;
+    this.blue_point += point;
+    int sent_point = 0;
+    for (int side = 0; side <= 1; ++side)
     {
-      int index2 = (int) 0;
-      int index3 = (int) 1;
-      if (index1 == (int) 1)
+      int own = 0;
+      int enemy = 1;
+      if (side == 1)
       {
-        index2 = (int) 1;
-        index3 = (int) 0;
+        own = 1;
+        enemy = 0;
       }
-      int damageSlot = this.s.pf[index3].damage_slot;
-      // Only the side equal to this.num acts; index2 is this side and index3 the opponent.
-      if (this.num == index1)
+      int slot = this.s.pf[enemy].damage_slot;
+      // Only the side equal to this.num acts; own is this side and enemy the opponent.
+      if (this.num == side)
       {
-        for (int index4 = (int) 0; index4 <= (int) 1; ++index4)
+        for (int i = 0; i <= 1; ++i)
         {
           // With no garbage queued against this side, every 1000 attack points send one garbage
           // block to the opponent's current slot and restart its wait timer.
-          if (this.s.pf[index2].all_damage_check() < (int) 1 && this.attack_score >= this.damage_div)
+          if (this.s.pf[own].all_damage_check() < 1 && this.attack_score >= this.damage_div)
           {
-            this.s.pf[index3].damage_fall_num[damageSlot] += (int) ((double) this.attack_score / (double) this.damage_div);
-            this.s.pf[index3].damage_wait_tm[damageSlot] = this.s.pf[index3].attack_damage_wait_max;
-            num5 = (int) ((double) this.attack_score / (double) this.damage_div);
-            num8 += this.attack_score;
-            this.attack_score -= num5 * this.damage_div;
-            this.score_atk += num5 * this.damage_div;
-            this.all_atk_num += num5;
-            if (num5 >= (int) 1)
+            this.s.pf[enemy].damage_fall_num[slot] += (int) ((double) this.attack_score / (double) this.damage_div);
+            this.s.pf[enemy].damage_wait_tm[slot] = this.s.pf[enemy].attack_damage_wait_max;
+            atk_num = (int) ((double) this.attack_score / (double) this.damage_div);
+            sent_point += this.attack_score;
+            this.attack_score -= atk_num * this.damage_div;
+            this.score_atk += atk_num * this.damage_div;
+            this.all_atk_num += atk_num;
+            if (atk_num >= 1)
             {
-              num6 = index3;
+              target = enemy;
               // In single-player games the target 99 is passed to the effects instead of a side.
-              if (this.s.player_num() == (int) 1)
-                num6 = (int) 99;
-              if (num3 <= (int) 9)
+              if (this.s.player_num() == 1)
+                target = 99;
+              if (type <= 9)
               {
-                for (int index5 = (int) 1; index5 <= num5; ++index5)
+                for (int n = 1; n <= atk_num; ++n)
                 {
-                  int num9 = this.s.efg.create((float) num1, (float) num2, this.s.efg.SP_HORMING_LASER, num3, num6);
-                  this.s.efg.ef[num9].free[(int) 7] = this.num;
+                  int elink = this.s.efg.create((float) draw_x, (float) draw_y, this.s.efg.SP_HORMING_LASER, type, target);
+                  this.s.efg.ef[elink].free[7] = this.num;
                 }
               }
-              if (num3 >= (int) 10)
+              if (type >= 10)
               {
-                int num10 = num3 - (int) 10;
-                this.s.efg.create((float) num1, (float) num2, this.s.efg.MANA_STAR, num10, (int) 0);
-                int num14 = this.m.rand((int) 360);
-                for (int index5 = (int) 1; index5 <= num5; ++index5)
+                int color = type - 10;
+                this.s.efg.create((float) draw_x, (float) draw_y, this.s.efg.MANA_STAR, color, 0);
+                int th = this.m.rand(360);
+                for (int n = 1; n <= atk_num; ++n)
                 {
-                  int num11 = this.s.efg.create((float) num1, (float) num2, this.s.efg.SP_HORMING_STAR, num10, num6);
+                  int elink = this.s.efg.create((float) draw_x, (float) draw_y, this.s.efg.SP_HORMING_STAR, color, target);
                   // Star effects for jewels are spread evenly around a circle from a random start
                   // angle.
-                  this.s.efg.ef[num11].free[(int) 3] = index5 * (int) 360 / num5 + num14;
-                  this.s.efg.ef[num11].free[(int) 7] = this.num;
+                  this.s.efg.ef[elink].free[3] = n * 360 / atk_num + th;
+                  this.s.efg.ef[elink].free[7] = this.num;
                 }
               }
             }
@@ -1311,31 +1311,31 @@ public class PuzzleFrame : SetVoid
           {
             // With garbage queued against this side, every 1000 attack points cancel one incoming
             // block and add 1000 red points instead, at most 101 per call.
-            for (int index5 = (int) 0; index5 <= (int) 100 && this.attack_score >= this.damage_div && this.s.pf[index2].all_damage_check() >= (int) 1; ++index5)
+            for (int n = 0; n <= 100 && this.attack_score >= this.damage_div && this.s.pf[own].all_damage_check() >= 1; ++n)
             {
-              this.red_point += (int) 1000;
+              this.red_point += 1000;
               this.attack_score -= this.damage_div;
-              num8 += (int) 1000;
-              this.s.pf[index2].damage_reduce();
-              num6 = index2;
+              sent_point += 1000;
+              this.s.pf[own].damage_reduce();
+              target = own;
               ++this.all_atk_num;
-              if (num3 <= (int) 9)
+              if (type <= 9)
               {
-                for (int index6 = (int) 1; index6 <= (int) 1; ++index6)
+                for (int k = 1; k <= 1; ++k)
                 {
-                  int num9 = this.s.efg.create((float) num1, (float) num2, this.s.efg.SP_HORMING_LASER, num3, num6);
-                  this.s.efg.ef[num9].free[(int) 7] = this.num;
+                  int elink = this.s.efg.create((float) draw_x, (float) draw_y, this.s.efg.SP_HORMING_LASER, type, target);
+                  this.s.efg.ef[elink].free[7] = this.num;
                 }
               }
               else
               {
-                int num10 = num3 - (int) 10;
-                int index6 = this.m.rand((int) 360);
-                for (int index7 = (int) 0; index7 < (int) 1; ++index7)
+                int color = type - 10;
+                int th = this.m.rand(360);
+                for (int k = 0; k < 1; ++k)
                 {
-                  int num11 = this.s.efg.create((float) num1, (float) num2, this.s.efg.SP_HORMING_STAR, num10, num6);
-                  this.s.efg.ef[num11].free[(int) 3] = index6;
-                  this.s.efg.ef[num11].free[(int) 7] = this.num;
+                  int elink = this.s.efg.create((float) draw_x, (float) draw_y, this.s.efg.SP_HORMING_STAR, color, target);
+                  this.s.efg.ef[elink].free[3] = th;
+                  this.s.efg.ef[elink].free[7] = this.num;
                 }
               }
             }
@@ -1343,58 +1343,58 @@ public class PuzzleFrame : SetVoid
         }
       }
     }
-    if (num3 != (int) 9)
+    if (type != 9)
     {
-      this.s.efg.create((float) (num1 + (int) 4), (float) (num2 + (int) 4), this.s.efg.EXPLODE, num3, (int) 0);
-      if (num3 >= (int) 10 && num3 <= (int) 12)
+      this.s.efg.create((float) (draw_x + 4), (float) (draw_y + 4), this.s.efg.EXPLODE, type, 0);
+      if (type >= 10 && type <= 12)
       {
-        int num9 = num3 - (int) 10;
-        this.s.efg.create((float) num1, (float) num2, this.s.efg.MANA_STAR, num9, (int) 0);
+        int color = type - 10;
+        this.s.efg.create((float) draw_x, (float) draw_y, this.s.efg.MANA_STAR, color, 0);
       }
-      if (num3 >= (int) 1 && num3 <= (int) 7 || num3 == (int) 9)
+      if (type >= 1 && type <= 7 || type == 9)
       {
         // The number of small star effects grows with attack points sent: 3 per 1000.
-        int num9 = num8 * (int) 3 / (int) 1000;
-        for (int index1 = (int) 1; index1 < num9; ++index1)
+        int star_num = sent_point * 3 / 1000;
+        for (int i = 1; i < star_num; ++i)
         {
-          int num10 = num3 - (int) 1;
-          if (num10 == (int) 8)
-            num10 = (int) 7;
-          this.s.efg.create((float) (num1 + (int) 4), (float) (num2 + (int) 4), this.s.efg.MANA_STAR_3, num10, (int) 0);
+          int color = type - 1;
+          if (color == 8)
+            color = 7;
+          this.s.efg.create((float) (draw_x + 4), (float) (draw_y + 4), this.s.efg.MANA_STAR_3, color, 0);
         }
-        if (num3 >= (int) 1 && num3 <= (int) 7)
-          this.s.so.se_play(this.s.so.PANEL_DELETE + this.s.gm.color_panel_se_num(num3));
+        if (type >= 1 && type <= 7)
+          this.s.so.se_play(this.s.so.PANEL_DELETE + this.s.gm.color_panel_se_num(type));
       }
     }
     else
-      this.s.efg.create((float) (num1 + (int) 4), (float) (num2 + (int) 4), this.s.efg.BLOCK_EXPLODE, (int) 0, (int) 0);
-    this.s.efg.create((float) (num1 + (int) 4 - (int) 20), (float) (num2 + (int) 4 - (int) 20 + (int) 1), this.s.efg.FAKE_BLOCK, num3, (int) 0);
+      this.s.efg.create((float) (draw_x + 4), (float) (draw_y + 4), this.s.efg.BLOCK_EXPLODE, 0, 0);
+    this.s.efg.create((float) (draw_x + 4 - 20), (float) (draw_y + 4 - 20 + 1), this.s.efg.FAKE_BLOCK, type, 0);
   }
   /// <summary>
   /// Ends the turn; the opponent's damage slot advances only if this side attacked this turn.
   /// </summary>
   public void next_turn_wait_set()
   {
-    if (this.attack_flag == (int) 1)
+    if (this.attack_flag == 1)
     {
       this.next_damage_slot();
-      this.attack_flag = (int) 0;
+      this.attack_flag = 0;
     }
-    this.main_type = (int) 4;
-    this.main_tm = (int) - 1;
+    this.main_type = 4;
+    this.main_tm = -1;
   }
   public int all_clear_check()
   {
-    int num = (int) 1;
-    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+    int clear = 1;
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
+      for (int py = 0; py < this.TOP_MAX; ++py)
       {
-        if (this.pb[index1][index2].panel_type >= (int) 1)
-          num = (int) 0;
+        if (this.pb[px][py].panel_type >= 1)
+          clear = 0;
       }
     }
-    return num;
+    return clear;
   }
   /// <summary>
   /// Starts the next piece unless ready garbage is waiting or the board is empty, in which case
@@ -1403,73 +1403,73 @@ public class PuzzleFrame : SetVoid
   public void next_turn()
   {
     ++this.turn;
-    int num1 = (int) 0;
+    int damage_ready = 0;
     int index;
-    for (index = (int) 0; index < (int) 16; ++index)
+    for (index = 0; index < 16; ++index)
     {
-      if (this.s.pf[this.num].damage_wait_tm[index] >= -99999 && this.s.pf[this.num].damage_wait_tm[index] <= -(int) 1 && this.s.pf[this.num].damage_fall_num[index] >= (int) 1)
+      if (this.s.pf[this.num].damage_wait_tm[index] >= -99999 && this.s.pf[this.num].damage_wait_tm[index] <= -1 && this.s.pf[this.num].damage_fall_num[index] >= 1)
       {
-        num1 = (int) 1;
+        damage_ready = 1;
         break;
       }
     }
-    if (num1 == (int) 0 && this.all_clear_check() == (int) 0)
+    if (damage_ready == 0 && this.all_clear_check() == 0)
     {
-      this.break_on = (int) 0;
+      this.break_on = 0;
       this.start_point_reset();
-      this.main_type = (int) 0;
-      this.main_tm = (int) - 1;
-      this.chain = (int) 0;
-      this.score = (int) 0;
-      this.chain2 = (int) 0;
-      this.delete_num = (int) 0;
-      this.next_wait_tm = (int) - 1;
+      this.main_type = 0;
+      this.main_tm = -1;
+      this.chain = 0;
+      this.score = 0;
+      this.chain2 = 0;
+      this.delete_num = 0;
+      this.next_wait_tm = -1;
       // Red points carry over only while garbage remains queued against this side.
-      if (this.all_damage_check() <= (int) 0)
-        this.red_point = (int) 0;
+      if (this.all_damage_check() <= 0)
+        this.red_point = 0;
       this.fall_create();
     }
     else
     {
-      this.main_type = (int) 3;
-      this.main_tm = (int) - 1;
+      this.main_type = 3;
+      this.main_tm = -1;
     }
     // In battle a block in column 2 or 3 at row 13, the topmost visible row at the spawn point,
     // ends the round with this side as loser.
     int battleFlag = this.s.battle_flag;
-    if (battleFlag != (int) 1)
+    if (battleFlag != 1)
       return;
-    int num2 = (int) 0;
-    if (this.num == (int) 0)
+    int lose = 0;
+    if (this.num == 0)
     {
-      if (this.s.pf[(int) 0].pb[(int) 2][(int) 13].panel_type >= (int) 1)
-        num2 = (int) 1;
-      else if (this.s.pf[(int) 0].pb[(int) 3][(int) 13].panel_type >= (int) 1)
-        num2 = (int) 1;
-      if (num2 != (int) 1)
+      if (this.s.pf[0].pb[2][13].panel_type >= 1)
+        lose = 1;
+      else if (this.s.pf[0].pb[3][13].panel_type >= 1)
+        lose = 1;
+      if (lose != 1)
         return;
-      this.s.battle_end = (int) 1;
-      this.s.pf[(int) 0].main_tm = (int) 0;
-      this.s.pf[(int) 1].main_tm = (int) 0;
-      this.main_type = (int) 6;
+      this.s.battle_end = 1;
+      this.s.pf[0].main_tm = 0;
+      this.s.pf[1].main_tm = 0;
+      this.main_type = 6;
       // Endless mode records no win for the other side.
-      if (this.s.game_mode() == (int) 1)
+      if (this.s.game_mode() == 1)
         return;
       ++this.s.win_2p_num;
     }
     else
     {
-      if (this.s.pf[(int) 1].pb[(int) 2][(int) 13].panel_type >= (int) 1)
-        num2 = (int) 1;
-      else if (this.s.pf[(int) 1].pb[(int) 3][(int) 13].panel_type >= (int) 1)
-        num2 = (int) 1;
-      if (num2 != (int) 1)
+      if (this.s.pf[1].pb[2][13].panel_type >= 1)
+        lose = 1;
+      else if (this.s.pf[1].pb[3][13].panel_type >= 1)
+        lose = 1;
+      if (lose != 1)
         return;
-      this.s.battle_end = (int) 2;
-      this.s.pf[(int) 0].main_tm = (int) 0;
-      this.s.pf[(int) 1].main_tm = (int) 0;
-      this.main_type = (int) 6;
-      if (this.s.game_mode() == (int) 1)
+      this.s.battle_end = 2;
+      this.s.pf[0].main_tm = 0;
+      this.s.pf[1].main_tm = 0;
+      this.main_type = 6;
+      if (this.s.game_mode() == 1)
         return;
       ++this.s.win_1p_num;
     }
@@ -1480,37 +1480,37 @@ public class PuzzleFrame : SetVoid
   /// </summary>
   public void fall_panel_move(int direct)
   {
-    int num = (int) 1;
-    if (direct == -(int) 1 && this.fall_x >= (int) 1)
+    int can_move = 1;
+    if (direct == -1 && this.fall_x >= 1)
     {
-      if (this.s.gm.panel_check(this.fall_x - (int) 1, this.fall_y, this.num) == (int) 1 && this.fall_panel_space_check((int) 0) == (int) 0)
-        num = (int) 0;
-      if (this.s.gm.panel_check(this.fall_x - (int) 1, this.fall_y + (int) 1, this.num) == (int) 1 && this.fall_panel_space_check((int) 2) == (int) 0)
-        num = (int) 0;
-      if (this.s.gm.panel_check(this.fall_x, this.fall_y, this.num) == (int) 1 && this.fall_panel_space_check((int) 1) == (int) 0)
-        num = (int) 0;
-      if (this.s.gm.panel_check(this.fall_x, this.fall_y + (int) 1, this.num) == (int) 1 && this.fall_panel_space_check((int) 3) == (int) 0)
-        num = (int) 0;
+      if (this.s.gm.panel_check(this.fall_x - 1, this.fall_y, this.num) == 1 && this.fall_panel_space_check(0) == 0)
+        can_move = 0;
+      if (this.s.gm.panel_check(this.fall_x - 1, this.fall_y + 1, this.num) == 1 && this.fall_panel_space_check(2) == 0)
+        can_move = 0;
+      if (this.s.gm.panel_check(this.fall_x, this.fall_y, this.num) == 1 && this.fall_panel_space_check(1) == 0)
+        can_move = 0;
+      if (this.s.gm.panel_check(this.fall_x, this.fall_y + 1, this.num) == 1 && this.fall_panel_space_check(3) == 0)
+        can_move = 0;
     }
-    if (direct == (int) 1 && this.fall_x <= (int) 4)
+    if (direct == 1 && this.fall_x <= 4)
     {
-      if (this.s.gm.panel_check(this.fall_x + (int) 2, this.fall_y, this.num) == (int) 1 && this.fall_panel_space_check((int) 1) == (int) 0)
-        num = (int) 0;
-      if (this.s.gm.panel_check(this.fall_x + (int) 2, this.fall_y + (int) 1, this.num) == (int) 1 && this.fall_panel_space_check((int) 3) == (int) 0)
-        num = (int) 0;
-      if (this.s.gm.panel_check(this.fall_x + (int) 1, this.fall_y, this.num) == (int) 1 && this.fall_panel_space_check((int) 0) == (int) 0)
-        num = (int) 0;
-      if (this.s.gm.panel_check(this.fall_x + (int) 1, this.fall_y + (int) 1, this.num) == (int) 1 && this.fall_panel_space_check((int) 2) == (int) 0)
-        num = (int) 0;
+      if (this.s.gm.panel_check(this.fall_x + 2, this.fall_y, this.num) == 1 && this.fall_panel_space_check(1) == 0)
+        can_move = 0;
+      if (this.s.gm.panel_check(this.fall_x + 2, this.fall_y + 1, this.num) == 1 && this.fall_panel_space_check(3) == 0)
+        can_move = 0;
+      if (this.s.gm.panel_check(this.fall_x + 1, this.fall_y, this.num) == 1 && this.fall_panel_space_check(0) == 0)
+        can_move = 0;
+      if (this.s.gm.panel_check(this.fall_x + 1, this.fall_y + 1, this.num) == 1 && this.fall_panel_space_check(2) == 0)
+        can_move = 0;
     }
-    if (this.fall_x < (int) 1 && direct == -(int) 1)
-      num = (int) 0;
-    if (this.fall_x > (int) 4 && direct == (int) 1)
-      num = (int) 0;
-    if (num != (int) 1)
+    if (this.fall_x < 1 && direct == -1)
+      can_move = 0;
+    if (this.fall_x > 4 && direct == 1)
+      can_move = 0;
+    if (can_move != 1)
       return;
     this.fall_x += direct;
-    this.fall_dx -= direct * (int) 36;
+    this.fall_dx -= direct * 36;
     this.s.so.se_play(this.s.so.FALL_PANEL_MOVE);
   }
   /// <summary>
@@ -1518,10 +1518,10 @@ public class PuzzleFrame : SetVoid
   /// </summary>
   public int fall_panel_space_check(int check_num)
   {
-    int num = (int) 0;
-    if (this.fall_panel[check_num] == (int) 0)
-      num = (int) 1;
-    return num;
+    int space = 0;
+    if (this.fall_panel[check_num] == 0)
+      space = 1;
+    return space;
   }
   /// <summary>
   /// A soft drop shortens the wait to one_fall_tm but never lengthens a shorter one.
@@ -1539,27 +1539,27 @@ public class PuzzleFrame : SetVoid
   /// </summary>
   public void fall_panel_rotation(int direct)
   {
-    if (direct == -(int) 1 && this.s.gm.panel_check(this.fall_x, this.fall_y, this.num) == (int) 0 && this.s.gm.panel_check(this.fall_x + (int) 1, this.fall_y, this.num) == (int) 0 && this.s.gm.panel_check(this.fall_x, this.fall_y + (int) 1, this.num) == (int) 0 && this.s.gm.panel_check(this.fall_x + (int) 1, this.fall_y + (int) 1, this.num) == (int) 0)
+    if (direct == -1 && this.s.gm.panel_check(this.fall_x, this.fall_y, this.num) == 0 && this.s.gm.panel_check(this.fall_x + 1, this.fall_y, this.num) == 0 && this.s.gm.panel_check(this.fall_x, this.fall_y + 1, this.num) == 0 && this.s.gm.panel_check(this.fall_x + 1, this.fall_y + 1, this.num) == 0)
     {
-      int num = this.fall_panel[(int) 0];
-      this.fall_panel[(int) 0] = this.fall_panel[(int) 1];
-      this.fall_panel[(int) 1] = this.fall_panel[(int) 3];
-      this.fall_panel[(int) 3] = this.fall_panel[(int) 2];
-      this.fall_panel[(int) 2] = num;
-      if (this.start_tm <= (int) - 1 && this.s.pc.battle_all_frame >= (int) 60 && this.battle_end_clear_tm >= (int) 60)
+      int top_left = this.fall_panel[0];
+      this.fall_panel[0] = this.fall_panel[1];
+      this.fall_panel[1] = this.fall_panel[3];
+      this.fall_panel[3] = this.fall_panel[2];
+      this.fall_panel[2] = top_left;
+      if (this.start_tm <= -1 && this.s.pc.battle_all_frame >= 60 && this.battle_end_clear_tm >= 60)
         this.s.so.se_play(this.s.so.FALL_PANEL_ROLE);
-      this.fall_th -= (int) 90;
+      this.fall_th -= 90;
     }
-    if (direct != (int) 1 || this.s.gm.panel_check(this.fall_x, this.fall_y, this.num) != (int) 0 || (this.s.gm.panel_check(this.fall_x + (int) 1, this.fall_y, this.num) != (int) 0 || this.s.gm.panel_check(this.fall_x, this.fall_y + (int) 1, this.num) != (int) 0) || this.s.gm.panel_check(this.fall_x + (int) 1, this.fall_y + (int) 1, this.num) != (int) 0)
+    if (direct != 1 || this.s.gm.panel_check(this.fall_x, this.fall_y, this.num) != 0 || (this.s.gm.panel_check(this.fall_x + 1, this.fall_y, this.num) != 0 || this.s.gm.panel_check(this.fall_x, this.fall_y + 1, this.num) != 0) || this.s.gm.panel_check(this.fall_x + 1, this.fall_y + 1, this.num) != 0)
       return;
-    int num1 = this.fall_panel[(int) 1];
-    this.fall_panel[(int) 1] = this.fall_panel[(int) 0];
-    this.fall_panel[(int) 0] = this.fall_panel[(int) 2];
-    this.fall_panel[(int) 2] = this.fall_panel[(int) 3];
-    this.fall_panel[(int) 3] = num1;
-    if (this.start_tm <= (int) - 1 && this.s.pc.battle_all_frame >= (int) 60 && this.battle_end_clear_tm >= (int) 60)
+    int top_right = this.fall_panel[1];
+    this.fall_panel[1] = this.fall_panel[0];
+    this.fall_panel[0] = this.fall_panel[2];
+    this.fall_panel[2] = this.fall_panel[3];
+    this.fall_panel[3] = top_right;
+    if (this.start_tm <= -1 && this.s.pc.battle_all_frame >= 60 && this.battle_end_clear_tm >= 60)
       this.s.so.se_play(this.s.so.FALL_PANEL_ROLE);
-    this.fall_th += (int) 90;
+    this.fall_th += 90;
   }
   /// <summary>
   /// Refills empty preview slots from the shared piece sequence, then takes slot 1 as the falling
@@ -1567,102 +1567,102 @@ public class PuzzleFrame : SetVoid
   /// </summary>
   public void fall_create()
   {
-    for (int index1 = (int) 0; index1 <= (int) 1; ++index1)
+    for (int pass = 0; pass <= 1; ++pass)
     {
-      for (int index2 = (int) 1; index2 < (int) 8; ++index2)
+      for (int slot = 1; slot < 8; ++slot)
       {
-        if (this.s.pazzle_check() == (int) 0 && this.next_panel[index2][(int) 0] == (int) 0 && this.next_panel[index2][(int) 1] == (int) 0 && this.next_panel[index2][(int) 2] == (int) 0 && this.next_panel[index2][(int) 3] == (int) 0)
+        if (this.s.pazzle_check() == 0 && this.next_panel[slot][0] == 0 && this.next_panel[slot][1] == 0 && this.next_panel[slot][2] == 0 && this.next_panel[slot][3] == 0)
         {
-          int num = this.s.gm.tumo_box(this.num, this.tumo_count);
+          int tumo = this.s.gm.tumo_box(this.num, this.tumo_count);
           // Example: 1234 gives quarters 1, 2, 3 and 4.
-          this.next_panel[index2][(int) 0] = num / (int) 1000;
-          this.next_panel[index2][(int) 1] = num % (int) 1000 / (int) 100;
-          this.next_panel[index2][(int) 2] = num % (int) 100 / (int) 10;
-          this.next_panel[index2][(int) 3] = num % (int) 10;
+          this.next_panel[slot][0] = tumo / 1000;
+          this.next_panel[slot][1] = tumo % 1000 / 100;
+          this.next_panel[slot][2] = tumo % 100 / 10;
+          this.next_panel[slot][3] = tumo % 10;
           ++this.tumo_count;
         }
       }
-      if (index1 == (int) 0)
+      if (pass == 0)
       {
-        this.fall_panel[(int) 0] = this.next_panel[(int) 1][(int) 0];
-        this.fall_panel[(int) 1] = this.next_panel[(int) 1][(int) 1];
-        this.fall_panel[(int) 2] = this.next_panel[(int) 1][(int) 2];
-        this.fall_panel[(int) 3] = this.next_panel[(int) 1][(int) 3];
-        for (int index2 = (int) 0; index2 < (int) 8; ++index2)
+        this.fall_panel[0] = this.next_panel[1][0];
+        this.fall_panel[1] = this.next_panel[1][1];
+        this.fall_panel[2] = this.next_panel[1][2];
+        this.fall_panel[3] = this.next_panel[1][3];
+        for (int slot = 0; slot < 8; ++slot)
         {
-          this.next_panel[index2][(int) 0] = this.next_panel[index2 + (int) 1][(int) 0];
-          this.next_panel[index2][(int) 1] = this.next_panel[index2 + (int) 1][(int) 1];
-          this.next_panel[index2][(int) 2] = this.next_panel[index2 + (int) 1][(int) 2];
-          this.next_panel[index2][(int) 3] = this.next_panel[index2 + (int) 1][(int) 3];
+          this.next_panel[slot][0] = this.next_panel[slot + 1][0];
+          this.next_panel[slot][1] = this.next_panel[slot + 1][1];
+          this.next_panel[slot][2] = this.next_panel[slot + 1][2];
+          this.next_panel[slot][3] = this.next_panel[slot + 1][3];
         }
-        this.next_panel[(int) 8][(int) 0] = (int) 0;
-        this.next_panel[(int) 8][(int) 1] = (int) 0;
-        this.next_panel[(int) 8][(int) 2] = (int) 0;
-        this.next_panel[(int) 8][(int) 3] = (int) 0;
+        this.next_panel[8][0] = 0;
+        this.next_panel[8][1] = 0;
+        this.next_panel[8][2] = 0;
+        this.next_panel[8][3] = 0;
       }
     }
     // New pieces always spawn at column 2, row 11, just above the visible area.
-    this.fall_x = (int) 2;
-    this.fall_y = (int) 11;
+    this.fall_x = 2;
+    this.fall_y = 11;
     this.fall_wait = this.fall_wait_max;
-    this.fall_dx = (int) 0;
-    this.fall_dy = (int) 0;
-    this.fall_th = (int) 0;
-    this.next_panel_slip_tm = (int) 0;
-    if (this.num == (int) 0 && this.s.cpu_flag1 == (int) 1 || this.num == (int) 1 && this.s.cpu_flag2 == (int) 1)
+    this.fall_dx = 0;
+    this.fall_dy = 0;
+    this.fall_th = 0;
+    this.next_panel_slip_tm = 0;
+    if (this.num == 0 && this.s.cpu_flag1 == 1 || this.num == 1 && this.s.cpu_flag2 == 1)
       this.eai.next_fall_to_do();
   }
   public int panel_num_check()
   {
-    int num = (int) 0;
-    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+    int count = 0;
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
+      for (int py = 0; py < this.TOP_MAX; ++py)
       {
-        if (this.pb[index1][index2].panel_type >= (int) 1)
-          ++num;
+        if (this.pb[px][py].panel_type >= 1)
+          ++count;
       }
     }
-    return num;
+    return count;
   }
   public int jwel_num_check()
   {
-    int num = (int) 0;
-    if (this.s.tm >= (int) 3)
+    int count = 0;
+    if (this.s.tm >= 3)
     {
-      for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+      for (int px = 0; px < this.LEFT_MAX; ++px)
       {
-        for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
+        for (int py = 0; py < this.TOP_MAX; ++py)
         {
-          if (this.pb[index1][index2].panel_type >= (int) 10 && this.pb[index1][index2].panel_type <= (int) 12)
-            ++num;
+          if (this.pb[px][py].panel_type >= 10 && this.pb[px][py].panel_type <= 12)
+            ++count;
         }
       }
     }
-    return num;
+    return count;
   }
   public int panel_column_height_check(int column)
   {
-    int num = (int) 0;
-    int index1 = column;
-    for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
+    int count = 0;
+    int px = column;
+    for (int py = 0; py < this.TOP_MAX; ++py)
     {
-      if (this.pb[index1][index2].panel_type >= (int) 1)
-        ++num;
+      if (this.pb[px][py].panel_type >= 1)
+        ++count;
     }
-    return num;
+    return count;
   }
   public void fall_all_check()
   {
-    this.fall_y = -(int) 500000;
-    this.main_type = (int) 1;
-    this.main_tm = (int) - 1;
+    this.fall_y = -500000;
+    this.main_type = 1;
+    this.main_tm = -1;
   }
   public void panel_change(int px1, int py1, int px2, int py2)
   {
-    int num = this.pb[px1][py1].panel_type;
+    int type = this.pb[px1][py1].panel_type;
     this.pb[px1][py1].panel_type = this.pb[px2][py2].panel_type;
-    this.pb[px2][py2].panel_type = num;
+    this.pb[px2][py2].panel_type = type;
     int panelStartPoint = this.pb[px1][py1].panel_start_point;
     this.pb[px1][py1].panel_start_point = this.pb[px2][py2].panel_start_point;
     this.pb[px2][py2].panel_start_point = panelStartPoint;
@@ -1682,145 +1682,145 @@ public class PuzzleFrame : SetVoid
   /// </summary>
   public int panel_all_fall()
   {
-    int num1 = (int) 0;
-    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+    int fall_tm_max = 0;
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      int num2 = (int) 0;
-      for (int index2 = this.TOP_MAX - (int) 1; index2 >= (int) 0; --index2)
+      int gap = 0;
+      for (int py = this.TOP_MAX - 1; py >= 0; --py)
       {
-        if (this.pb[index1][index2].panel_type == (int) 0)
-          num2 = (int) 1;
-        if (num2 == (int) 1 && this.pb[index1][index2].panel_type >= (int) 1)
+        if (this.pb[px][py].panel_type == 0)
+          gap = 1;
+        if (gap == 1 && this.pb[px][py].panel_type >= 1)
         {
-          this.pb[index1][index2].panel_fall_height = (int) 0;
+          this.pb[px][py].panel_fall_height = 0;
           // panel_link_memo ties each moving cell to its falling effect so the effect can be given
           // the cell's fall height after compaction.
-          this.pb[index1][index2].panel_link_memo = index1 * (int) 100 + index2;
-          int num3 = this.panel_drawpoint(index1, index2, (int) 0) + (int) 16;
-          int num4 = this.panel_drawpoint(index1, index2, (int) 1) + (int) 16;
-          int panelType = this.pb[index1][index2].panel_type;
-          int index = index1 * (int) 100 + index2;
-          this.s.efg.create((float) (num3 + (int) 4 - (int) 20), (float) (num4 + (int) 4 - (int) 20 + (int) 1), this.s.efg.FAKE_BLOCK_2, panelType, index);
+          this.pb[px][py].panel_link_memo = px * 100 + py;
+          int draw_x = this.panel_drawpoint(px, py, 0) + 16;
+          int draw_y = this.panel_drawpoint(px, py, 1) + 16;
+          int type = this.pb[px][py].panel_type;
+          int cell = px * 100 + py;
+          this.s.efg.create((float) (draw_x + 4 - 20), (float) (draw_y + 4 - 20 + 1), this.s.efg.FAKE_BLOCK_2, type, cell);
         }
       }
     }
     // 24 passes of one-cell swaps are enough for a block to fall the full board height; type 13
     // never falls.
-    for (int index1 = (int) 0; index1 < (int) 24; ++index1)
+    for (int i = 0; i < 24; ++i)
     {
-      for (int index2 = (int) 0; index2 < this.LEFT_MAX; ++index2)
+      for (int px = 0; px < this.LEFT_MAX; ++px)
       {
-        for (int index3 = (int) 0; index3 < this.TOP_MAX - (int) 1; ++index3)
+        for (int py = 0; py < this.TOP_MAX - 1; ++py)
         {
-          if (this.pb[index2][index3].panel_type >= (int) 1 && this.pb[index2][index3].panel_type != (int) 13 && this.pb[index2][index3 + (int) 1].panel_type == (int) 0)
+          if (this.pb[px][py].panel_type >= 1 && this.pb[px][py].panel_type != 13 && this.pb[px][py + 1].panel_type == 0)
           {
-            ++this.pb[index2][index3].panel_fall_height;
-            if (this.break_on == (int) 1)
-              this.pb[index2][index3].panel_start_point = (int) 1;
-            this.panel_change(index2, index3 + (int) 1, index2, index3);
+            ++this.pb[px][py].panel_fall_height;
+            if (this.break_on == 1)
+              this.pb[px][py].panel_start_point = 1;
+            this.panel_change(px, py + 1, px, py);
           }
         }
       }
     }
-    for (int index2 = (int) 0; index2 < this.LEFT_MAX; ++index2)
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      for (int index3 = (int) 0; index3 < this.TOP_MAX; ++index3)
+      for (int py = 0; py < this.TOP_MAX; ++py)
       {
         // Types 100-199 lose their hundreds once they have fallen.
-        if (this.pb[index2][index3].panel_fall_height >= (int) 1 && this.pb[index2][index3].panel_type >= (int) 100 && this.pb[index2][index3].panel_type <= (int) 199)
-          this.pb[index2][index3].panel_type %= (int) 100;
+        if (this.pb[px][py].panel_fall_height >= 1 && this.pb[px][py].panel_type >= 100 && this.pb[px][py].panel_type <= 199)
+          this.pb[px][py].panel_type %= 100;
       }
     }
-    int[] numArray = new int[6];
-    for (int index = (int) 0; index < this.LEFT_MAX; ++index)
-      numArray[index] = (int) 99;
-    for (int index2 = (int) 0; index2 < this.LEFT_MAX; ++index2)
+    int[] land_tm = new int[6];
+    for (int px = 0; px < this.LEFT_MAX; ++px)
+      land_tm[px] = 99;
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      for (int index3 = (int) 0; index3 < this.TOP_MAX; ++index3)
+      for (int py = 0; py < this.TOP_MAX; ++py)
       {
-        if (this.pb[index2][index3].panel_fall_height >= (int) 1)
+        if (this.pb[px][py].panel_fall_height >= 1)
         {
-          for (int index4 = (int) 0; index4 < this.s.efg.MAX(); ++index4)
+          for (int e = 0; e < this.s.efg.MAX(); ++e)
           {
-            if (this.s.efg.ef[index4].on != (int) 0 && this.s.efg.ef[index4].type == this.s.efg.FAKE_BLOCK_2 && this.pb[index2][index3].panel_link_memo == this.s.efg.ef[index4].type3)
+            if (this.s.efg.ef[e].on != 0 && this.s.efg.ef[e].type == this.s.efg.FAKE_BLOCK_2 && this.pb[px][py].panel_link_memo == this.s.efg.ef[e].type3)
             {
-              this.s.efg.ef[index4].free[(int) 0] = this.pb[index2][index3].panel_fall_height;
-              this.pb[index2][index3].drawwait_set(this.s.gm.fall_need_tm(this.pb[index2][index3].panel_fall_height));
-              int num2 = this.s.gm.fall_need_tm(this.pb[index2][index3].panel_fall_height);
-              if (numArray[index2] > num2)
-                numArray[index2] = num2;
-              if (num1 < num2)
-                num1 = num2;
+              this.s.efg.ef[e].free[0] = this.pb[px][py].panel_fall_height;
+              this.pb[px][py].drawwait_set(this.s.gm.fall_need_tm(this.pb[px][py].panel_fall_height));
+              int tm = this.s.gm.fall_need_tm(this.pb[px][py].panel_fall_height);
+              if (land_tm[px] > tm)
+                land_tm[px] = tm;
+              if (fall_tm_max < tm)
+                fall_tm_max = tm;
             }
           }
         }
-        this.pb[index2][index3].panel_fall_height = (int) 0;
+        this.pb[px][py].panel_fall_height = 0;
       }
     }
     // When garbage lands, each column that received garbage or jewels shakes harder the more
     // blocks fell, starting when its first block lands.
-    if (this.main_type == (int) 3)
+    if (this.main_type == 3)
     {
-      for (int index2 = (int) 0; index2 < this.LEFT_MAX; ++index2)
+      for (int px = 0; px < this.LEFT_MAX; ++px)
       {
-        int num2 = (int) 0;
-        for (int index3 = (int) 0; index3 < this.TOP_MAX; ++index3)
+        int count = 0;
+        for (int py = 0; py < this.TOP_MAX; ++py)
         {
-          if ((this.pb[index2][index3].panel_type_check() == (int) 1 || this.pb[index2][index3].panel_type_check() == (int) 2) && this.pb[index2][index3].panel_link_memo >= (int) 1)
-            ++num2;
+          if ((this.pb[px][py].panel_type_check() == 1 || this.pb[px][py].panel_type_check() == 2) && this.pb[px][py].panel_link_memo >= 1)
+            ++count;
         }
-        if (num2 >= (int) 1)
+        if (count >= 1)
         {
-          this.shake_power[index2] = (float) ((double) (int) 3 + (double) num2 * (double) (int) 3);
-          if (this.shake_tm[index2] > (int) 15)
-            this.shake_tm[index2] = (int) 15;
-          this.shake_wait[index2] = numArray[index2];
+          this.shake_power[px] = (float) ((double) 3 + (double) count * (double) 3);
+          if (this.shake_tm[px] > 15)
+            this.shake_tm[px] = 15;
+          this.shake_wait[px] = land_tm[px];
         }
       }
     }
-    for (int index2 = (int) 0; index2 < this.LEFT_MAX; ++index2)
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      for (int index3 = (int) 0; index3 < this.TOP_MAX; ++index3)
+      for (int py = 0; py < this.TOP_MAX; ++py)
       {
-        this.pb[index2][index3].panel_fall_height = (int) 0;
-        this.pb[index2][index3].panel_link_memo = (int) 0;
+        this.pb[px][py].panel_fall_height = 0;
+        this.pb[px][py].panel_link_memo = 0;
       }
     }
-    return num1;
+    return fall_tm_max;
   }
   public int panel_color_height_min_check()
   {
-    int num = (int) 100;
-    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+    int min_y = 100;
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      for (int index2 = (int) 0; index2 < this.TOP_MAX - (int) 1; ++index2)
+      for (int py = 0; py < this.TOP_MAX - 1; ++py)
       {
-        if (this.pb[index1][index2].panel_type >= (int) 1 && this.pb[index1][index2].panel_type <= (int) 7 && num > index2)
-          num = index2;
+        if (this.pb[px][py].panel_type >= 1 && this.pb[px][py].panel_type <= 7 && min_y > py)
+          min_y = py;
       }
     }
-    return num;
+    return min_y;
   }
   public void panel_break_clear()
   {
-    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
-        this.pb[index1][index2].panel_break = (int) 0;
+      for (int py = 0; py < this.TOP_MAX; ++py)
+        this.pb[px][py].panel_break = 0;
     }
   }
   public int panel_break_max_check()
   {
-    int num = (int) 0;
-    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+    int max = 0;
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
+      for (int py = 0; py < this.TOP_MAX; ++py)
       {
-        if (this.pb[index1][index2].panel_break >= (int) 1 && num < this.pb[index1][index2].panel_break)
-          num = this.pb[index1][index2].panel_break;
+        if (this.pb[px][py].panel_break >= 1 && max < this.pb[px][py].panel_break)
+          max = this.pb[px][py].panel_break;
       }
     }
-    return num;
+    return max;
   }
   /// <summary>
   /// Marks cells of 1-7 colour groups of at least need_chain cells that touch a start point, then
@@ -1828,37 +1828,37 @@ public class PuzzleFrame : SetVoid
   /// </summary>
   public void break_check(int ph)
   {
-    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
+      for (int py = 0; py < this.TOP_MAX; ++py)
       {
-        if (this.pb[index1][index2].panel_type >= (int) 1 && this.pb[index1][index2].panel_type <= (int) 7 && this.pb[index1][index2].panel_start_point == (int) 1 && this.panel_chain_num_check(index1, index2) >= this.need_chain)
-          this.pb[index1][index2].panel_break = (int) 1;
+        if (this.pb[px][py].panel_type >= 1 && this.pb[px][py].panel_type <= 7 && this.pb[px][py].panel_start_point == 1 && this.panel_chain_num_check(px, py) >= this.need_chain)
+          this.pb[px][py].panel_break = 1;
       }
     }
     this.start_point_reset();
-    for (int index1 = (int) 0; index1 < (int) 100; ++index1)
+    for (int i = 0; i < 100; ++i)
     {
-      for (int index2 = (int) 0; index2 < this.LEFT_MAX; ++index2)
+      for (int px = 0; px < this.LEFT_MAX; ++px)
       {
-        for (int index3 = (int) 0; index3 < this.TOP_MAX; ++index3)
+        for (int py = 0; py < this.TOP_MAX; ++py)
         {
-          if (this.pb[index2][index3].panel_break >= (int) 1 && this.pb[index2][index3].panel_type >= (int) 1 && this.pb[index2][index3].panel_type <= (int) 7)
+          if (this.pb[px][py].panel_break >= 1 && this.pb[px][py].panel_type >= 1 && this.pb[px][py].panel_type <= 7)
           {
-            for (int index4 = (int) 0; index4 <= (int) 3; ++index4)
+            for (int dir = 0; dir <= 3; ++dir)
             {
-              int x = index2;
-              int input_type = index3;
-              if (index4 == (int) 0)
+              int x = px;
+              int y = py;
+              if (dir == 0)
                 --x;
-              if (index4 == (int) 1)
+              if (dir == 1)
                 ++x;
-              if (index4 == (int) 2)
-                --input_type;
-              if (index4 == (int) 3)
-                ++input_type;
-              if (this.area_check(x, input_type) == (int) 1 && this.pb[x][input_type].panel_break == (int) 0 && this.pb[x][input_type].panel_type == this.pb[index2][index3].panel_type)
-                this.pb[x][input_type].panel_break = this.pb[index2][index3].panel_break + (int) 1;
+              if (dir == 2)
+                --y;
+              if (dir == 3)
+                ++y;
+              if (this.area_check(x, y) == 1 && this.pb[x][y].panel_break == 0 && this.pb[x][y].panel_type == this.pb[px][py].panel_type)
+                this.pb[x][y].panel_break = this.pb[px][py].panel_break + 1;
             }
           }
         }
@@ -1872,120 +1872,120 @@ public class PuzzleFrame : SetVoid
   /// </summary>
   public int panel_chain_num_check(int px, int py)
   {
-    int num1 = (int) 1;
-    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+    int count = 1;
+    for (int cx = 0; cx < this.LEFT_MAX; ++cx)
     {
-      for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
-        this.pb[index1][index2].panel_memo = (int) 0;
+      for (int cy = 0; cy < this.TOP_MAX; ++cy)
+        this.pb[cx][cy].panel_memo = 0;
     }
-    this.pb[px][py].panel_memo = (int) 1;
-    for (int index1 = (int) 0; index1 < (int) 8; ++index1)
+    this.pb[px][py].panel_memo = 1;
+    for (int i = 0; i < 8; ++i)
     {
-      for (int index2 = (int) 0; index2 < this.LEFT_MAX; ++index2)
+      for (int cx = 0; cx < this.LEFT_MAX; ++cx)
       {
-        for (int index3 = (int) 0; index3 < this.TOP_MAX; ++index3)
+        for (int cy = 0; cy < this.TOP_MAX; ++cy)
         {
-          if (this.pb[index2][index3].panel_memo >= (int) 1 && this.pb[index2][index3].panel_type >= (int) 1 && this.pb[index2][index3].panel_type <= (int) 7)
+          if (this.pb[cx][cy].panel_memo >= 1 && this.pb[cx][cy].panel_type >= 1 && this.pb[cx][cy].panel_type <= 7)
           {
-            for (int index4 = (int) 0; index4 <= (int) 3; ++index4)
+            for (int dir = 0; dir <= 3; ++dir)
             {
-              int x = index2;
-              int input_type = index3;
-              if (index4 == (int) 0)
+              int x = cx;
+              int y = cy;
+              if (dir == 0)
                 --x;
-              if (index4 == (int) 1)
+              if (dir == 1)
                 ++x;
-              if (index4 == (int) 2)
-                --input_type;
-              if (index4 == (int) 3)
-                ++input_type;
-              if (this.area_check(x, input_type) == (int) 1 && this.pb[x][input_type].panel_memo == (int) 0 && this.pb[x][input_type].panel_type == this.pb[index2][index3].panel_type)
+              if (dir == 2)
+                --y;
+              if (dir == 3)
+                ++y;
+              if (this.area_check(x, y) == 1 && this.pb[x][y].panel_memo == 0 && this.pb[x][y].panel_type == this.pb[cx][cy].panel_type)
               {
-                this.pb[x][input_type].panel_memo = (int) 1;
-                ++num1;
+                this.pb[x][y].panel_memo = 1;
+                ++count;
               }
             }
           }
         }
       }
     }
-    return num1;
+    return count;
   }
   public int panel_chain_check(int px, int py)
   {
-    int num = (int) 1;
-    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+    int longest = 1;
+    for (int cx = 0; cx < this.LEFT_MAX; ++cx)
     {
-      for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
-        this.pb[index1][index2].panel_memo = (int) 0;
+      for (int cy = 0; cy < this.TOP_MAX; ++cy)
+        this.pb[cx][cy].panel_memo = 0;
     }
-    this.pb[px][py].panel_memo = (int) 1;
-    for (int index1 = (int) 0; index1 < (int) 8; ++index1)
+    this.pb[px][py].panel_memo = 1;
+    for (int i = 0; i < 8; ++i)
     {
-      for (int index2 = (int) 0; index2 < this.LEFT_MAX; ++index2)
+      for (int cx = 0; cx < this.LEFT_MAX; ++cx)
       {
-        for (int index3 = (int) 0; index3 < this.TOP_MAX; ++index3)
+        for (int cy = 0; cy < this.TOP_MAX; ++cy)
         {
-          if (this.pb[index2][index3].panel_memo >= (int) 1 && this.pb[index2][index3].panel_type >= (int) 1 && this.pb[index2][index3].panel_type <= (int) 7)
+          if (this.pb[cx][cy].panel_memo >= 1 && this.pb[cx][cy].panel_type >= 1 && this.pb[cx][cy].panel_type <= 7)
           {
-            for (int index4 = (int) 0; index4 <= (int) 3; ++index4)
+            for (int dir = 0; dir <= 3; ++dir)
             {
-              int x = index2;
-              int input_type = index3;
-              if (index4 == (int) 0)
+              int x = cx;
+              int y = cy;
+              if (dir == 0)
                 --x;
-              if (index4 == (int) 1)
+              if (dir == 1)
                 ++x;
-              if (index4 == (int) 2)
-                --input_type;
-              if (index4 == (int) 3)
-                ++input_type;
-              if (this.area_check(x, input_type) == (int) 1 && this.pb[x][input_type].panel_memo == (int) 0 && this.pb[x][input_type].panel_type == this.pb[index2][index3].panel_type)
+              if (dir == 2)
+                --y;
+              if (dir == 3)
+                ++y;
+              if (this.area_check(x, y) == 1 && this.pb[x][y].panel_memo == 0 && this.pb[x][y].panel_type == this.pb[cx][cy].panel_type)
               {
-                this.pb[x][input_type].panel_memo = this.pb[index2][index3].panel_memo + (int) 1;
-                if (num < this.pb[x][input_type].panel_memo)
-                  num = this.pb[x][input_type].panel_memo;
+                this.pb[x][y].panel_memo = this.pb[cx][cy].panel_memo + 1;
+                if (longest < this.pb[x][y].panel_memo)
+                  longest = this.pb[x][y].panel_memo;
               }
             }
           }
         }
       }
     }
-    return num;
+    return longest;
   }
   /// <summary>
   /// Returns 1 for cells inside 6 columns and rows up to 23; negative rows are not rejected.
   /// </summary>
   public int area_check(int px, int py)
   {
-    int num = (int) 1;
-    if (px < (int) 0 || px > (int) 5 || py > (int) 23)
-      num = (int) 0;
-    return num;
+    int inside = 1;
+    if (px < 0 || px > 5 || py > 23)
+      inside = 0;
+    return inside;
   }
   public void start_point_reset()
   {
-    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
-        this.pb[index1][index2].panel_start_point = (int) 0;
+      for (int py = 0; py < this.TOP_MAX; ++py)
+        this.pb[px][py].panel_start_point = 0;
     }
   }
   public int start_check()
   {
-    int num = (int) 0;
-    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+    int found = 0;
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      for (int index2 = (int) 0; index2 < this.TOP_MAX; ++index2)
+      for (int py = 0; py < this.TOP_MAX; ++py)
       {
-        if (this.pb[index1][index2].panel_type >= (int) 1 && this.pb[index1][index2].panel_type <= (int) 7 && this.pb[index1][index2].panel_start_point == (int) 1)
+        if (this.pb[px][py].panel_type >= 1 && this.pb[px][py].panel_type <= 7 && this.pb[px][py].panel_start_point == 1)
         {
-          num = (int) 1;
+          found = 1;
           break;
         }
       }
     }
-    return num;
+    return found;
   }
   public int damage_check()
   {
@@ -1997,14 +1997,14 @@ public class PuzzleFrame : SetVoid
   }
   public int call_x()
   {
-    int num1 = (int) 20;
-    int num2 = num1;
-    int num3 = (int) 216;
-    if (this.num == (int) 1)
-      num2 = (int) 640 - num3 - num1;
-    if (this.s.player_num() == (int) 1)
-      num2 = (int) 320 - num3 / (int) 2;
-    return num2;
+    int margin = 20;
+    int x = margin;
+    int width = 216;
+    if (this.num == 1)
+      x = 640 - width - margin;
+    if (this.s.player_num() == 1)
+      x = 320 - width / 2;
+    return x;
   }
   /// <summary>
   /// Returns 1 when a colour block lies at or beside the top of a garbage column in the lower half,
@@ -2012,36 +2012,36 @@ public class PuzzleFrame : SetVoid
   /// </summary>
   public int block_line_color_check()
   {
-    int num = (int) 0;
-    for (int index1 = (int) 0; index1 < this.LEFT_MAX; ++index1)
+    int found = 0;
+    for (int px = 0; px < this.LEFT_MAX; ++px)
     {
-      for (int index2 = (int) 12; index2 < this.TOP_MAX; ++index2)
+      for (int py = 12; py < this.TOP_MAX; ++py)
       {
-        if (this.pb[index1][index2].panel_type >= (int) 1 && this.pb[index1][index2].panel_type <= (int) 7)
+        if (this.pb[px][py].panel_type >= 1 && this.pb[px][py].panel_type <= 7)
         {
-          num = (int) 1;
-          index1 = (int) 99;
+          found = 1;
+          px = 99;
           break;
         }
-        if (index1 >= (int) 1 && this.pb[index1 - (int) 1][index2].panel_type >= (int) 1 && this.pb[index1 - (int) 1][index2].panel_type <= (int) 7)
+        if (px >= 1 && this.pb[px - 1][py].panel_type >= 1 && this.pb[px - 1][py].panel_type <= 7)
         {
-          num = (int) 1;
-          index1 = (int) 99;
+          found = 1;
+          px = 99;
           break;
         }
-        if (index1 < this.LEFT_MAX - (int) 1 && this.pb[index1 + (int) 1][index2].panel_type >= (int) 1 && this.pb[index1 + (int) 1][index2].panel_type <= (int) 7)
+        if (px < this.LEFT_MAX - 1 && this.pb[px + 1][py].panel_type >= 1 && this.pb[px + 1][py].panel_type <= 7)
         {
-          num = (int) 1;
-          index1 = (int) 99;
+          found = 1;
+          px = 99;
           break;
         }
-        if (this.pb[index1][index2].panel_type >= (int) 9)
+        if (this.pb[px][py].panel_type >= 9)
           break;
       }
     }
-    if (this.pb[(int) 2][(int) 12].panel_type != (int) 0 || this.pb[(int) 2][(int) 13].panel_type != (int) 0 || this.pb[(int) 3][(int) 12].panel_type != (int) 0 || this.pb[(int) 3][(int) 13].panel_type != (int) 0)
-      num = (int) 0;
-    return num;
+    if (this.pb[2][12].panel_type != 0 || this.pb[2][13].panel_type != 0 || this.pb[3][12].panel_type != 0 || this.pb[3][13].panel_type != 0)
+      found = 0;
+    return found;
   }
   public void draw()
   {
