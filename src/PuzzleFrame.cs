@@ -251,8 +251,7 @@ public class PuzzleFrame : SetVoid
     this.break_on = 1;
     if (this.s.battle_end == 0)
     {
-      int elink = this.s.efg.create(0f, 0f, this.s.efg.MAGIC_CIRCLE, this.num, 0);
-      this.magic_circle_link = elink;
+      this.magic_circle_link = this.s.efg.create(0, 0, this.s.efg.MAGIC_CIRCLE, this.num, 0);
       this.s.so.se_play(this.s.so.FALL_PANEL_SET);
     }
   }
@@ -302,11 +301,11 @@ public class PuzzleFrame : SetVoid
           if (this.ready_tm == 20)
           {
             this.s.pc.endress_reset();
-            this.s.efg.create((float) px1, (float) py1, this.s.efg.READY_LOGO, this.num, 0);
+            this.s.efg.create(px1, py1, this.s.efg.READY_LOGO, this.num, 0);
             this.s.gm.chara_voice_play(this.num, this.chara_type, this.s.gm.VOICE_READY);
           }
           if (this.ready_tm == 90)
-            this.s.efg.create((float) px1, (float) py1, this.s.efg.GO_LOGO, this.num, 0);
+            this.s.efg.create(px1, py1, this.s.efg.GO_LOGO, this.num, 0);
           if (this.ready_tm >= 90)
             this.ready_tm = -2;
           ++this.ready_tm;
@@ -351,11 +350,11 @@ public class PuzzleFrame : SetVoid
                 // Shake amplitude drops by one every 3 frames; when it reaches zero the column is
                 // snapped back and shake_tm is set to -2 so the increment below leaves it at -1,
                 // meaning idle.
-                float power = this.shake_power[index] - (float) ((int) ((double) this.shake_tm[index] / (double) 3));
-                this.shake_y[index] = (float) this.m.cos_r(power, (int) ((double) this.shake_tm[index] * (double) 64));
-                if ((double) power <= (double) 0)
+                float power = this.shake_power[index] - this.shake_tm[index] / 3;
+                this.shake_y[index] = this.m.cos_r(power, this.shake_tm[index] * 64);
+                if (power <= 0)
                 {
-                  this.shake_y[index] = (float) 0;
+                  this.shake_y[index] = 0;
                   this.shake_tm[index] = -2;
                 }
                 ++this.shake_tm[index];
@@ -363,7 +362,7 @@ public class PuzzleFrame : SetVoid
             }
             // Rotation angle eases back toward zero by 90 / rotation_tm degrees per frame; with
             // rotation_tm = 9 that is 10 degrees, so a 90 degree turn is drawn over 9 frames.
-            int th_step = (int) ((double) 90 / (double) this.rotation_tm);
+            int th_step = 90 / this.rotation_tm;
             if (this.fall_th > th_step)
               this.fall_th -= th_step;
             else if (this.fall_th < -th_step)
@@ -394,16 +393,15 @@ public class PuzzleFrame : SetVoid
               for (int py = 0; py < this.TOP_MAX; ++py)
                 this.pb[px][py].run();
             }
-            int magicCircleLink = this.magic_circle_link;
-            if (magicCircleLink >= 0 && this.s.efg.ef[magicCircleLink].type4 == 0)
+            if (this.magic_circle_link >= 0 && this.s.efg.ef[this.magic_circle_link].type4 == 0)
             {
               int side_x = 0;
               if (this.s.player_num() == 1)
                 side_x = 192;
               if (this.num == 1)
                 side_x = 384;
-              this.s.efg.ef[magicCircleLink].x = (float) ((this.fall_x + 1) * 36 + this.fall_dx + 18 + side_x);
-              this.s.efg.ef[magicCircleLink].y = (float) ((this.fall_y + 1) * 36 + this.fall_dy + -414);
+              this.s.efg.ef[this.magic_circle_link].x = (this.fall_x + 1) * 36 + this.fall_dx + 18 + side_x;
+              this.s.efg.ef[this.magic_circle_link].y = (this.fall_y + 1) * 36 + this.fall_dy - 414;
             }
             // damage_fall_no_memo counts down for 60 frames after a slot is cleared; while it is
             // non-negative the displayed memo for that slot is held at zero.
@@ -693,7 +691,7 @@ public class PuzzleFrame : SetVoid
                       }
                     }
                   }
-                  this.s.efg.create((float) (this.call_x() + 108), (float) 180, this.s.efg.CLEAR_BONUS, 0, 0);
+                  this.s.efg.create(this.call_x() + 108, 180, this.s.efg.CLEAR_BONUS, 0, 0);
                 }
                 else if (this.all_damage_check() >= 1)
                 {
@@ -768,7 +766,7 @@ public class PuzzleFrame : SetVoid
                 this.next_wait_tm = this.panel_all_fall();
               // The damage voice plays 5 frames before the garbage finishes landing, but never
               // later than 7 + fall time.
-              int voice_tm = (int) ((double) 5 + (double) this.next_wait_tm - (double) 10);
+              int voice_tm = 5 + this.next_wait_tm - 10;
               if (voice_tm > 7 + this.next_wait_tm)
                 voice_tm = 7 + this.next_wait_tm;
               if (this.main_tm == voice_tm)
@@ -865,11 +863,11 @@ public class PuzzleFrame : SetVoid
                 for (int star_num = 1, i = 0; i < star_num; ++i)
                 {
                   int d = this.m.rand(360);
-                  float p_sx = (float) px3 + this.m.cos_r((float) 10, d);
-                  float p_sy = (float) this.logo_y + this.m.sin_r((float) 10, d);
+                  float p_sx = px3 + this.m.cos_r(10, d);
+                  float p_sy = this.logo_y + this.m.sin_r(10, d);
                   int elink = this.s.efg.create(p_sx, p_sy, this.s.efg.STAR_EXPLODE_S3, 2, 0);
                   this.s.efg.ef[elink].th = d;
-                  this.s.efg.ef[elink].sp = (float) ((double) 1 + (double) this.m.rand((float) 4));
+                  this.s.efg.ef[elink].sp = 1 + this.m.rand(4f);
                 }
               }
               if (this.s.game_mode() == 1 && this.s.pc.hi_score_save_flag == 1 && this.main_tm % 2 == 0)
@@ -877,11 +875,11 @@ public class PuzzleFrame : SetVoid
                 for (int star_num = 1, i = 0; i < star_num; ++i)
                 {
                   int d = this.m.rand(360);
-                  float p_sx = (float) px3 + this.m.cos_r((float) 10, d);
-                  float p_sy = (float) 236 + this.m.sin_r((float) 10, d);
+                  float p_sx = px3 + this.m.cos_r(10, d);
+                  float p_sy = 236 + this.m.sin_r(10, d);
                   int elink = this.s.efg.create(p_sx, p_sy, this.s.efg.STAR_EXPLODE_S3, 2, 0);
                   this.s.efg.ef[elink].th = d;
-                  this.s.efg.ef[elink].sp = (float) ((double) 1 + (double) this.m.rand((float) 4));
+                  this.s.efg.ef[elink].sp = 1 + this.m.rand(4f);
                 }
               }
             }
@@ -904,7 +902,7 @@ public class PuzzleFrame : SetVoid
                       int draw_y = this.panel_drawpoint(px, py, 1) + 16;
                       int type = this.pb[px][py].panel_type;
                       int cell = px * 100 + py;
-                      int elink = this.s.efg.create((float) (draw_x + 4 - 20), (float) (draw_y + 4 - 20 + 1), this.s.efg.FAKE_BLOCK_3, type, cell);
+                      int elink = this.s.efg.create(draw_x + 4 - 20, draw_y + 4 - 20 + 1, this.s.efg.FAKE_BLOCK_3, type, cell);
                       this.s.efg.ef[elink].free[0] = 999999;
                     }
                     this.pb[px][py].panel_type = 0;
@@ -1241,7 +1239,7 @@ public class PuzzleFrame : SetVoid
       point *= 2;
     this.score += point;
     this.all_score_num += point;
-    this.s.efg.create((float) 0, (float) 0, this.s.efg.AUTO_MANA, point, this.num);
+    this.s.efg.create(0, 0, this.s.efg.AUTO_MANA, point, this.num);
     this.attack_flag = 1;
     int atk_num = 0;
     int target = 0;
@@ -1270,9 +1268,9 @@ public class PuzzleFrame : SetVoid
           // block to the opponent's current slot and restart its wait timer.
           if (this.s.pf[own].all_damage_check() < 1 && this.attack_score >= this.damage_div)
           {
-            this.s.pf[enemy].damage_fall_num[slot] += (int) ((double) this.attack_score / (double) this.damage_div);
+            this.s.pf[enemy].damage_fall_num[slot] += this.attack_score / this.damage_div;
             this.s.pf[enemy].damage_wait_tm[slot] = this.s.pf[enemy].attack_damage_wait_max;
-            atk_num = (int) ((double) this.attack_score / (double) this.damage_div);
+            atk_num = this.attack_score / this.damage_div;
             sent_point += this.attack_score;
             this.attack_score -= atk_num * this.damage_div;
             this.score_atk += atk_num * this.damage_div;
@@ -1287,18 +1285,18 @@ public class PuzzleFrame : SetVoid
               {
                 for (int n = 1; n <= atk_num; ++n)
                 {
-                  int elink = this.s.efg.create((float) draw_x, (float) draw_y, this.s.efg.SP_HORMING_LASER, type, target);
+                  int elink = this.s.efg.create(draw_x, draw_y, this.s.efg.SP_HORMING_LASER, type, target);
                   this.s.efg.ef[elink].free[7] = this.num;
                 }
               }
               if (type >= 10)
               {
                 int color = type - 10;
-                this.s.efg.create((float) draw_x, (float) draw_y, this.s.efg.MANA_STAR, color, 0);
+                this.s.efg.create(draw_x, draw_y, this.s.efg.MANA_STAR, color, 0);
                 int th = this.m.rand(360);
                 for (int n = 1; n <= atk_num; ++n)
                 {
-                  int elink = this.s.efg.create((float) draw_x, (float) draw_y, this.s.efg.SP_HORMING_STAR, color, target);
+                  int elink = this.s.efg.create(draw_x, draw_y, this.s.efg.SP_HORMING_STAR, color, target);
                   // Star effects for jewels are spread evenly around a circle from a random start
                   // angle.
                   this.s.efg.ef[elink].free[3] = n * 360 / atk_num + th;
@@ -1323,7 +1321,7 @@ public class PuzzleFrame : SetVoid
               {
                 for (int k = 1; k <= 1; ++k)
                 {
-                  int elink = this.s.efg.create((float) draw_x, (float) draw_y, this.s.efg.SP_HORMING_LASER, type, target);
+                  int elink = this.s.efg.create(draw_x, draw_y, this.s.efg.SP_HORMING_LASER, type, target);
                   this.s.efg.ef[elink].free[7] = this.num;
                 }
               }
@@ -1333,7 +1331,7 @@ public class PuzzleFrame : SetVoid
                 int th = this.m.rand(360);
                 for (int k = 0; k < 1; ++k)
                 {
-                  int elink = this.s.efg.create((float) draw_x, (float) draw_y, this.s.efg.SP_HORMING_STAR, color, target);
+                  int elink = this.s.efg.create(draw_x, draw_y, this.s.efg.SP_HORMING_STAR, color, target);
                   this.s.efg.ef[elink].free[3] = th;
                   this.s.efg.ef[elink].free[7] = this.num;
                 }
@@ -1345,11 +1343,11 @@ public class PuzzleFrame : SetVoid
     }
     if (type != 9)
     {
-      this.s.efg.create((float) (draw_x + 4), (float) (draw_y + 4), this.s.efg.EXPLODE, type, 0);
+      this.s.efg.create(draw_x + 4, draw_y + 4, this.s.efg.EXPLODE, type, 0);
       if (type >= 10 && type <= 12)
       {
         int color = type - 10;
-        this.s.efg.create((float) draw_x, (float) draw_y, this.s.efg.MANA_STAR, color, 0);
+        this.s.efg.create(draw_x, draw_y, this.s.efg.MANA_STAR, color, 0);
       }
       if (type >= 1 && type <= 7 || type == 9)
       {
@@ -1360,15 +1358,15 @@ public class PuzzleFrame : SetVoid
           int color = type - 1;
           if (color == 8)
             color = 7;
-          this.s.efg.create((float) (draw_x + 4), (float) (draw_y + 4), this.s.efg.MANA_STAR_3, color, 0);
+          this.s.efg.create(draw_x + 4, draw_y + 4, this.s.efg.MANA_STAR_3, color, 0);
         }
         if (type >= 1 && type <= 7)
           this.s.so.se_play(this.s.so.PANEL_DELETE + this.s.gm.color_panel_se_num(type));
       }
     }
     else
-      this.s.efg.create((float) (draw_x + 4), (float) (draw_y + 4), this.s.efg.BLOCK_EXPLODE, 0, 0);
-    this.s.efg.create((float) (draw_x + 4 - 20), (float) (draw_y + 4 - 20 + 1), this.s.efg.FAKE_BLOCK, type, 0);
+      this.s.efg.create(draw_x + 4, draw_y + 4, this.s.efg.BLOCK_EXPLODE, 0, 0);
+    this.s.efg.create(draw_x + 4 - 20, draw_y + 4 - 20 + 1, this.s.efg.FAKE_BLOCK, type, 0);
   }
   /// <summary>
   /// Ends the turn; the opponent's damage slot advances only if this side attacked this turn.
@@ -1436,8 +1434,7 @@ public class PuzzleFrame : SetVoid
     }
     // In battle a block in column 2 or 3 at row 13, the topmost visible row at the spawn point,
     // ends the round with this side as loser.
-    int battleFlag = this.s.battle_flag;
-    if (battleFlag != 1)
+    if (this.s.battle_flag != 1)
       return;
     int lose = 0;
     if (this.num == 0)
@@ -1644,10 +1641,9 @@ public class PuzzleFrame : SetVoid
   public int panel_column_height_check(int column)
   {
     int count = 0;
-    int px = column;
     for (int py = 0; py < this.TOP_MAX; ++py)
     {
-      if (this.pb[px][py].panel_type >= 1)
+      if (this.pb[column][py].panel_type >= 1)
         ++count;
     }
     return count;
@@ -1700,13 +1696,13 @@ public class PuzzleFrame : SetVoid
           int draw_y = this.panel_drawpoint(px, py, 1) + 16;
           int type = this.pb[px][py].panel_type;
           int cell = px * 100 + py;
-          this.s.efg.create((float) (draw_x + 4 - 20), (float) (draw_y + 4 - 20 + 1), this.s.efg.FAKE_BLOCK_2, type, cell);
+          this.s.efg.create(draw_x + 4 - 20, draw_y + 4 - 20 + 1, this.s.efg.FAKE_BLOCK_2, type, cell);
         }
       }
     }
     // 24 passes of one-cell swaps are enough for a block to fall the full board height; type 13
     // never falls.
-    for (int i = 0; i < 24; ++i)
+    for (int i = 0; i < this.TOP_MAX; ++i)
     {
       for (int px = 0; px < this.LEFT_MAX; ++px)
       {
@@ -1731,7 +1727,7 @@ public class PuzzleFrame : SetVoid
           this.pb[px][py].panel_type %= 100;
       }
     }
-    int[] land_tm = new int[6];
+    int[] land_tm = new int[this.LEFT_MAX];
     for (int px = 0; px < this.LEFT_MAX; ++px)
       land_tm[px] = 99;
     for (int px = 0; px < this.LEFT_MAX; ++px)
@@ -1771,7 +1767,7 @@ public class PuzzleFrame : SetVoid
         }
         if (count >= 1)
         {
-          this.shake_power[px] = (float) ((double) 3 + (double) count * (double) 3);
+          this.shake_power[px] = 3 + count * 3;
           if (this.shake_tm[px] > 15)
             this.shake_tm[px] = 15;
           this.shake_wait[px] = land_tm[px];
