@@ -1793,13 +1793,13 @@ public class Effect : FinalEffect {
 		//リフトぷよのやつ
 		if( type == LIFT_BREAK )
 		{
-			int x2 = (int)s.pc.call_x4();
+			int x2 = s.pc.call_x4();
 			int y2 = 56;
-			int w2 = 396;
-			int h2 = 128;
+			int h2 = 396;
+			int w2 = 128;
 
 
-			g.setdrawarea( x2 - h2/2 , y2 , h2 , w2 );
+			g.setdrawarea( x2 - w2/2 , y2 , w2 , h2 );
 
 
 			g.Anti_aliasing();
