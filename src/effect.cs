@@ -91,10 +91,9 @@ public class Effect : FinalEffect {
 	{
 		// Each frame alpha moves by clear_sp in the direction of clear_up_down's sign, e.g. 255
 		// with speed 8 and -1 loses 8 per frame.
-		int sp = clear_sp;
 		if( clear_up_down != 0 )
 		{
-			clear += sp * clear_up_down;
+			clear += clear_sp * clear_up_down;
 			clear = m.iover( clear , 0 , 255 );
 		}
 	}
