@@ -150,8 +150,7 @@ public class Effect : FinalEffect {
 
 		// free[1] holds the fade length; FADE_IN and FADE_OUT copy it into free[0] as a countdown,
 		// and draw divides by free[1].
-		int fi = s.change_wait_tm( 0 );
-		free[ 1 ] = fi;
+		free[ 1 ] = s.change_wait_tm( 0 );
 
 
 
@@ -1533,7 +1532,7 @@ public class Effect : FinalEffect {
 				flength = 1;
 			}
 			int flength2 = (int)( flength * 100 / 20 / 2 );
-			float th = (float)this.th;
+			float th = this.th;
 			if( p2 >= 0  &&  p2 <= 19 )
 			{
 				double al = 1;
