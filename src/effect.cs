@@ -1521,8 +1521,8 @@ public class Effect : FinalEffect {
 		{
 			int xx = (int)x;
 			int yy = (int)y;
-			int i2 = tm;
-			int p2 = 20 - tm;
+			int num = tm;
+			int left_tm = 20 - tm;
 			int length = 5;
 			// Trail length follows the stored speed: 24 gives 24 / 1.6 = 15, then 15 * 100 / 40 =
 			// 37 px; width is 2 * length = 10 px.
@@ -1533,7 +1533,7 @@ public class Effect : FinalEffect {
 			}
 			int flength2 = (int)( flength * 100 / 20 / 2 );
 			float th = this.th;
-			if( p2 >= 0  &&  p2 <= 19 )
+			if( left_tm >= 0  &&  left_tm <= 19 )
 			{
 				double al = 1;
 				if( al < 0.1 )
@@ -1569,7 +1569,7 @@ public class Effect : FinalEffect {
 				{
 					pic_theme2 = 18;
 				}
-				g.drawImage	(	im.loadcheck( 0 , pic_theme2 , i2 ) ,
+				g.drawImage	(	im.loadcheck( 0 , pic_theme2 , num ) ,
 						(int)( xx - xx33/2 + xx11 ) , (int)( yy + yy11 - yy33/2 ) ,
 						(int)( xx - xx33/2 + xx22 ) , (int)( yy + yy22 - yy33/2 ) ,
 						(int)( xx + xx33/2 + xx22 ) , (int)( yy + yy33/2 + yy22 ) ,
