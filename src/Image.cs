@@ -10,7 +10,6 @@ public class Image{
 	public int img_address = -1;
 
 	public int call(){
-		int adr = this.img_address;
-		return adr;
+		return this.img_address;
 	}
 }
