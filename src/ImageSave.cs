@@ -59,29 +59,23 @@ public class ImageSave
     }
 
     //画像チェック
-    public Image loadcheck(int num1, int num2, int num3)
+    public Image loadcheck(int type, int number, int frame)
     {
-        img_load_part(num1, num2);
-        return img[num1][num2][num3];
+        img_load_part(type, number);
+        return img[type][number][frame];
     }
 
-    public void img_load_part(int num, int num2)
+    public void img_load_part(int type, int number)
     {
-        if (loadmemo[num][num2] == 0)
+        if (loadmemo[type][number] == 0)
         {
-            loadmemo[num][num2] = 1;
+            loadmemo[type][number] = 1;
 
-            string pass_sound = s.res_pass();
+            string pass_img = s.res_pass();
             string name = "";
             int x_num = 1;
             int y_num = 1;
 
-            int type = num;
-            int number = num2;
-            x_num = 1;
-            y_num = 1;
-            name = "";
-            pass_sound = s.res_pass();
             //bloks
             if (type == 0)
             {
@@ -147,7 +141,7 @@ public class ImageSave
             //Character
             if (type == 2)
             {
-                pass_sound = s.gamedata_directry() + "character/";
+                pass_img = s.gamedata_directry() + "character/";
                 if (number == 0) { name = "eryi/img/stand.png"; }
                 if (number == 24) { name = "farta/img/stand.png"; }
             }
@@ -207,23 +201,23 @@ public class ImageSave
 
             if (m.strlength(name) >= 1)
             {
-                img_split_load(pass_sound + name, type, number, 0, x_num, y_num);
+                img_split_load(pass_img + name, type, number, 0, x_num, y_num);
             }
         }
     }
 
     //画像の分割読み込み
-    private void img_split_load(String name, int type, int number, int type3, int x_num, int y_num)
+    private void img_split_load(String name, int type, int number, int frame, int x_num, int y_num)
     {
         if (m.strlength(name) >= 1)
         {
-            if ((x_num <= 1 && y_num <= 1) || type3 >= 1)
+            if ((x_num <= 1 && y_num <= 1) || frame >= 1)
             {
-                img[type][number][type3].img_address = g.load_image(name);
+                img[type][number][frame].img_address = g.load_image(name);
             }
             else if (x_num >= 2 || y_num >= 2)
             {
-                if (type3 == 0)
+                if (frame == 0)
                 {
                     int graph = 0;
                     graph = g.load_image(name);
