@@ -515,10 +515,10 @@ public void key_config()
 {
     	if(s.meg.priority_num==num && type==s.meg.KEY_CONFIG1)
     	{
-    	int tst=input.where_gamepad();
+    	int pad_num=input.where_gamepad();
     	int tt=0;
-    	if(tst>=1){
-    	input.player_num[type2]=tst; 
+    	if(pad_num>=1){
+    	input.player_num[type2]=pad_num; 
     	input_player=type2+1;
     	tt=input_player-1;
 
@@ -529,18 +529,18 @@ public void key_config()
     	// Codes whose value mod 100 is 9 or more are stored as button bindings, one per cursor row
     	// 1..4, written to input_save_box rows 0..3 of this player.
     	if(input.key_all_on_box[tt]==1 && input.key_box1[tt]%100>=9)
-    	{int tt0=cursor_select;
-    		if(tt0>=1 && tt0<=4)
+    	{int cursor_row=cursor_select;
+    		if(cursor_row>=1 && cursor_row<=4)
     		{    	
-    		int tt1=input.key_box1[tt];
-    		int tt2=type2;
-    		if(tt0==1){input.input_save_box[0][tt2]=tt1;}
-		if(tt0==2){input.input_save_box[1][tt2]=tt1;}
-		if(tt0==3){input.input_save_box[2][tt2]=tt1;}
-		if(tt0==4){input.input_save_box[3][tt2]=tt1;}
+    		int button_code=input.key_box1[tt];
+    		int player=type2;
+    		if(cursor_row==1){input.input_save_box[0][player]=button_code;}
+		if(cursor_row==2){input.input_save_box[1][player]=button_code;}
+		if(cursor_row==3){input.input_save_box[2][player]=button_code;}
+		if(cursor_row==4){input.input_save_box[3][player]=button_code;}
 		// After the Start button is bound the cursor jumps to 6, and the increment below leaves it
 		// on 7 (Back), skipping rotation and reset.
-		if(tt0==4){cursor_select=6;}
+		if(cursor_row==4){cursor_select=6;}
 		s.meg.cur_decide_se();
 		cursor_select++;}
     	}
