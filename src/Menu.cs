@@ -983,15 +983,15 @@ if(type==s.meg.KEY_CONFIG1)
 	if(input.player_num[type2]==0){unity_draw_st2[0]="--------";}
 	if(s.pc.rote_save[type2]==1){unity_draw_st2[5]="決定＝右回転";}
 	if(s.pc.rote_save[type2]==0){unity_draw_st2[5]="決定＝左回転";}
-	int tt1=0;int tt10=0;int i2=0;
-	for(tt10=0;tt10<=3;tt10++){
-	tt1=0;
-	int bnum=input.input_save_box[tt10][type2];
+	int button_num=0;int save_row=0;int i2=0;
+	for(save_row=0;save_row<=3;save_row++){
+	button_num=0;
+	int bnum=input.input_save_box[save_row][type2];
 	// Button codes are single powers of two; the loop finds the exponent, e.g. 64 shows as "ボタン
 	// 6". A code that is not a power of two up to 2^24 shows as 0.
 	for(i2=0;i2<=24;i2++){
-	if(bnum==m.pow_n(2,i2)){tt1=i2;}}
-	unity_draw_st2[tt10+1]="ボタン "+tt1;}
+	if(bnum==m.pow_n(2,i2)){button_num=i2;}}
+	unity_draw_st2[save_row+1]="ボタン "+button_num;}
 	
 
 	for(i=0;i<=unity_input_max;i++){unity_draw_st2[i]=key_config_space()+unity_draw_st2[i];}
