@@ -545,7 +545,7 @@ public void key_config()
 		cursor_select++;}
     	}
     	}
-	if(input.rinput(1,4,tt)!=0)
+	if(input.rinput(1,input.DECIDE,tt)!=0)
 	{
 	if(cursor_select==0){cursor_select++;}
 	input.key_on_box[input.DECIDE][tt]=0;
@@ -553,7 +553,7 @@ public void key_config()
 	if(cursor_select==7){s.meg.init(); s.meg.create(0,0,s.meg.KEY_CONFIG_SELECT,0);}
 	
 	}
-	if(input.rinput(1,5,tt)!=0)
+	if(input.rinput(1,input.CANCEL,tt)!=0)
 	{
 		// Cancel only jumps to Back from the pad-number, reset or back rows; on button rows 1..5
 		// it is ignored so the cancel button itself can be bound.
