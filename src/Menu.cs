@@ -658,11 +658,10 @@ for(int i=0;i<=0;i++)
 decide_check=0;
 }
 
-public void option_run(int right)
+public void option_run(int push)
 {
 if(type==OPTION){
 
-int push=right;
 
 if(push!=0)
 {
