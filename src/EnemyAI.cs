@@ -463,9 +463,9 @@ public class EnemyAI : SetVoid {
 				int ran1 = m.rand(99) + 1;
 				if (ran1 <= 50) {
 					//残す列
-					int ax = 18;
+					int again_y = 18;
 					int thought = 0;
-					if (pbcheck(0, ax) >= 1 || pbcheck(1, ax) >= 1 || pbcheck(3, ax) >= 1 || pbcheck(4, ax) >= 1) {
+					if (pbcheck(0, again_y) >= 1 || pbcheck(1, again_y) >= 1 || pbcheck(3, again_y) >= 1 || pbcheck(4, again_y) >= 1) {
 						if (m.rand(99) + 1 <= 80) {
 							best_think();
 							thought = 1;
@@ -633,17 +633,17 @@ public class EnemyAI : SetVoid {
 			int search_target = 4;
 			int rotation_target = 3;
 			put_evaluation(max_px, max_rotation);
-			int th = m.rand(search_target);
+			int start_px = m.rand(search_target);
 			for (int i = 0; i <= search_target; i++) {
 				//Ｘ
-				int px = (i + th) % (search_target + 1);
+				int px = (i + start_px) % (search_target + 1);
 				for (int rotation = 0; rotation <= rotation_target; rotation++) {
 					int ok1 = 1;
-					int hx = 13;
+					int hy = 13;
 					if (cpu_type >= 1) {
 						// For types 1 and up, a pair whose column already reaches row 13 is never
 						// scored.
-						if (s.pf[num].pb[px][hx].panel_type >= 1 || s.pf[num].pb[px + 1][hx].panel_type >= 1) {
+						if (s.pf[num].pb[px][hy].panel_type >= 1 || s.pf[num].pb[px + 1][hy].panel_type >= 1) {
 							ok1 = 0;
 						}
 					}
@@ -675,9 +675,9 @@ public class EnemyAI : SetVoid {
 			if (s.tm >= 3) {
 				th = 1000;
 				//とりあえず下に置いたら
-				int ptx = virtual_pb_make(px, rotation);
-				int py = s.pf[num].TOP_MAX - ptx % 100;
-				ptx /= 100;
+				int next_tm = virtual_pb_make(px, rotation);
+				int py = s.pf[num].TOP_MAX - next_tm % 100;
+				next_tm /= 100;
 				py = m.iover(py, 0, s.pf[num].TOP_MAX);
 				//外側の列は相殺されにくいので
 				if (cpu_type == 1) {
@@ -702,21 +702,21 @@ public class EnemyAI : SetVoid {
 					}
 				}
 				if (cpu_type >= 3) {
-					int g = 0;
+					int jwel_max = 0;
 					for (int i = 0; i <= 1; i++) {
 						if (num != i) {
-							int t1 = s.pf[i].jwel_num_check();
-							if (g < t1) {
-								g = t1;
+							int jwel_num = s.pf[i].jwel_num_check();
+							if (jwel_max < jwel_num) {
+								jwel_max = jwel_num;
 							}
 						}
 					}
 					//相手との距離差
 					if ((px == 1 || px == 3)) {
-						th -= g / 3;
+						th -= jwel_max / 3;
 					}
 					if ((px == 2)) {
-						th -= 2 * g / 3;
+						th -= 2 * jwel_max / 3;
 					}
 				}
 				if (color_fit_flag >= 1) {
@@ -724,22 +724,22 @@ public class EnemyAI : SetVoid {
 					th += virtual_color_chain_check();
 				}
 				if (rotation_fit_flag >= 1) {
-					th -= ptx;
+					th -= next_tm;
 				}
 				if (height_bonus_flag >= 1) {
 					if (px <= 1 || px >= 4) {
 						th += py / 2;
 					}
 				}
-				int hx = 13;
+				int center_y = 13;
 				if (cpu_type >= 3) {
-					if (pb[2][hx].panel_type >= 1 || pb[3][hx].panel_type >= 1) {
+					if (pb[2][center_y].panel_type >= 1 || pb[3][center_y].panel_type >= 1) {
 						th -= 10;
 					}
-					if (pb[2][hx + 1].panel_type >= 1 || pb[3][hx + 1].panel_type >= 1) {
+					if (pb[2][center_y + 1].panel_type >= 1 || pb[3][center_y + 1].panel_type >= 1) {
 						th -= 5;
 					}
-					if (pb[2][hx + 2].panel_type >= 1 || pb[3][hx + 2].panel_type >= 1) {
+					if (pb[2][center_y + 2].panel_type >= 1 || pb[3][center_y + 2].panel_type >= 1) {
 						th -= 1;
 					}
 				}
