@@ -599,8 +599,8 @@ public class EnemyAI : SetVoid {
 		}
 		public void under_think() {
 			//一番低い列を探す
-			int maxX = 0;
-			int maxR = 0;
+			int px = 0;
+			int rota = 0;
 			int[] 厳寒 = new int[5];
 			for (int i = 0; i < 5; i++) {
 				厳寒[i] += s.pf[num].panel_column_height_check(i);
@@ -610,11 +610,11 @@ public class EnemyAI : SetVoid {
 			for (int i = 0; i < 5; i++) {
 				if (v > 厳寒[i]) {
 					v = 厳寒[i];
-					maxX = i;
-					maxR = 0;
+					px = i;
+					rota = 0;
 				}
 			}
-			normal_think(maxX, maxR);
+			normal_think(px, rota);
 		}
 		public void rand_think() {
 			int px = m.rand(4);
@@ -879,7 +879,7 @@ public class EnemyAI : SetVoid {
 		/// order can be undercounted. Panel types 1 to 7 count as colours, and r includes the
 		/// starting cell.
 		/// </summary>
-		public int panel_chain_num_check(int px, int py, int ph1) {
+		public int panel_chain_num_check(int px, int py, int top_y) {
 			int r = 1;
 			for (int i = 0; i < s.pf[num].LEFT_MAX; i++) {
 				for (int j = 0; j < s.pf[num].TOP_MAX; j++) {
@@ -889,12 +889,12 @@ public class EnemyAI : SetVoid {
 			pb[px][py].panel_free = 1;
 			//高さを制限することで早くなる
 			int hmax = 2;
-			if (ph1 >= 1) {
+			if (top_y >= 1) {
 				hmax = 1;
 			}
 			for (int k = 0; k < hmax; k++) {
 				for (int i = 0; i < s.pf[num].LEFT_MAX; i++) {
-					for (int j = ph1; j < s.pf[num].TOP_MAX; j++) {
+					for (int j = top_y; j < s.pf[num].TOP_MAX; j++) {
 						if (pb[i][j].panel_free >= 1) {
 							if (pb[i][j].panel_type >= 1 && pb[i][j].panel_type <= 7) {
 								for (int n = 0; n <= 3; n++) {
