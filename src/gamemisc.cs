@@ -149,14 +149,14 @@ public class GameMisc:SetVoid {
 			s.use_bg_next_clear_tm=0;
 		}
 	}
-	public int panel_check(int px1,int py1,int player_num) {
+	public int panel_check(int px,int py,int player_num) {
 		int n=0;
 		// Cells left or right of the 6 columns, or below row 23, count as occupied walls.
-		if(py1>=24||px1<=-1||px1>=6){
+		if(py>=s.pf[player_num].TOP_MAX||px<=-1||px>=s.pf[player_num].LEFT_MAX){
 			n=1;
 		}
 		else{
-			if(s.pf[player_num].pb[px1][py1].panel_type>=1){
+			if(s.pf[player_num].pb[px][py].panel_type>=1){
 				n=1;
 			}
 		}
