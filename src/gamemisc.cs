@@ -407,8 +407,7 @@ public class GameMisc:SetVoid {
 	public float panel_fall_wait(float now_tm) {
 		float result=gravity*now_tm;
 
-		float result2=result+1.6f;
-		return result2;
+		return result+1.6f;
 	}
 	public int fall_need_tm(int height) {
 		int n=0;
