@@ -837,8 +837,8 @@ public class EnemyAI : SetVoid {
 				next_tm = m.iover(next_tm, 0, 97);
 			}
 
-			if (max_panel_y >= 24) {
-				max_panel_y = 24;
+			if (max_panel_y >= s.pf[num].TOP_MAX) {
+				max_panel_y = s.pf[num].TOP_MAX;
 			}
 			return next_tm * 100 + max_panel_y;
 		}
