@@ -125,9 +125,9 @@ public class Editor : SetVoid
                         // free for the field cursor.
                         if (btn == input.INPUT_R2) select_cur -= 1;
                         if (btn == input.INPUT_L2) select_cur += 1;
-                        int var = 0;
+                        int step = 0;
                         // L1 and R1 step the selected value. Each value wraps at its own range
-                        // below, and only these two keys set var, which is what writes the value
+                        // below, and only these two keys set step, which is what writes the value
                         // back into the stage data.
                         if (btn == input.INPUT_L1)
                         {
@@ -144,7 +144,7 @@ public class Editor : SetVoid
                             if (select_cur == 8) ozyama_num2 += up;
                             if (select_cur == 9) ozyama_tm += up;
 
-                            var = -1;
+                            step = -1;
                         }
                         if (btn == input.INPUT_R1)
                         {
@@ -161,7 +161,7 @@ public class Editor : SetVoid
                             if (select_cur == 8) ozyama_num2 += up;
                             if (select_cur == 9) ozyama_tm += up;
 
-                            var = 1;
+                            step = 1;
                         }
 
 
@@ -203,7 +203,7 @@ public class Editor : SetVoid
                         if (ozyama_tm < 0) ozyama_tm = sc_max_pos;
                         if (ozyama_tm > sc_max_pos) ozyama_tm = 0;
                         
-                        if (var != 0)
+                        if (step != 0)
                         {
                             if (select_cur == 0)
                             {
