@@ -425,10 +425,10 @@ public class Editor : SetVoid
                     }
                     for (int i = 0; i <= 8 - 1; i++)
                     {
-                        int ozyama_num = ozyama[i * 2 + 0];
-                        if (ozyama_num >= 1)
+                        int fall_num = ozyama[i * 2 + 0];
+                        if (fall_num >= 1)
                         {
-                            s.pf[0].damage_fall_num[i] = ozyama_num;
+                            s.pf[0].damage_fall_num[i] = fall_num;
                             s.pf[0].damage_wait_tm[i] = -1000000;
                             s.pf[0].damage_endress_fall_y[i] = ((ozyama[i * 2 + 1] + 1) * ozyama_wait_f);
                         }
@@ -474,14 +474,14 @@ public class Editor : SetVoid
         }
         for (int i = 0; i <= 8 - 1; i++)
         {
-            int tm = ozyama[i * 2 + 1];
-            int ozyama_num = ozyama[i * 2 + 0];
+            int time_step = ozyama[i * 2 + 1];
+            int fall_num = ozyama[i * 2 + 0];
             int px = i;
 
-            s.pf[0].damage_fall_num[px] = ozyama_num;
-            s.pf[0].damage_fall_num_memo2[px] = ozyama_num;
+            s.pf[0].damage_fall_num[px] = fall_num;
+            s.pf[0].damage_fall_num_memo2[px] = fall_num;
             s.pf[0].damage_wait_tm[px] = -1000000;
-            s.pf[0].damage_endress_fall_y[px] = (tm + 1) * ozyama_wait_f;
+            s.pf[0].damage_endress_fall_y[px] = (time_step + 1) * ozyama_wait_f;
         }
         s.pf[0].fall_panel[0] = s.pf[0].next_panel[0][0];
         s.pf[0].fall_panel[1] = s.pf[0].next_panel[0][1];
