@@ -324,20 +324,18 @@ public class Editor : SetVoid
         }
         if (select_cur >= 8 && select_cur <= 9)
         {
-            int ozyama_num3 = ozyama_num;
-            int ozyama_num4 = ozyama_num2;
            
             // Only a nonzero count is pushed to the live field. The array entry is still
             // overwritten, which lets a count of 0 clear it in the saved data.
-            if (ozyama_num4 >= 1)
+            if (ozyama_num2 >= 1)
             {
-                s.pf[0].damage_fall_num[ozyama_num3] = ozyama_num4;
-                s.pf[0].damage_wait_tm[ozyama_num3] = -1000000;
+                s.pf[0].damage_fall_num[ozyama_num] = ozyama_num2;
+                s.pf[0].damage_wait_tm[ozyama_num] = -1000000;
                 // Time step n drops at (n+1)*ozyama_wait_f, so with 50 the range is 50..500. Step
                 // 0 still waits 50, not 0.
-                s.pf[0].damage_endress_fall_y[ozyama_num3] = ((ozyama_tm + 1) * ozyama_wait_f);
+                s.pf[0].damage_endress_fall_y[ozyama_num] = ((ozyama_tm + 1) * ozyama_wait_f);
             }
-            ozyama[ozyama_num * 2 + 0] = ozyama_num4;
+            ozyama[ozyama_num * 2 + 0] = ozyama_num2;
             ozyama[ozyama_num * 2 + 1] = ozyama_tm;
         }
                         }
