@@ -474,12 +474,11 @@ public class Editor : SetVoid
         {
             int time_step = ozyama[i * 2 + 1];
             int fall_num = ozyama[i * 2 + 0];
-            int px = i;
 
-            s.pf[0].damage_fall_num[px] = fall_num;
-            s.pf[0].damage_fall_num_memo2[px] = fall_num;
-            s.pf[0].damage_wait_tm[px] = -1000000;
-            s.pf[0].damage_endress_fall_y[px] = (time_step + 1) * ozyama_wait_f;
+            s.pf[0].damage_fall_num[i] = fall_num;
+            s.pf[0].damage_fall_num_memo2[i] = fall_num;
+            s.pf[0].damage_wait_tm[i] = -1000000;
+            s.pf[0].damage_endress_fall_y[i] = (time_step + 1) * ozyama_wait_f;
         }
         s.pf[0].fall_panel[0] = s.pf[0].next_panel[0][0];
         s.pf[0].fall_panel[1] = s.pf[0].next_panel[0][1];
