@@ -342,12 +342,12 @@ public class PuzzleControl : SetVoid
 
 		int x0 = call_x4();
 		int y0 = 56;
-		int x1 = 396;
+		int h0 = 396;
 
 		int w = 32*4;
 
-		s.dm.boxdraw2( x0-w/2, y0, w, x1, 0 );
-		g.setdrawarea( x0-w/2,y0,w,x1 );
+		s.dm.boxdraw2( x0-w/2, y0, w, h0, 0 );
+		g.setdrawarea( x0-w/2,y0,w,h0 );
 	for( int k=0; k<=3; ++k )
 	for( int i=0; i<=10; ++i )
 	   {
