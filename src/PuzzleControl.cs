@@ -363,7 +363,7 @@ public class PuzzleControl : SetVoid
 		}
 		g.setdrawareare();
 
-		g.drawImage( im.loadcheck(0,5,0), x0-80, damage_line(), (float)(0.5f), (float)(0.0f) );
+		g.drawImage( im.loadcheck(0,5,0), x0-80, damage_line(), 0.5f, 0.0f );
 
 		g.setClear(0xc0);
 		g.drawRect( x0, damage_line(),120,2, 1,0 );
@@ -421,7 +421,7 @@ public class PuzzleControl : SetVoid
 			{			
 				int x4 = x3-w3/2+36-8, y4 = y3-(h2)/2+64+13;
 				x4+=32;
-				g.drawImage( im.loadcheck(2,0,0), x4,y4, (float)(0.9f), (float)(0.0f) );
+				g.drawImage( im.loadcheck(2,0,0), x4,y4, 0.9f, 0.0f );
 
 				string str = m.add_space_str2(string.Concat(level_call_1P()), 2,1, " ");
 
@@ -606,7 +606,7 @@ public class PuzzleControl : SetVoid
 	   int win_h = 76;
 	   int x4 = x3-w2/2+36-8, y4 = y3-h/2+77;
 	   g.turn();
-	   g.drawImage( im.loadcheck(2,0,0), x4,y4, (float)(0.9f), (float)(0.0f) );
+	   g.drawImage( im.loadcheck(2,0,0), x4,y4, 0.9f, 0.0f );
 	   g.turnre();
 
 	   g.setfont( g.F_SCORE_STR );
@@ -621,7 +621,7 @@ public class PuzzleControl : SetVoid
 	   g.setfont( 0 );
 
 	   int x4b = x3-w2/2+24+72+8, y4b = y3-h/2+77;
-	   g.drawImage( im.loadcheck(2,24,0), x4b,y4b, (float)(0.8f), (float)(0.0f) );
+	   g.drawImage( im.loadcheck(2,24,0), x4b,y4b, 0.8f, 0.0f );
 
 	   g.setfont( g.F_SCORE_STR );
 	   int win2 = s.win_2p_num;
