@@ -124,9 +124,9 @@ public class Another : FinalAnother
                 if (s.so.checkSoundMem(s.so.bgm_box[0]) <= 0)
                 {
                     s.so.bgm_stop();
-                    int bgmvol = 30;
+                    int bgm_wait = 30;
                     s.so.bgm_load2_streaming(s.so.TITLE_1, 0);
-                    s.so.bgm_wait_play2(0, bgmvol);
+                    s.so.bgm_wait_play2(0, bgm_wait);
                 }
 
 
@@ -220,9 +220,9 @@ public class Another : FinalAnother
                 if (s.so.checkSoundMem(s.so.bgm_box[0]) <= 0)
                 {
                     s.so.bgm_stop();
-                    int bgmvol = 30;
+                    int bgm_wait = 30;
                     s.so.bgm_load2_streaming(s.so.MENU_1, 0);
-                    s.so.bgm_wait_play2(0, bgmvol);
+                    s.so.bgm_wait_play2(0, bgm_wait);
                 }
             }
 
@@ -251,9 +251,9 @@ public class Another : FinalAnother
                 if (s.so.checkSoundMem(s.so.bgm_box[0]) <= 0)
                 {
                     s.so.bgm_stop();
-                    int bgmvol = 30;
+                    int bgm_wait = 30;
                     s.so.bgm_load2_streaming(s.so.MENU_1, 0);
-                    s.so.bgm_wait_play2(0, bgmvol);
+                    s.so.bgm_wait_play2(0, bgm_wait);
                 }
             }
 
