@@ -387,14 +387,14 @@ public class Another : FinalAnother
 
             if (tm >= 1)
             {
-                for (int y = -1; y <= 3; y++)
+                for (int x = -1; x <= 3; x++)
                 {
-                    for (int x = -1; x <= 2; x++)
+                    for (int y = -1; y <= 2; y++)
                     {
                         // A 5 by 4 grid of 316 px tiles scrolls 1 px every 2 frames; the modulo
                         // wraps the offset so the pattern repeats without a gap.
-                        int x2 = y * wide - (s.tm / 2) % wide;
-                        int y2 = x * wide2 + (s.tm / 2) % wide2;
+                        int x2 = x * wide - (s.tm / 2) % wide;
+                        int y2 = y * wide2 + (s.tm / 2) % wide2;
                         g.drawImage2(im.loadcheck(6, 1, 0), x2, y2);
                     }
                 }
@@ -426,12 +426,12 @@ public class Another : FinalAnother
 
             if (tm >= 1)
             {
-                for (int y = -1; y <= 3; y++)
+                for (int x = -1; x <= 3; x++)
                 {
-                    for (int x = -1; x <= 2; x++)
+                    for (int y = -1; y <= 2; y++)
                     {
-                        int x2 = y * wide - (s.tm / 2) % wide;
-                        int y2 = x * wide2 + (s.tm / 2) % wide2;
+                        int x2 = x * wide - (s.tm / 2) % wide;
+                        int y2 = y * wide2 + (s.tm / 2) % wide2;
                         g.drawImage2(im.loadcheck(6, 2, 0), x2, y2);
                     }
                 }
