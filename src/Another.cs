@@ -506,10 +506,10 @@ public class Another : FinalAnother
 
                 //時間
                 {
-                    int sec = s.pc.battle_all_frame;
+                    int frame = s.pc.battle_all_frame;
                     // Shown as H:MM:SS from the frame count. Example: 234000 gives 234000/216000 =
                     // 1, 234000/3600 % 60 = 5 and 234000/60 % 60 = 0, which reads "1:05:00".
-                    string backsecstr = "総合対戦時間 " + sec / 60 / 60 / 60 + "" + ":" + m.add_space_str2("" + (sec / 60 / 60 % 60), 2, 1, "0") + ":" + m.add_space_str2("" + (sec / 60 % 60), 2, 1, "0");
+                    string backsecstr = "総合対戦時間 " + frame / 60 / 60 / 60 + "" + ":" + m.add_space_str2("" + (frame / 60 / 60 % 60), 2, 1, "0") + ":" + m.add_space_str2("" + (frame / 60 % 60), 2, 1, "0");
                     string str2 = "キャンセルボタンで終了します";
                     g.sc(255);
                     // Centres the text on x = 290, offsetting by the byte count times 22 over 4.
