@@ -36,7 +36,7 @@ public class WaitAction :FinalWaitAction {
 	}
 
 	public void waitact(int type){
-		long t1=m.get_time();
+		long start_time=m.get_time();
 		if(type==GO_MENU){
 			s.meg.init();
 			s.efg.init();
@@ -117,8 +117,8 @@ public class WaitAction :FinalWaitAction {
 		}
 		// Holding key 2 moves the start time back by 1000, which shortens the m.wait pause below.
 		if(DX.CheckHitKey(DX.KEY_INPUT_2)!=0){
-			t1-=1000;
+			start_time-=1000;
 		}
-		m.wait(t1,m.get_time(),s.load_wait_millisecond);
+		m.wait(start_time,m.get_time(),s.load_wait_millisecond);
 	}
 }
