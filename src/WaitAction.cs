@@ -76,7 +76,7 @@ public class WaitAction :FinalWaitAction {
 		}
 		if(type==GO_TITLE){
 			//アニメーション
-			s.gametype=6;
+			s.gametype=s.GAMETYPE_TITLE;
 			s.an.type=s.an.TITLE;
 			s.an.tm=-1;
 		}
@@ -102,13 +102,13 @@ public class WaitAction :FinalWaitAction {
 		}
 		if(type==CIRCLE_LOGO){
 			//アニメーション1
-			s.gametype=6;
+			s.gametype=s.GAMETYPE_TITLE;
 			s.an.type=s.an.CIRCLE_LOGO;
 			s.an.tm=-1;
 		}
 		if(type==GO_RESULT){
 			//アニメーション2
-			s.gametype=6;
+			s.gametype=s.GAMETYPE_TITLE;
 			s.an.type=s.an.RESULT;
 			s.an.tm=-1;
 			s.meg.init();
