@@ -713,9 +713,9 @@ public class Sound : finalSound
     {
         return DxLibDLL.DX.LoadSoundMem(name);
     }
-    public int load_sound2(string x, string y)
+    public int load_sound2(string intro, string loop)
     {
-        return DxLibDLL.DX.LoadSoundMem2(x, y);
+        return DxLibDLL.DX.LoadSoundMem2(intro, loop);
     }
 
     public void play(int sound)
