@@ -722,7 +722,7 @@ public class Sound : finalSound
     {
         if (sound != -1)
         {
-            DxLibDLL.DX.PlaySoundMem(sound, (int)DX.DX_PLAYTYPE_BACK);
+            DxLibDLL.DX.PlaySoundMem(sound, DX.DX_PLAYTYPE_BACK);
         }
     }
 
