@@ -85,8 +85,8 @@ public class Savedata
     {
         try
         {
-            String pass_sound = s.system_pass() + "system.dat";
-            savedata_box = System.IO.File.ReadAllBytes(pass_sound);
+            String file_pass = s.system_pass() + "system.dat";
+            savedata_box = System.IO.File.ReadAllBytes(file_pass);
         }
         catch (Exception)
         {
