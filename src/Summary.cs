@@ -159,7 +159,7 @@ public class Summary{
 		// With master_data_on set, mode and feature flags return to fixed values on each init;
 		// otherwise the current values are kept.
 		if( master_data_on == 1 ){
-			gametype = 6; 
+			gametype = GAMETYPE_TITLE; 
 			gamemode = 0;
 			playernum = 1;
 
