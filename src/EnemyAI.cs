@@ -147,16 +147,16 @@ public class EnemyAI : SetVoid {
 					}
 				} else if (s.pf[num].panel_num_check() >= 16) {
 
-					int[] 厳寒 = new int[5];
+					int[] pair_height = new int[5];
 					for (int i = 0; i < 5; i++) {
-						厳寒[i] += s.pf[num].panel_column_height_check(i);
-						厳寒[i] += s.pf[num].panel_column_height_check(i + 1);
+						pair_height[i] += s.pf[num].panel_column_height_check(i);
+						pair_height[i] += s.pf[num].panel_column_height_check(i + 1);
 					}
 					if (m.rand(31) != 1) {
 						int v = 99;
 						for (int i = 0; i < 5; i++) {
-							if (v > 厳寒[i]) {
-								v = 厳寒[i];
+							if (v > pair_height[i]) {
+								v = pair_height[i];
 								s.pf[num].fall_x = i;
 							}
 						}
@@ -572,15 +572,15 @@ public class EnemyAI : SetVoid {
 		public void normal_think(int px, int rota) {
 			//ゲームオーバーに近くて論外な時
 			if (pbcheck(px, 13) >= 1 || pbcheck(px + 1, 13) >= 1) {
-				int[] 厳寒 = new int[5];
+				int[] pair_height = new int[5];
 				for (int i = 0; i < 5; i++) {
-					厳寒[i] += s.pf[num].panel_column_height_check(i);
-					厳寒[i] += s.pf[num].panel_column_height_check(i + 1);
+					pair_height[i] += s.pf[num].panel_column_height_check(i);
+					pair_height[i] += s.pf[num].panel_column_height_check(i + 1);
 				}
 				int v = 99;
 				for (int i = 0; i < 5; i++) {
-					if (v > 厳寒[i]) {
-						v = 厳寒[i];
+					if (v > pair_height[i]) {
+						v = pair_height[i];
 						px = i;
 						rota = 0;
 					}
@@ -601,15 +601,15 @@ public class EnemyAI : SetVoid {
 			//一番低い列を探す
 			int px = 0;
 			int rota = 0;
-			int[] 厳寒 = new int[5];
+			int[] pair_height = new int[5];
 			for (int i = 0; i < 5; i++) {
-				厳寒[i] += s.pf[num].panel_column_height_check(i);
-				厳寒[i] += s.pf[num].panel_column_height_check(i + 1);
+				pair_height[i] += s.pf[num].panel_column_height_check(i);
+				pair_height[i] += s.pf[num].panel_column_height_check(i + 1);
 			}
 			int v = 99;
 			for (int i = 0; i < 5; i++) {
-				if (v > 厳寒[i]) {
-					v = 厳寒[i];
+				if (v > pair_height[i]) {
+					v = pair_height[i];
 					px = i;
 					rota = 0;
 				}
