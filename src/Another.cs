@@ -133,26 +133,26 @@ public class Another : FinalAnother
 
                 int fakenum = 7 + m.rand(3);
                 int wide = 36;
-                for (int y = 0; y <= wide * (12 + 5); y += wide)
+                for (int x = 0; x <= wide * (12 + 5); x += wide)
                 {
 
-                    // Rows near fakenum get fewer blocks. With fakenum 8, row 2 gives |2-8|-3 = 3,
-                    // and the loop below then makes blocks at x = 0, 36, 72.
-                    int keisu = m.abs(y / wide - fakenum) - 3;
+                    // Columns near fakenum get fewer blocks. With fakenum 8, column 2 gives |2-8|-3 = 3,
+                    // and the loop below then makes blocks at y = 0, 36, 72.
+                    int keisu = m.abs(x / wide - fakenum) - 3;
                     keisu = m.iover(keisu, 0, 8);
                     keisu += m.rand2(2);
                     keisu = m.iover(keisu, 0, 8);
 
 
-                    // Rows 6 to 11 stay empty whatever the random count.
-                    if (y >= 6 * wide && y <= 11 * wide) { keisu = 0; }
+                    // Columns 6 to 11 stay empty whatever the random count.
+                    if (x >= 6 * wide && x <= 11 * wide) { keisu = 0; }
 
                     // keisu * 32 with a 36 px step still gives keisu blocks for keisu 0 to 8;
                     // keisu 8 stops at 252, which is 8 blocks.
-                    for (int x = 0; x < keisu * 32; x += wide)
+                    for (int y = 0; y < keisu * 32; y += wide)
                     {
                         int color = s.gm.block_rand_make();
-                        s.efg.create(y - 6, 364 - x, s.efg.TITLE_FAKE_BLOCK2, color);
+                        s.efg.create(x - 6, 364 - y, s.efg.TITLE_FAKE_BLOCK2, color);
                     }
                 }
 
