@@ -509,14 +509,14 @@ public class MainCanvas{
 			
 			// angle is taken in degrees and negated before being passed as radians. For example,
 			// 90 becomes about -1.5708.
-			int img2 = DX.DrawRotaGraph(x,y,large ,-angle/360f*pi*2f, img.call(),1,turnflag);
+			int result = DX.DrawRotaGraph(x,y,large ,-angle/360f*pi*2f, img.call(),1,turnflag);
 
 			if(large <= 0.99f || large >= 1.01f){
 				Anti_aliasing_re();
 			}
 
 
-			return img2;
+			return result;
 		}
 		
 		return -1;
@@ -545,8 +545,8 @@ public class MainCanvas{
 	
 	
 	
-	public void drawImage(Image mx,int x1,int y1,int x2,int y2,int x3,int y3,int x4,int y4){
-		DX.DrawModiGraph(x1,y1,x2,y2,x3,y3,x4,y4,mx.call(),1);
+	public void drawImage(Image img,int x1,int y1,int x2,int y2,int x3,int y3,int x4,int y4){
+		DX.DrawModiGraph(x1,y1,x2,y2,x3,y3,x4,y4,img.call(),1);
 	}
 
 	
@@ -588,12 +588,12 @@ public class MainCanvas{
 			drawflag = 1;
 		}
 		
-		int img2 = 0;
+		int result = 0;
 		if(drawflag == 1){
-			img2 = DX.DrawGraph(x,y,img.call(),1);
+			result = DX.DrawGraph(x,y,img.call(),1);
 		}
 		
-		return img2;
+		return result;
 	}
 	
 	public int drawImage2(Image img,int x,int y,float large){
@@ -826,18 +826,18 @@ public class MainCanvas{
 	
 	
 
-	public void setBright(int x1){
-		setBright(x1,x1,x1);
+	public void setBright(int bright){
+		setBright(bright,bright,bright);
 	}
-	public void setBright(int x1,int x2,int x3){
-		DX.SetDrawBright(x1,x2,x3);
+	public void setBright(int red,int green,int blue){
+		DX.SetDrawBright(red,green,blue);
 	}
 	
 	//値半分
-	public void setBrightw(int x1,int x2,int x3){
+	public void setBrightw(int red,int green,int blue){
 		// Each channel moves only halfway from 255 toward the given value. For example, 55 becomes
 		// 255-200/2 = 155.
-		DX.SetDrawBright(255-(255-x1)/2,255-(255-x2)/2,255-(255-x3)/2);
+		DX.SetDrawBright(255-(255-red)/2,255-(255-green)/2,255-(255-blue)/2);
 	}
 	
 	
