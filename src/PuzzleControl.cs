@@ -201,15 +201,15 @@ public class PuzzleControl : SetVoid
 	{
 		// With one player the side panel sits at x 540 and the field at x 100. With two players
 		// both are centred at 320.
-		int x = (int)320;
-		if( s.player_num()==1 ) x = (int)540;
+		int x = 320;
+		if( s.player_num()==1 ) x = 540;
 		return x;
 	}
 
 	public int  call_x4()
 	{
-		int x = (int)320;
-		if( s.player_num()==1 ) x = (int)100;
+		int x = 320;
+		if( s.player_num()==1 ) x = 100;
 		return x;
 	}
 
