@@ -254,12 +254,12 @@ public class Savedata
     //みす箱にバックアップ
     public void filesave_backup(int slotnum)
     {
-        String dir_pass_sound = s.system_pass() + "backupdata/";
+        String dir_pass = s.system_pass() + "backupdata/";
 
         String name = m.filename_make();
-        System.IO.File.WriteAllBytes(dir_pass_sound + name + ".dat", slotdata_boxmemo);
+        System.IO.File.WriteAllBytes(dir_pass + name + ".dat", slotdata_boxmemo);
 
-        var cs = System.IO.Directory.GetFiles(dir_pass_sound);
+        var cs = System.IO.Directory.GetFiles(dir_pass);
     }
 
     public void fileslotsave2(int slotnum)
