@@ -594,15 +594,15 @@ public class Editor : SetVoid
                         // Parsing stops at the first missing "{", so a short section leaves the
                         // later entries at their cleared values.
                         if (m.indexof(str3, "{") < 0) break;
-                        string display_str = m.strcut(str3,"{","}");
+                        string row_str = m.strcut(str3,"{","}");
                         str3 = m.strcut(str3, "}");
                         
                         for (int j = 0; j <= 4 - 1; j++)
                         {
                             // Takes the text up to the next comma. This depends on each value,
                             // including the last one, being followed by a comma.
-                            string sp = m.substring(display_str,0, m.indexof(display_str,","));
-                            display_str = m.strcut(display_str, ",");
+                            string sp = m.substring(row_str,0, m.indexof(row_str,","));
+                            row_str = m.strcut(row_str, ",");
                             int siji_num = m.ci(sp);
                             tumo[j + i * 4] = siji_num;
                         }
@@ -611,13 +611,13 @@ public class Editor : SetVoid
                     for (int i = 0; i <= 8 - 1; i++)
                     {
                         if (m.indexof(str6, "{") < 0) break;
-                        string display_str = m.strcut(str6,"{","}");
+                        string row_str = m.strcut(str6,"{","}");
                         str6 = m.strcut(str6, "}");
                         
                         for (int j = 0; j <= 2 - 1; j++)
                         {
-                            string sp = m.substring(display_str, 0, m.indexof(display_str, ","));
-                            display_str = m.strcut(display_str, ",");
+                            string sp = m.substring(row_str, 0, m.indexof(row_str, ","));
+                            row_str = m.strcut(row_str, ",");
                             int siji_num = m.ci(sp);
                             ozyama[j + i * 2] = siji_num;
                         }
@@ -626,13 +626,13 @@ public class Editor : SetVoid
                     for (int py = 13; py <= 23; py++)
                     {
                         if (m.indexof(str7, "{") < 0) break;
-                        string display_str = m.strcut(str7, "{", "}");
+                        string row_str = m.strcut(str7, "{", "}");
                         str7 = m.strcut(str7, "}");
                         
                         for (int px = 0; px < 6; px++)
                         {
-                            string sp = m.substring(display_str, 0, m.indexof(display_str, ","));
-                            display_str = m.strcut(display_str, ",");
+                            string sp = m.substring(row_str, 0, m.indexof(row_str, ","));
+                            row_str = m.strcut(row_str, ",");
                             int siji_num = m.ci(sp);
                             s.pf[0].pb[px][py].panel_type = siji_num;
                         }
