@@ -2334,39 +2334,39 @@ public class PuzzleFrame : SetVoid
   /// </summary>
   public void damage_draw()
   {
-    if (this.now_damage_memo() < (int) 1)
+    if (this.now_damage_memo() < 1)
       return;
-    this.g.sc((int) 255);
-    int num1 = (int) -100;
-    if (this.num == (int) 1)
-      num1 = (int) 304;
-    if (this.s.player_num() == (int) 1)
-      num1 += (int) 192;
-    int num2 = this.now_damage_memo();
-    if (num2 > (int) 144)
-      num2 = (int) 144;
-    int px1 = (int) 100 + num1;
-    int py1 = (int) 12;
-    if (this.num == (int) 0)
-      px1 += (int) 22;
-    int num3 = (int) 0;
-    for (int index = (int) 0; index < num2 / (int) 36; ++index)
+    this.g.sc(255);
+    int side_x = -100;
+    if (this.num == 1)
+      side_x = 304;
+    if (this.s.player_num() == 1)
+      side_x += 192;
+    int damage = this.now_damage_memo();
+    if (damage > 144)
+      damage = 144;
+    int px1 = 100 + side_x;
+    int py1 = 12;
+    if (this.num == 0)
+      px1 += 22;
+    int used_width = 0;
+    for (int index = 0; index < damage / 36; ++index)
     {
-      num3 += (int) 36;
-      if (num3 <= (int) 144)
-        this.s.dm.panel_draw(px1 + index * (int) 57, py1 - (int) 10, (int) 9, (int) 2, (int) 0, (int) 0);
+      used_width += 36;
+      if (used_width <= 144)
+        this.s.dm.panel_draw(px1 + index * 57, py1 - 10, 9, 2, 0, 0);
     }
-    for (int index = (int) 0; index < num2 % (int) 36 / (int) 6; ++index)
+    for (int index = 0; index < damage % 36 / 6; ++index)
     {
-      num3 += (int) 24;
-      if (num3 <= (int) 144)
-        this.s.dm.panel_draw(px1 + index * (int) 38 + num2 / (int) 36 * (int) 57, py1, (int) 9, (int) 0, (int) 0, (int) 0);
+      used_width += 24;
+      if (used_width <= 144)
+        this.s.dm.panel_draw(px1 + index * 38 + damage / 36 * 57, py1, 9, 0, 0, 0);
     }
-    for (int index = (int) 0; index < num2 % (int) 6; ++index)
+    for (int index = 0; index < damage % 6; ++index)
     {
-      num3 += (int) 12;
-      if (num3 <= (int) 144)
-        this.s.dm.panel_draw(px1 + num2 % (int) 36 / (int) 6 * (int) 38 + index * (int) 20 - (int) 8 + num2 / (int) 36 * (int) 57, py1 + (int) 8, (int) 9, (int) 1, (int) 0, (int) 0);
+      used_width += 12;
+      if (used_width <= 144)
+        this.s.dm.panel_draw(px1 + damage % 36 / 6 * 38 + index * 20 - 8 + damage / 36 * 57, py1 + 8, 9, 1, 0, 0);
     }
   }
   public PuzzleFrame()
