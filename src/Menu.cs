@@ -310,13 +310,13 @@ if(type==PUZZLE_STAGE)
 if(type==TRANING_SELECT)
 {
 int c_select=cursor_select;
-int tm=s.meg.search(TALK_EXPLANATION);
+int talk_num=s.meg.search(TALK_EXPLANATION);
 // When the cursor row changes, the helper's reveal count is reset to restart the typed-out text.
-if(tm>=0){if(free[3]!=c_select){free[3]=c_select; s.meg.menu[tm].free[1]=0;}
-	if(c_select==0){s.meg.menu[tm].send_mes("手加減してくれるよ","気軽に練習だね！");}
-	if(c_select==1){s.meg.menu[tm].send_mes("普通に練習だよ！","しっかりきたえてもらおう");}
-	if(c_select==2){s.meg.menu[tm].send_mes("多分…ファータちゃんに…","…やられるよ…ボク……");}
-	if(c_select==3){s.meg.menu[tm].send_mes("あはははは…カエル……","魚…ユーエフ…ぶつぶつ…");}
+if(talk_num>=0){if(free[3]!=c_select){free[3]=c_select; s.meg.menu[talk_num].free[1]=0;}
+	if(c_select==0){s.meg.menu[talk_num].send_mes("手加減してくれるよ","気軽に練習だね！");}
+	if(c_select==1){s.meg.menu[talk_num].send_mes("普通に練習だよ！","しっかりきたえてもらおう");}
+	if(c_select==2){s.meg.menu[talk_num].send_mes("多分…ファータちゃんに…","…やられるよ…ボク……");}
+	if(c_select==3){s.meg.menu[talk_num].send_mes("あはははは…カエル……","魚…ユーエフ…ぶつぶつ…");}
 }
 if(input.rinput(1,input.DECIDE)!=0)
 {
@@ -326,7 +326,6 @@ if(c_select>=0 && c_select<=2)
 {
 	s.meg.create(0,0,s.meg.GAMESTART_YESNO_2,30+c_select);
 }else{
-	int talk_num=s.meg.search(TALK_EXPLANATION);
 	if(talk_num>=0){s.meg.menu[talk_num].free[1]=0;}
 	s.meg.create(0,0,s.meg.HELL_LEVEL_YESNO_2,33);
 }
@@ -344,10 +343,10 @@ if(c_select>=0 && c_select<=2)
 if(type==KEY_CONFIG_SELECT)
 {
 int c_select=cursor_select;
-int tm=s.meg.search(TALK_EXPLANATION);
-if(tm>=0){
-if(free[3]!=c_select){free[3]=c_select; s.meg.menu[tm].free[1]=0;}
-	s.meg.menu[tm].send_mes(
+int talk_num=s.meg.search(TALK_EXPLANATION);
+if(talk_num>=0){
+if(free[3]!=c_select){free[3]=c_select; s.meg.menu[talk_num].free[1]=0;}
+	s.meg.menu[talk_num].send_mes(
 	""+(c_select+1)+"プレイヤーの設定を",
 	"変更するよ");
 }
@@ -372,17 +371,17 @@ s.meg.create(0,0,s.meg.KEY_CONFIG1,cursor_select);
 if(type==KEY_CONFIG1)
 {
 int c_select=cursor_select;
-int tm=s.meg.search(TALK_EXPLANATION);
-if(tm>=0){
-if(free[3]!=c_select){free[3]=c_select; s.meg.menu[tm].free[1]=0;}
-	if(c_select==0){s.meg.menu[tm].send_mes("自動で認識できるみたい","左右で任意の設定もできるよ");}
-	if(c_select==1){s.meg.menu[tm].send_mes("決定 に対応させたい","ボタンを 押してね");}
-	if(c_select==2){s.meg.menu[tm].send_mes("キャンセル に対応させたい","ボタンを 押してね");}
-	if(c_select==3){s.meg.menu[tm].send_mes("ブロック破壊を準備する","ボタンを対応させるよ");}
-	if(c_select==4){s.meg.menu[tm].send_mes("スタート に対応させたい","ボタンを 押してね");}
-	if(c_select==5){s.meg.menu[tm].send_mes("回転方向を変えられるよ","");}
-	if(c_select==6){s.meg.menu[tm].send_mes("ファータちゃんがくれた","この説明書には説明がない…");}
-	if(c_select==7){s.meg.menu[tm].send_mes("前画面に戻りたい場合","ここで決定を押してね！");}
+int talk_num=s.meg.search(TALK_EXPLANATION);
+if(talk_num>=0){
+if(free[3]!=c_select){free[3]=c_select; s.meg.menu[talk_num].free[1]=0;}
+	if(c_select==0){s.meg.menu[talk_num].send_mes("自動で認識できるみたい","左右で任意の設定もできるよ");}
+	if(c_select==1){s.meg.menu[talk_num].send_mes("決定 に対応させたい","ボタンを 押してね");}
+	if(c_select==2){s.meg.menu[talk_num].send_mes("キャンセル に対応させたい","ボタンを 押してね");}
+	if(c_select==3){s.meg.menu[talk_num].send_mes("ブロック破壊を準備する","ボタンを対応させるよ");}
+	if(c_select==4){s.meg.menu[talk_num].send_mes("スタート に対応させたい","ボタンを 押してね");}
+	if(c_select==5){s.meg.menu[talk_num].send_mes("回転方向を変えられるよ","");}
+	if(c_select==6){s.meg.menu[talk_num].send_mes("ファータちゃんがくれた","この説明書には説明がない…");}
+	if(c_select==7){s.meg.menu[talk_num].send_mes("前画面に戻りたい場合","ここで決定を押してね！");}
 }
 }
 
@@ -454,16 +453,16 @@ if(ok_flag==1 || ok_flag==2)
 if(type==OPTION)
 {
 int c_select=cursor_select;
-int tm=s.meg.search(TALK_EXPLANATION);
-if(tm>=0){if(free[3]!=c_select){free[3]=c_select; s.meg.menu[tm].free[1]=0;}
-	if(c_select==0){s.meg.menu[tm].send_mes("音楽の大きさを","変えられるよ");}
-	if(c_select==1){s.meg.menu[tm].send_mes("効果音の大きさを","変えられるよ");}
-	if(c_select==2){s.meg.menu[tm].send_mes("声の大きさを 変えるよん","");}
-	if(c_select==3){s.meg.menu[tm].send_mes("描画回数を変更するよ","遅いと思ったら変えてみよう");}
-	if(c_select==4){s.meg.menu[tm].send_mes("明るさの調整をするよ","");}
-	if(c_select==5){s.meg.menu[tm].send_mes("ウインドウの設定をするよ","反映されるのは次からだよん");}
-	if(c_select==6){s.meg.menu[tm].send_mes("画面の大きさを変えるよ","反映されるのは次からみたい");}
-	if(c_select==7){s.meg.menu[tm].send_mes("キーコンフィグの","設定をするよ");}
+int talk_num=s.meg.search(TALK_EXPLANATION);
+if(talk_num>=0){if(free[3]!=c_select){free[3]=c_select; s.meg.menu[talk_num].free[1]=0;}
+	if(c_select==0){s.meg.menu[talk_num].send_mes("音楽の大きさを","変えられるよ");}
+	if(c_select==1){s.meg.menu[talk_num].send_mes("効果音の大きさを","変えられるよ");}
+	if(c_select==2){s.meg.menu[talk_num].send_mes("声の大きさを 変えるよん","");}
+	if(c_select==3){s.meg.menu[talk_num].send_mes("描画回数を変更するよ","遅いと思ったら変えてみよう");}
+	if(c_select==4){s.meg.menu[talk_num].send_mes("明るさの調整をするよ","");}
+	if(c_select==5){s.meg.menu[talk_num].send_mes("ウインドウの設定をするよ","反映されるのは次からだよん");}
+	if(c_select==6){s.meg.menu[talk_num].send_mes("画面の大きさを変えるよ","反映されるのは次からみたい");}
+	if(c_select==7){s.meg.menu[talk_num].send_mes("キーコンフィグの","設定をするよ");}
 	}
 if(input.rinput(1,input.DECIDE)!=0)//決定
 {if(cursor_select==(8-1))
