@@ -446,15 +446,15 @@ public class Another : FinalAnother
                 // Clamped to 1 so the score average never divides by zero before any match is won.
                 if (npval < 1) { npval = 1; }
 
-                for (int type = 0; type <= 3; type++)
+                for (int stat = 0; stat <= 3; stat++)
                 {
                     string name = "";
 
 
-                    if (type == 0) { name = "勝った数"; }
-                    if (type == 1) { name = "攻撃数"; }
-                    if (type == 2) { name = "ダメージ数"; }
-                    if (type == 3) { name = "スコア平均"; }
+                    if (stat == 0) { name = "勝った数"; }
+                    if (stat == 1) { name = "攻撃数"; }
+                    if (stat == 2) { name = "ダメージ数"; }
+                    if (stat == 3) { name = "スコア平均"; }
 
 
 
@@ -463,7 +463,7 @@ public class Another : FinalAnother
                     for (int pno = 0; pno <= 1; pno++)
                     {
                         //キャラ名
-                        if (type == 0)
+                        if (stat == 0)
                         {
                             string chara = "";
                             if (pno == 0) { chara = "エリィ"; }
@@ -479,14 +479,14 @@ public class Another : FinalAnother
 
 
                         //値を出して足す
-                        if (pno == 0 && type == 0) { sno = "" + s.win_1p_num; }
-                        if (pno == 1 && type == 0) { sno = "" + s.win_2p_num; }
+                        if (pno == 0 && stat == 0) { sno = "" + s.win_1p_num; }
+                        if (pno == 1 && stat == 0) { sno = "" + s.win_2p_num; }
 
-                        if (type == 1) { sno = "" + s.pf[pno].all_atk_num; }
-                        if (type == 2) { sno = "" + s.pf[pno].all_damage_num; }
+                        if (stat == 1) { sno = "" + s.pf[pno].all_atk_num; }
+                        if (stat == 2) { sno = "" + s.pf[pno].all_damage_num; }
 
                         // Example: a total of 9000 over 3 wins gives 9000 / 30 / 3 = 100.
-                        if (type == 3) { sno = "" + s.pf[pno].all_score_num / 30 / npval; }
+                        if (stat == 3) { sno = "" + s.pf[pno].all_score_num / 30 / npval; }
 
 
 
@@ -494,12 +494,12 @@ public class Another : FinalAnother
 
                         // Padded to 5 characters so the columns line up.
                         sno = m.add_space_str2(sno, 5, 1);
-                        g.str2(sno, 170 + pno * 120, 100 + type * 60);
+                        g.str2(sno, 170 + pno * 120, 100 + stat * 60);
                     }
 
 
                     g.sc(255);
-                    g.str2(name, 20, 100 + type * 60);
+                    g.str2(name, 20, 100 + stat * 60);
                 }
 
 
