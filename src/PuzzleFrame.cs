@@ -695,19 +695,19 @@ public class PuzzleFrame : SetVoid
                 }
                 else if (this.all_damage_check() >= 1)
                 {
-                  int ozyama_num = this.damage_check();
-                  this.gold_point += ozyama_num * 1000;
-                  this.ozyama_voice_memo = ozyama_num;
+                  int fall_num = this.damage_check();
+                  this.gold_point += fall_num * 1000;
+                  this.ozyama_voice_memo = fall_num;
                   // Garbage per drop is capped at 72 (12 rows of 6); gold_point has already been
                   // credited with the uncapped amount.
-                  if (ozyama_num >= 72)
-                    ozyama_num = 72;
-                  this.all_damage_num += ozyama_num;
+                  if (fall_num >= 72)
+                    fall_num = 72;
+                  this.all_damage_num += fall_num;
                   // The remainder below a full row is laid out first, from a random start column
                   // that wraps around, in row 9 - full rows. Example: 15 blocks give 2 full rows
                   // and 3 extra in row 7.
-                  int rest_num = ozyama_num % 6;
-                  int row_num = ozyama_num / 6;
+                  int rest_num = fall_num % 6;
+                  int row_num = fall_num / 6;
                   int rest_y = 9 - row_num;
                   int start_x = this.m.rand(5);
                   // In puzzle mode the start column is rotated by the total garbage received, so
@@ -725,9 +725,9 @@ public class PuzzleFrame : SetVoid
                   }
                   // Full rows are written into rows 1 + (10 - rows) up to row 10, at most 10 rows;
                   // for 2 full rows that is rows 9 and 10.
-                  if (ozyama_num >= 6)
+                  if (fall_num >= 6)
                   {
-                    int fill_row_num = ozyama_num / 6;
+                    int fill_row_num = fall_num / 6;
                     if (fill_row_num >= 10)
                       fill_row_num = 10;
                     int fill_top = 10 - fill_row_num;
@@ -740,12 +740,12 @@ public class PuzzleFrame : SetVoid
                       }
                     }
                   }
-                  this.puzzle_ozyama_fall_post += ozyama_num;
+                  this.puzzle_ozyama_fall_post += fall_num;
                   // Some of the new garbage is upgraded to jewel blocks according to red, blue and
                   // gold points, so the blocks must already be placed.
                   this.ozyama_change();
                   // The damage sound level is chosen by size: under 6, under 18, or larger.
-                  int Bnum = ozyama_num % 1000;
+                  int Bnum = fall_num % 1000;
                   int wait = 30;
                   if (Bnum >= 1 && Bnum < 6)
                     this.s.gm.damage_se_play_wait(0, wait);
