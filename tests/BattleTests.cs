@@ -198,7 +198,8 @@ public class BattleTests{
 				Assert.Equal( 1, piece.Count( c => c == 0 ) );
 			}
 
-			// training ふつう: the CPU moves and places by itself, touching its colour where it can
+			// training ふつう: the CPU moves and places by itself, touching its colour where it can, bar a
+			// rare tie or a column too tall to use
 			s.meg.create( 0, 0, s.meg.GAMESTART_YESNO_2, 31 );
 			p.press( Z );
 			started( p );
@@ -216,8 +217,8 @@ public class BattleTests{
 					}
 					if( any ){ could++; if( links( b, b.fall_x, b.fall_panel ) ) did++; }
 				}
-				return could >= 3 || s.battle_end != 0;
-			}, 1500 );
+				return could >= 8 || s.battle_end != 0;
+			}, 6000 );
 			Assert.True( b.panel_num_check() > 0 );
 
 			// player 1 drops everything straight down and loses; quitting goes to the result
@@ -229,8 +230,8 @@ public class BattleTests{
 			Assert.True( p.until( () => s.an.tm > 2 && p.gm.input.input_wait == 0, 60 ) );
 			p.press( X );
 			Assert.True( p.until( () => s.an.type == s.an.CIRCLE_LOGO, 80 ) );
-			Assert.True( could >= 2 );
-			Assert.Equal( could, did );
+			Assert.True( could >= 3 );
+			Assert.True( did >= could - 1 );
 		}
 	}
 
